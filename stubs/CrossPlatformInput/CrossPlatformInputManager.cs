@@ -1,0 +1,69 @@
+// Stand-in for Unity Standard Assets' CrossPlatformInputManager (virtual buttons only).
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityStandardAssets.CrossPlatformInput
+{
+    public static class CrossPlatformInputManager
+    {
+        static readonly Dictionary<string, VirtualButton> buttons = new Dictionary<string, VirtualButton>();
+
+        static CrossPlatformInputManager()
+        {
+            EngineHost.Resetting += buttons.Clear;
+        }
+
+        public static bool ButtonExists(string name)
+        {
+            return buttons.ContainsKey(name);
+        }
+
+        public static void RegisterVirtualButton(VirtualButton button)
+        {
+            buttons[button.name] = button;
+        }
+
+        public static VirtualButton VirtualButtonReference(string name)
+        {
+            return buttons[name];
+        }
+
+        // Presses the named button, registering it first if nothing has.
+        public static void SetButtonDown(string name)
+        {
+            if (!ButtonExists(name))
+            {
+                RegisterVirtualButton(new VirtualButton(name));
+            }
+            buttons[name].Pressed();
+        }
+
+        public class VirtualButton
+        {
+            bool pressed;
+
+            public VirtualButton(string name)
+            {
+                this.name = name;
+            }
+
+            public string name { get; }
+
+            // Held down: pressed and not yet released.
+            public bool GetButton
+            {
+                get { return pressed; }
+            }
+
+            public void Pressed()
+            {
+                pressed = true;
+            }
+
+            public void Released()
+            {
+                pressed = false;
+            }
+        }
+    }
+}
