@@ -105,7 +105,7 @@ internal class ADsID
 
 	public static readonly string StarterPack3 = "59";
 
-	public static readonly string German_PanzerIII = "61";
+	public static readonly string German_PanzerIII = "25";
 
 	public static readonly string UK_Crocodile = "26";
 

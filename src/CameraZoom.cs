@@ -28,6 +28,7 @@ public class CameraZoom : MonoBehaviour
 	public List<float> ZoomValue = new List<float>();						//This is the amount the Camera zoom while scoping
 	public List<float> HeightValue = new List<float>();
 	float rotationOffset = 12f;
+	bool tilted;
 	[Header("Zoom Sensitivity")]
 	public float xSensitivity = 0.0f;
 	public float ySensitivity = 0.0f;
@@ -81,6 +82,7 @@ public class CameraZoom : MonoBehaviour
 	}
 	public void ResetZoom()
 	{
+		zoomLv = 0;
 		Zoom(0);
 	}
 	public void Zoom()                           //Triggers scope whenever the Scope button is pressed.
@@ -112,9 +114,12 @@ public class CameraZoom : MonoBehaviour
 			break;
 		case ZoomType.FieldOfView:
 			ZoomFoVType(_lv);
-			// Adds a fixed tilt offset on every call, not once per zoom in, so repeated zooms or
-			// resets at level 0 keep shifting the rotation by 12 degrees each time.
-			gameCamera.CurrentMovementRotation += (_lv != 0 ? new Vector3(-rotationOffset,0,0) : new Vector3(rotationOffset,0,0));		
+			// The tilt offset is added when zooming in from level 0 and taken off when going back.
+			if((_lv != 0) != tilted)
+			{
+				gameCamera.CurrentMovementRotation += (_lv != 0 ? new Vector3(-rotationOffset,0,0) : new Vector3(rotationOffset,0,0));		
+				tilted = _lv != 0;
+			}
 			break;
 		case ZoomType.Hybrid:
 			ZoomCameraType(_lv);

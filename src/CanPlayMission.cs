@@ -215,9 +215,9 @@ public class CanPlayMission : MonoBehaviour
 				}
 			}
 
-			// Writes back and moves the toggle only when the result differs from the index
-			// argument, which is the mission index, not a difficulty.
-			if (currentDifficulty != index)
+			// Writes back and moves the toggle only when the result differs from the selected
+			// difficulty.
+			if (currentDifficulty != Singleton<LoadInScenes>.Instance.Difficulty)
 			{
 				Singleton<LoadInScenes>.Instance.Difficulty = currentDifficulty;
 				DifficultyToggleGroup.SelectedIndex = currentDifficulty;

@@ -152,8 +152,8 @@ public class CanPlaySpecialMission : MonoBehaviour
 	{
 		if (LevelManager.Instance != null)
 		{
-			// Difficulty unlocks are read from the regular mission table with this index.
-			int maxDifficulty = LevelManager.Instance.GetDifficultyUnlocked(index + 1);
+			// Difficulty unlocks are read from the special mission table.
+			int maxDifficulty = LevelManager.Instance.GetSpecialDifficultyUnlocked(index + 1);
 			SpecialMissionDataObject mission = Singleton<Database>.Instance.GetSpecialMission(selectedLevel);
 
 			bool completed = LevelManager.IsSpecialMissioncompleted(selectedLevel, 0);
@@ -208,8 +208,8 @@ public class CanPlaySpecialMission : MonoBehaviour
 				}
 			}
 
-			// Compared against the mission index argument, not a difficulty.
-			if (currentDifficulty != index)
+			// Compared against the selected difficulty.
+			if (currentDifficulty != Singleton<LoadInScenes>.Instance.Difficulty)
 			{
 				Singleton<LoadInScenes>.Instance.Difficulty = currentDifficulty;
 				DifficultyToggleGroup.SelectedIndex = currentDifficulty;

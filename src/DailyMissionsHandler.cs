@@ -74,7 +74,7 @@ public class DailyMissionsHandler : MonoBehaviour {
             RefreshDay();
         }
 
-        // Reroll buttons are only ever hidden here, never shown again by this class.
+        // Reroll buttons are hidden once no reroll is left; RefreshDay shows them again.
         if (missionRerolls <= 0) {
             for (int z = 0; z < rerollObj.Length; z++) {
                 rerollObj[z].SetActive(false);
@@ -425,12 +425,15 @@ public class DailyMissionsHandler : MonoBehaviour {
         // Re-read from the stored string so the field and the saved value always agree.
         tomorrow = DateTime.FromBinary(Convert.ToInt64(SecurePlayerPrefs.GetString("tomorrow", string.Empty)));
 
-        // Only the saved count is reset; the missionRerolls field and counter texts keep their old
-        // values until the next Awake.
-        SecurePlayerPrefs.SetInt("missionRerolls", 3);
+        missionRerolls = 3;
+        SecurePlayerPrefs.SetInt("missionRerolls", missionRerolls);
+
+        for (int i = 0; i < rerollCounters.Length; i++) {
+            rerollCounters[i].text = missionRerolls.ToString();
+        }
 
         for (int i = 0; i < rerollObj.Length; i++) {
-            rerollObj[i].SetActive(false);
+            rerollObj[i].SetActive(true);
         }
     }
 

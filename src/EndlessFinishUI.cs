@@ -74,6 +74,8 @@ public class EndlessFinishUI : MissionFinishUI
     void OnDisable()
     {
         Singleton<Account>.Instance.OnChanged -= OnAccountChanged;
+        if (RepairVideo != null)
+            RepairVideo.onClick.RemoveListener(OnRepairClick);
     }
 
     protected void OnAccountChanged()
@@ -100,7 +102,7 @@ public class EndlessFinishUI : MissionFinishUI
                 CurrentCurrency.CashText.text = Singleton<Account>.Instance.SoftCurrency.ToString();
                 CurrentCurrency.GoldText.text = Singleton<Account>.Instance.HardCurrency.ToString();
 
-                int rewardSoft = stats.WaveRewardsSoft + stats.KillRewards;
+                int rewardSoft = stats.WaveRewardsSoft;
                 int rewardHard = stats.WaveRewardsHard;
 
                 //Bonus is percentage from the learning menu

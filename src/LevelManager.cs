@@ -252,7 +252,12 @@ public class LevelManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("CompletedSpecial" + LoadInScenes.Instance.CurrentSpecialMission + "Difficulty" +
                                LoadInScenes.Instance.Difficulty, 1);
-            UnlockedDifficulty(LoadInScenes.Instance.CurrentSpecialMission, (DifficultyType)LoadInScenes.Instance.Difficulty);
+            // Each special mission unlocks its own next difficulty, never lowering a higher one.
+            int special = LoadInScenes.Instance.CurrentSpecialMission;
+            while (_specialDifficultyUnlocked.Count <= special)
+                _specialDifficultyUnlocked.Add(0);
+            _specialDifficultyUnlocked[special] = Mathf.Max(_specialDifficultyUnlocked[special], LoadInScenes.Instance.Difficulty + 1);
+            PlayerPrefs.SetString("SpecialDifficultyUnlocked", SerializeToString.XmlSerializeToString(_specialDifficultyUnlocked));
         }
 
         PlayerPrefs.SetInt("AskToRate", PlayerPrefs.GetInt("AskToRate", 0) + 1);
@@ -260,9 +265,9 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing unless the current mission ends its campaign; it then sets every mission of
-    /// that campaign to difficulty + 1. The level argument is not read, the current mission is used
-    /// instead.
+    /// Does nothing unless the current mission ends its campaign; it then raises every mission of
+    /// that campaign to at least difficulty + 1. The level argument is not read, the current
+    /// mission is used instead.
     /// </summary>
     public void UnlockedDifficulty(int level, DifficultyType difficulty)
     {
@@ -285,7 +290,7 @@ public class LevelManager : MonoBehaviour
 
                 if (levels[i] < _difficultyUnlocked.Count)
                 {
-                    _difficultyUnlocked[levels[i]] = ((int)difficulty) + 1;
+                    _difficultyUnlocked[levels[i]] = Mathf.Max(_difficultyUnlocked[levels[i]], ((int)difficulty) + 1);
                 }
                 else {
                     Debug.LogError("Something went horribly wrong with saving difficulty");
@@ -297,6 +302,8 @@ public class LevelManager : MonoBehaviour
 
     public bool DidJustComplete()
     {
+        if (LoadInScenes.Instance.isSpecialMission)
+            return LoadInScenes.Instance.CurrentSpecialMission == lastSpecialMissionCompleted;
         if (LoadInScenes.Instance.CurrentMission == lastNewCompletedLevel)
         {
             return (true);

@@ -713,10 +713,15 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
 		UnloadBaseScenes();
 		UnloadEndless();
 		// Mission scenes are unloaded after the shared scenes here, the reverse of the
-		// next-mission order.
+		// next-mission order. Unloading clears isSpecialMission, so it is kept for the reload.
+		bool special = isSpecialMission;
 		UnloadMissionScenes(CurrentMission, CurrentCampaign);
 
-		LoadScenes();
+		isSpecialMission = special;
+		if (special)
+			LoadScenesSpecial();
+		else
+			LoadScenes();
 	}
 
 	private void EventManager_RestartEndless()

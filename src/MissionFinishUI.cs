@@ -46,7 +46,8 @@ public class MissionFinishUI : MonoBehaviour
     public enum eFailType
     {
         Failed,
-        Complete
+        Complete,
+        End
     }
 
     [Space]
@@ -95,13 +96,45 @@ public class MissionFinishUI : MonoBehaviour
     /// 0 while the screen is up.
     /// </summary>
     float _timer;
-    bool isShow = false;
+    bool isShow = true;
     protected void Awake()
     {
         if (RewardVideo != null)
         {
             RewardVideo.onClick.AddListener(OnClick);
         }
+        MissionEvents.OnMissionComplete += MissionEvents_OnMissionComplete;
+        MissionEvents.OnMissionFail += MissionEvents_OnMissionFail;
+    }
+
+    void OnDestroy()
+    {
+        MissionEvents.OnMissionComplete -= MissionEvents_OnMissionComplete;
+        MissionEvents.OnMissionFail -= MissionEvents_OnMissionFail;
+    }
+
+    /// <summary>
+    /// The screen of the mission's outcome shows itself with the running mission's registered data;
+    /// the mission raises EventManager.MissionComplete first, so LevelManager has recorded a win.
+    /// </summary>
+    void MissionEvents_OnMissionComplete()
+    {
+        ShowRegisteredMission(eFailType.Complete);
+    }
+
+    void MissionEvents_OnMissionFail()
+    {
+        ShowRegisteredMission(eFailType.Failed);
+    }
+
+    void ShowRegisteredMission(eFailType outcome)
+    {
+        if (FailType != outcome)
+            return;
+        if (WelbeVel.Singleton<LoadInScenes>.Instance.isSpecialMission)
+            ShowSpecialMissionFinishScreen(MissionEvents.SpecialMissionData);
+        else
+            ShowMissionFinishScreen(MissionEvents.MissionData);
     }
 
     /// <summary>
@@ -180,10 +213,8 @@ public class MissionFinishUI : MonoBehaviour
 
     private void Update()
     {
-        // Fires GameSucces once, 1.5 real seconds after a Complete screen opens. isShow starts
-        // false, and _timer starts at 0 until a Complete screen sets it, so this can also fire
-        // about 1.5 s after startup without any screen.
-        if (Time.realtimeSinceStartup - _timer>1.5f&&!isShow)
+        // Fires GameSucces once, 1.5 real seconds after a Complete screen opens.
+        if (FailType == eFailType.Complete && Time.realtimeSinceStartup - _timer>1.5f&&!isShow)
         {
             isShow = true;
             SingleData<UnityCallSDK>.Instance.GameSucces();
@@ -565,8 +596,8 @@ public class MissionFinishUI : MonoBehaviour
                     totalHardCurrency = _specialMissionReward.HardCurrencyReward;
                 }
                 // Unlike the first payout, this has no Skipped check, so a skipped replay still
-                // gets half the soft reward here.
-                if (LevelManager.IsLevelCompleted(-1, -1) && !LevelManager.Instance.DidJustComplete())
+                // gets half the soft reward here; a daily mission is never halved, as there.
+                if (!WelbeVel.Singleton<LoadInScenes>.Instance.isDailyMission && LevelManager.IsLevelCompleted(-1, -1) && !LevelManager.Instance.DidJustComplete())
                 {
                     totalSoftCurrency /= 2;
                     totalHardCurrency = 0;

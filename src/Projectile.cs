@@ -117,8 +117,8 @@ public class Projectile : MonoBehaviour
     #region Methods
     protected void RadialDamage (Health healthHitObj)
     {
-        // The object's layer index is passed as the layer mask argument.
-        Collider[] collidedobjects = Physics.OverlapSphere(this.transform.position, DamageRadius, this.gameObject.layer);
+        // Every layer is searched (~0 is the mask of all layers).
+        Collider[] collidedobjects = Physics.OverlapSphere(this.transform.position, DamageRadius, ~0);
         List<Health> hits = new List<Health>();
         // Seeded with the direct target so it is not damaged a second time; this may be null.
         hits.Add(healthHitObj);

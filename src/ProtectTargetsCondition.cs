@@ -122,11 +122,11 @@ public class ProtectTargetsCondition : ObjectiveCondition
 	}
 
     /// <summary>
-    /// Reports the number of destructible groups, not targets.
+    /// One HUD line, matching the one prefix and one suffix.
     /// </summary>
     public override int GetConditionAmount()
     {
-        return groupAmount;
+        return 1;
     }
 
     /// <summary>

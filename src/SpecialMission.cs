@@ -242,6 +242,7 @@ public class SpecialMission : MonoBehaviour
         {
             Debug.Log("SPECIAL MISSION COMPLETE");
             active = false;
+            EventManager.MissionComplete();
             MissionEvents.SpecialMissionComplete();
         }
         // Listeners fire after the index has moved, so they already see the next objective or the

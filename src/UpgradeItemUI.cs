@@ -188,14 +188,14 @@ public class UpgradeItemUI : MonoBehaviour
         var upgradeInfo = GetUpgradeInfo();
         _currentSlotInfo.Level++;
         Debug.Log("GarageMenu.CurrentItem.name +upgradeInfo.CurrencyType+_currentSlotInfo.Level =" + GarageMenu.CurrentItem.name + "_" + upgradeInfo.CurrencyType + "_" + _currentSlotInfo.Level);
-        UnityCallSDK.U3dCallSDKGameProgress("Upgrades", GarageMenu.CurrentItem.name + "_" + upgradeInfo.CurrencyType + _currentSlotInfo.Level.ToString());
+        UnityCallSDK.U3dCallSDKGameProgress("Upgrades", GarageMenu.CurrentItem.name + "_" + upgradeInfo.CurrencyType + _currentSlotInfo.Level.ToString(), null, null, null);
         // The PlayerPrefs flag keyed by item name, currency type and new level makes the
         // "UpgradesPlayer" event fire once per item and level, while "Upgrades" fires on every
         // purchase.
         if (PlayerPrefs.GetInt(GarageMenu.CurrentItem.name + upgradeInfo.CurrencyType + _currentSlotInfo.Level.ToString()) == 0)
         {
             PlayerPrefs.SetInt(GarageMenu.CurrentItem.name + upgradeInfo.CurrencyType + _currentSlotInfo.Level.ToString(), 1);
-            UnityCallSDK.U3dCallSDKGameProgress("UpgradesPlayer", upgradeInfo.CurrencyType.ToString());
+            UnityCallSDK.U3dCallSDKGameProgress("UpgradesPlayer", upgradeInfo.CurrencyType.ToString(), null, null, null);
         }
         // Save comes before OnItemChanged so the refreshed UI and preview read the new level.
         GarageMenu.CurrentItem.Save();
@@ -212,11 +212,11 @@ public class UpgradeItemUI : MonoBehaviour
             _currentSlotInfo.Level++;
 
             Debug.Log("GarageMenu.CurrentItem.name +upgradeInfo.CurrencyType+_currentSlotInfo.Level =" + GarageMenu.CurrentItem.name + "_" + upgradeInfo.CurrencyType + "_" + _currentSlotInfo.Level);
-            UnityCallSDK.U3dCallSDKGameProgress("Upgrades", GarageMenu.CurrentItem.name + "_" + upgradeInfo.CurrencyType + _currentSlotInfo.Level.ToString());
+            UnityCallSDK.U3dCallSDKGameProgress("Upgrades", GarageMenu.CurrentItem.name + "_" + upgradeInfo.CurrencyType + _currentSlotInfo.Level.ToString(), null, null, null);
             if(PlayerPrefs.GetInt( GarageMenu.CurrentItem.name + upgradeInfo.CurrencyType + _currentSlotInfo.Level.ToString()) == 0)
             {
                 PlayerPrefs.SetInt(GarageMenu.CurrentItem.name + upgradeInfo.CurrencyType + _currentSlotInfo.Level.ToString(), 1);
-                UnityCallSDK.U3dCallSDKGameProgress("UpgradesPlayer", upgradeInfo.CurrencyType.ToString());
+                UnityCallSDK.U3dCallSDKGameProgress("UpgradesPlayer", upgradeInfo.CurrencyType.ToString(), null, null, null);
             }
 
             GarageMenu.CurrentItem.Save();

@@ -30,9 +30,8 @@ public class VehicleSelfRighting : MonoBehaviour {
 	/// </summary>
 	private IEnumerator SelfRightingCheck()
 	{
-		// yield return null only waits a frame, so a dead vehicle still continues with the check.
 		if (health != null && !health.IsAlive())
-			yield return null;
+			yield break;
 
 		yield return new WaitForSeconds(UPDATE_FREQUENCY);
 
@@ -76,7 +75,7 @@ public class VehicleSelfRighting : MonoBehaviour {
 	private IEnumerator SetVehicleUpright()
 	{
 		if (health != null && !health.IsAlive())
-			yield return null;
+			yield break;
 
 		// Lifts the body half a unit so it clears the ground, keeps only the yaw turned by 180
 		// degrees, and clears pitch and roll.

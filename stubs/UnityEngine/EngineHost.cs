@@ -54,12 +54,13 @@ namespace UnityEngine
         public static void Reset(string firstScene = "GUI")
         {
             Resetting?.Invoke();
-            foreach (GameObject go in objects)
+            // Scripts get OnDisable/OnDestroy, so they leave the game's static events; objects
+            // that those messages create are destroyed in the next pass.
+            for (int pass = 0; pass < 3 && objects.Count > 0; pass++)
             {
-                go.destroyed = true;
-                foreach (Component c in go.components)
+                foreach (GameObject go in objects.ToArray())
                 {
-                    c.destroyed = true;
+                    DestroyNow(go);
                 }
             }
             objects.Clear();

@@ -27,8 +27,7 @@ namespace WelbeVel.SpinTheWheel
         private int randomItem;
 
         /// <summary>
-        /// Both branches show Amount, not the rolled value, so the text can differ from what was
-        /// granted.
+        /// Shows the number of spins the last GetReward granted.
         /// </summary>
         public override string PopupMessage
         {
@@ -37,11 +36,11 @@ namespace WelbeVel.SpinTheWheel
                 if (randomItem > 1)
                 {
                     Debug.Log("Daily Spins/Free Spins Reward ====" + I2.Loc.ScriptLocalization.Get("Daily Spins/Free Spins Reward"));
-                    return Amount.ToString() + " " + I2.Loc.ScriptLocalization.Get("Daily Spins/Free Spins Reward");
+                    return randomItem.ToString() + " " + I2.Loc.ScriptLocalization.Get("Daily Spins/Free Spins Reward");
                 }
                 else
                 {
-                    return Amount.ToString() + " " + I2.Loc.ScriptLocalization.Get("Daily Spins/Free Spins Reward");
+                    return randomItem.ToString() + " " + I2.Loc.ScriptLocalization.Get("Daily Spins/Free Spins Reward");
                 }
             }
         }

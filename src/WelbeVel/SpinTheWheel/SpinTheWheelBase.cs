@@ -90,11 +90,11 @@ namespace WelbeVel.SpinTheWheel
 
         /// <summary>
         /// A pending result is returned unchanged until it is claimed, so reopening the wheel
-        /// cannot reroll. Index 0 is not treated as pending, and that slot can be rerolled.
+        /// cannot reroll.
         /// </summary>
         protected virtual int GetGenerateItem()
         {
-            if (_generateItem > 0)
+            if (_generateItem >= 0)
             {
                 return _generateItem;
             }
@@ -111,12 +111,10 @@ namespace WelbeVel.SpinTheWheel
             {
                 item = WheelItems[j];
 
-                // The previous winner's weight is a third of the value left in the running
-                // variable, not of its own ChancesOfWinning. E.g. after a slot of weight 9 it is
-                // 3.
+                // The previous winner's weight is a third of its ChancesOfWinning, e.g. 9 gives 3.
                 if(_lastGenerateItem == j)
                 {
-                    _chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max(_chancesOfWinningCurrentItem / 3f, 0f));
+                    _chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max(item.ChancesOfWinning / 3f, 0f));
                 }
                 else
                 {
@@ -140,7 +138,7 @@ namespace WelbeVel.SpinTheWheel
 
                 if (_lastGenerateItem == j)
                 {
-                    _chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max(_chancesOfWinningCurrentItem / 3f, 0f));
+                    _chancesOfWinningCurrentItem = Mathf.RoundToInt(Mathf.Max(item.ChancesOfWinning / 3f, 0f));
                 }
                 else
                 {

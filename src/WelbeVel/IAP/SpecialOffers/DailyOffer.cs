@@ -216,12 +216,12 @@ namespace WelbeVel.IAP.SpecialOffers {
         }
 
         /// <summary>
-        /// Returns true when the slot has no end date or when its end date has passed.
+        /// Returns true when the slot has no end date, or its end date is not set yet or still ahead.
         /// </summary>
         protected bool CheckEndDay(int index) {
             if (this.Offers[index].EndDay >= 0) {
                 Debug.Log("offersData[index].EndDay =" + offersData[index].EndDay + "          DateTime.Now.Ticks=" + DateTime.Now.Ticks);
-                return offersData[index].EndDay <= DateTime.Now.Ticks;
+                return offersData[index].EndDay == 0 || offersData[index].EndDay > DateTime.Now.Ticks;
             }
             return true;
         }
@@ -402,6 +402,7 @@ namespace WelbeVel.IAP.SpecialOffers {
                 offerData.StartDay = DateTime.Now.AddDays(offerInfo.StartDay).Ticks;
                 offersData.Add(offerData);
             }
+            this.offersData = offersData;
             Save();
             return offersData;
         }

@@ -2,6 +2,7 @@ using System;
 using I2.Loc;
 using UnityEngine;
 using WelbeVel.IAP.Products;
+using WelbeVel.IAP.Store;
 using WelbeVel.UI;
 
 namespace WelbeVel.IAP.UI
@@ -10,6 +11,8 @@ namespace WelbeVel.IAP.UI
 	{
 		protected void Start()
 		{
+			Singleton<IAPStore>.Instance.OnPurchaseProduct += ProductPurchase;
+			Singleton<IAPStore>.Instance.OnFailPurchaseProduct += FailPurchaseProduct;
 		}
 
 		protected void ProductPurchase(IAPProduct product)

@@ -32,6 +32,7 @@ namespace WelbeVel.IAP.SpecialOffers.UI {
 
         protected override void OnEnable() {
             base.OnEnable();
+            specialOfferBase = IAPInfo.GetSpecialOffer(ProductId);
             SetSpecialOffer();
         }
 
@@ -55,6 +56,7 @@ namespace WelbeVel.IAP.SpecialOffers.UI {
         protected virtual void SetButtonInformation(SpecialOfferBase specialOffer, bool isSpecialOffer) {
             // Called again on every offer change, so the shown product always follows the offer.
             IAPProduct = specialOffer.GetProduct();
+            OfferEndTime = ((DailyOffer)specialOffer).GetEndTime();
 
             // With ShowDefaultOffer the button stays live and only the timer and discount follow
             // the offer; without it the button is enabled only during an unpurchased offer.
@@ -83,8 +85,6 @@ namespace WelbeVel.IAP.SpecialOffers.UI {
 
         protected void Update() {
             if (TimerText != null) {
-                // OfferEndTime is never assigned in this class, so the timer shows zero unless a
-                // subclass sets it.
                 TimeSpan span = OfferEndTime.Subtract(DateTime.Now);
                 if (span.Ticks < 0)
                     span = new TimeSpan();

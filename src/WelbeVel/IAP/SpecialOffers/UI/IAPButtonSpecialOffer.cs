@@ -80,12 +80,17 @@ namespace WelbeVel.IAP.SpecialOffers.UI {
         protected virtual void OnSpecialOffer(SpecialOfferBase specialOffer, bool isSpecialOffer) {
             IAPProduct iapProduct = specialOffer.GetProduct();
             if (currentSpecialOffer != null && currentSpecialOffer == specialOffer) {
-                if (iapProduct == null || !isSpecialOffer) {
+                if (iapProduct == null || !isSpecialOffer || iapProduct != IAPProduct) {
                     SetSpecialOfferInformation(false);
                     SetButtonInfo();
                     currentSpecialOffer = null;
                 }
              
+            }
+            if (isSpecialOffer && iapProduct != null && iapProduct == IAPProduct) {
+                currentSpecialOffer = specialOffer;
+                OfferEndTime = ((DailyOffer)specialOffer).GetEndTime();
+                SetSpecialOfferInformation(true);
             }
         }
 
@@ -124,10 +129,16 @@ namespace WelbeVel.IAP.SpecialOffers.UI {
             base.OnEnable();
             if (DiscountGameObject != null)
                 DiscountGameObject.SetActive(false);
+            foreach (SpecialOfferBase offer in IAPInfo.SpecialOffers) {
+                offer.OnNewOffer += OnSpecialOffer;
+                OnSpecialOffer(offer, offer.IsSpecialOffer);
+            }
         }
 
         protected override void OnDisable() {
             base.OnDisable();
+            foreach (SpecialOfferBase offer in IAPInfo.SpecialOffers)
+                offer.OnNewOffer -= OnSpecialOffer;
         }
 
         protected void Update() {

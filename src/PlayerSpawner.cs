@@ -1,0 +1,16 @@
+using UnityEngine;
+using WelbeVel;
+
+/// <summary>
+/// Where the player starts: on Start it spawns the account's current ship here and registers it
+/// with EventManager.RegisterPlayer for the scripts that follow the player.
+/// </summary>
+public class PlayerSpawner : MonoBehaviour
+{
+    void Start()
+    {
+        GameObject prefab = Singleton<Database>.Instance.GetTank(Singleton<Account>.Instance.CurrentShipIndex).Prefab;
+        GameObject ship = Instantiate(prefab, transform.position, transform.rotation, null);
+        EventManager.RegisterPlayer(ship.transform);
+    }
+}

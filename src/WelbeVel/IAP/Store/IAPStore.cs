@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+using WelbeVel.IAP.Products;
+using WelbeVel.IAP.SpecialOffers;
+using WelbeVel.IAP.UI;
+
+namespace WelbeVel.IAP.Store
+{
+    /// <summary>
+    /// The store of the scene: holds the catalogue, starts its special offers and runs them every
+    /// frame, and passes the billing service's answer for a catalogue product to the product, its
+    /// buttons and the OnPurchaseProduct/OnFailPurchaseProduct listeners.
+    /// </summary>
+    public class IAPStore : Singleton<IAPStore>
+    {
+        public IAPInfo IAPInfo = new IAPInfo();
+
+        public event Action<IAPProduct> OnPurchaseProduct;
+        public event Action<string, IAPProduct> OnFailPurchaseProduct;
+
+        /// <summary>
+        /// In Start, so that the catalogue is filled before the offers load.
+        /// </summary>
+        protected void Start()
+        {
+            foreach (SpecialOfferBase offer in IAPInfo.SpecialOffers)
+            {
+                offer.IAPInfo = IAPInfo;
+                offer.Initialize();
+            }
+        }
+
+        protected void Update()
+        {
+            foreach (SpecialOfferBase offer in IAPInfo.SpecialOffers)
+            {
+                offer.Update();
+            }
+        }
+
+        /// <summary>
+        /// The payment for productId went through: the product is granted and marked owned.
+        /// </summary>
+        public void ProductPurchased(string productId)
+        {
+            IAPProduct product = IAPInfo.GetIAPProduct(productId);
+            product.OnProductPurchase();
+            foreach (IAPButton button in FindObjectsOfType<IAPButton>())
+            {
+                if (button.IAPProduct == product)
+                {
+                    button.ProductPurchase();
+                }
+            }
+            OnPurchaseProduct?.Invoke(product);
+        }
+
+        public void ProductPurchaseFailed(string productId, string errorMessage)
+        {
+            IAPProduct product = IAPInfo.GetIAPProduct(productId);
+            product.OnFailPurchaseProductEvent(errorMessage);
+            OnFailPurchaseProduct?.Invoke(errorMessage, product);
+        }
+    }
+}
