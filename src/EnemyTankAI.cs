@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// An enemy tank. On Start its health and its guns' damage are scaled by the difficulty modifier,
-/// and its death is reported as an enemy kill (EventManager.EnemyKilled).
+/// and its death is reported as an enemy kill (EventManager.EnemyKilled) and may drop a crate
+/// where it died (EventManager.DropPickup).
 /// </summary>
 public class EnemyTankAI : MonoBehaviour
 {
@@ -35,5 +36,6 @@ public class EnemyTankAI : MonoBehaviour
     void OnDeath()
     {
         EventManager.EnemyKilled(transform);
+        EventManager.DropPickup(transform.position);
     }
 }

@@ -8,7 +8,8 @@ public static class MissionEvents
     public delegate void GenericDelegate<T>(T item);
 
     /// <summary>
-    /// Set by SkipMission; the finish screen reads and clears it when paying out.
+    /// Set by SkipMission; the finish screen reads it when paying out, and each mission starts
+    /// unskipped.
     /// </summary>
     public static bool Skipped { get; set; }
 
@@ -35,6 +36,7 @@ public static class MissionEvents
     public static event Event OnMissionBegin;
     public static void MissionBegin()
     {
+        Skipped = false;
         OnMissionBegin?.Invoke();
     }
 

@@ -9,6 +9,7 @@ public class StartFakeLoading : MonoBehaviour
 
     private void Start()
     {
+        SingleData<UnityCallSDK>.Instance.InitAndroid(SingleData<UnityCallSDK>.Instance.Init);
         Singleton<LoadingScreen>.Instance.LoadFake(UnloadLevel, true);
     }
 

@@ -1121,6 +1121,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
             int temp = 0;
             CharacterShip.CreateDefaultShipsStats(true).Unlocked = true;
             int temp1 = 0;
+            WelbeVel.IAP.Store.IAPStore.PlatformProductPurchased(strs[0]);
             switch (strs[0])
             {
                 case "25":

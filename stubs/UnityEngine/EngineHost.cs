@@ -135,7 +135,11 @@ namespace UnityEngine
             }
             try
             {
-                m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
+                // A message that returns IEnumerator (e.g. IEnumerator Start) runs as a coroutine.
+                if (m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg }) is System.Collections.IEnumerator routine)
+                {
+                    b.StartCoroutine(routine);
+                }
             }
             catch (TargetInvocationException e)
             {

@@ -14,9 +14,12 @@ namespace UnityEngine
 
     public sealed class Handheld
     {
-        // No device to shake.
+        // Host-only: no device to shake, so vibrations are counted.
+        public static int vibrations { get; private set; }
+
         public static void Vibrate()
         {
+            vibrations++;
         }
     }
 

@@ -93,12 +93,17 @@ namespace UnityEngine.SceneManagement
             return Later(() => Load(sceneName, mode));
         }
 
+        // As in Unity, the scene is unloading from the call on: isLoaded is false before it is gone.
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
+            SceneRecord scene = scenes.Find(s => s.name == sceneName && s.loaded);
+            if (scene != null)
+            {
+                scene.loaded = false;
+            }
             return Later(() =>
             {
-                SceneRecord scene = scenes.Find(s => s.name == sceneName);
-                if (scene != null)
+                if (scene != null && scenes.Contains(scene))
                 {
                     Close(scene);
                     if (active == scene && scenes.Count > 0)

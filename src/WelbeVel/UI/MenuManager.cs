@@ -279,7 +279,7 @@ namespace WelbeVel.UI
                 menuSettings = new MenuSettings();
             if (id != "MainMenu" || id != "Upgrades")
             {
-                GameObject.Find("InfoBTN").gameObject.SetActive(false);
+                GameObject.Find("InfoBTN")?.SetActive(false);
             }
             else
             {

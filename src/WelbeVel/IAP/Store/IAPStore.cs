@@ -39,6 +39,20 @@ namespace WelbeVel.IAP.Store
         }
 
         /// <summary>
+        /// An answer of the SDK (UnityCallSDK.SDKCallU3D) by its own id: the catalogue product of
+        /// the scene's store whose GlobalPlatformId is that purchase id, if any, is purchased.
+        /// </summary>
+        public static void PlatformProductPurchased(string platformId)
+        {
+            IAPStore store = FindObjectOfType<IAPStore>();
+            IAPProduct product = store != null ? store.IAPInfo.Products.Find(p => p != null && p.GlobalPlatformId == platformId) : null;
+            if (product != null)
+            {
+                store.ProductPurchased(product.ID);
+            }
+        }
+
+        /// <summary>
         /// The payment for productId went through: the product is granted and marked owned.
         /// </summary>
         public void ProductPurchased(string productId)

@@ -393,6 +393,12 @@ namespace WelbeVel.IAP.UI
             {
                 SetButtonState(!IAPProduct.IsPurchased);
             }
+
+            // The once-only gift (SDK answer 51) stays taken in later sessions.
+            if (ProductId == "Hardcurrency1" && PlayerPrefs.GetInt("Once") == 1)
+            {
+                button.Interactable = false;
+            }
         }
 
         protected override void OnDisable()

@@ -1,0 +1,437 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using WelbeVel;
+using WelbeVel.Garage;
+using WelbeVel.IAP.Store;
+using WelbeVel.IAP.UI;
+using WelbeVel.LoadingScreen;
+using WelbeVel.SpinTheWheel;
+using WelbeVel.UI;
+
+// The first scene, "GUI", as Unity would load it: the managers kept through scene loads, then the
+// menu canvas with the names and paths the game's code looks up. Objects whose scripts read their
+// inspector fields in Awake or OnEnable are built inactive and switched on once filled in.
+public static class FirstScene
+{
+    public static void Build()
+    {
+        BuildManagers();
+        BuildMenus();
+    }
+
+    public static void BuildManagers()
+    {
+        var managers = Add("Managers");
+        managers.AddComponent<DontDestroyOnLoad>();
+        managers.AddComponent<Account>();
+        Content(managers.AddComponent<Database>());
+        managers.AddComponent<LevelManager>();
+        managers.AddComponent<LoadInScenes>();
+        managers.AddComponent<UnityCallSDK>();
+
+        var dialog = Add("DialogMgr").AddComponent<DialogMgr>();
+        dialog.dialog = Add("Dialog", dialog.transform, false);
+        dialog.text = Label("Text", dialog.dialog.transform);
+        var mask = Add("MaskMgr").AddComponent<MaskMgr>();
+        mask.mask = Add("Mask", mask.transform, false);
+
+        var loading = Add("LoadingScreen");
+        loading.AddComponent<DontDestroyOnLoad>();
+        var screen = loading.AddComponent<LoadingScreen>();
+        screen.Content = Add("Content", loading.transform, false);
+        var bar = loading.AddComponent<ProgressBar>();
+        bar.Bar = Add("Bar", screen.Content.transform).AddComponent<Image>();
+        bar.Text = Label("Percent", screen.Content.transform);
+        loading.AddComponent<StartFakeLoading>();
+    }
+
+    // The game's content, assets in Unity: 29 missions, two commanders, two tanks with their armour
+    // upgrades, and the garage's item; the prefabs wait inactive under the Database.
+    static void Content(Database db)
+    {
+        var prefabs = Add("Prefabs", db.transform, false);
+        for (int i = 1; i <= 29; i++)
+        {
+            db.Missions.Add(new MissionDataObject { name = "Mission" + i.ToString("00"), SubTitle = "Mission " + i, EasyMoneyReward = 100 * i, EasyGoldReward = 1, MediumMoneyReward = 150 * i, MediumGoldReward = 2, HardMoneyReward = 200 * i, HardGoldReward = 3 });
+        }
+        db.Commanders.Add(new CommanderDataObject { Name = "Ace", Rank = 1, PrimaryGun = 0.2f });
+        db.Commanders.Add(new CommanderDataObject { Name = "Bishop", Rank = 3, Armor = 0.4f, Locked = true, SoftCurrency = 1000, HardCurrency = 20 });
+        foreach ((string id, int price) in new[] { ("Russian_T34_76", 0), ("German_Tiger", 5000) })
+        {
+            var prices = new List<PlayerShipData.UpgradeCurrency>();
+            for (int level = 1; level <= 5; level++)
+            {
+                prices.Add(new PlayerShipData.UpgradeCurrency { Currency = level < 5 ? 100 * level : 10, CurrencyType = level < 5 ? CurrencyType.SoftCurrency : CurrencyType.HardCurrency });
+            }
+            var armor = new PlayerShipData.UpgradeInfo { UpgradeSlot = UpgradeSlotType.Armor, BaseValue = 10, MaxValue = 60, UpgradeCurrencys = prices.ToArray() };
+            var tank = Add(id, prefabs.transform).AddComponent<ShipObject>();
+            tank.ShipData = new PlayerShipData { name = id, UIFriendlyName = id, SoftCurrency = price, UpgradeItems = new[] { armor } };
+            db.Tanks.Add(new Database.Tank { ID = id, Prefab = tank.gameObject, ShopItem = true });
+        }
+        Add("ShopItem", prefabs.transform).AddComponent<GaragePlayer>();
+    }
+
+    // The menu canvas; built again each time the GUI scene loads. The order of the menus counts:
+    // the MenuManager knows index 8 as the garage.
+    public static MenuManager BuildMenus()
+    {
+        var canvas = Add("MenuCanvas", null, false);
+        var manager = canvas.AddComponent<MenuManager>();
+        manager.StartupMenu = "MainMenu";
+        var menus = new List<MenuInfo>();
+        var header = Add("Header", canvas.transform);
+        Currency(Add("GoldBG", header.transform), CurrencyType.HardCurrency);
+        Currency(Add("CoinBG", header.transform), CurrencyType.SoftCurrency);
+
+        GameObject main = MainMenu(menus, canvas);
+        GameObject settings = Settings(menus, canvas);
+        MessageBoxes(menus, canvas);
+        Campaign(menus, canvas);
+        Store(menus, canvas, manager);
+        Commanders(menus, canvas);
+        Garage(menus, canvas);
+        Wheels(menus, canvas, main.transform.Find("DailySpinBTN").GetComponent<SpinWheelNotification>());
+        DailyMissions(menus, canvas);
+        Rate(canvas, main);
+
+        manager.Menus = menus.ToArray();
+        canvas.SetActive(true);
+        // Unity wakes what the scene holds active before the MenuManager hides its menus, so an
+        // effect registers with its menu; the MenuManager here woke first.
+        settings.SetActive(true);
+        settings.SetActive(false);
+        return manager;
+    }
+
+    // 0: the main menu.
+    static GameObject MainMenu(List<MenuInfo> menus, GameObject canvas)
+    {
+        var main = Menu(menus, "MainMenu", canvas);
+        Open(main, "PlayBTN", "GameModes");
+        Open(main, "SettingsBTN", "Settings");
+        Open(main, "GarageBTN", "Upgrades");
+        Open(main, "CommandersBTN", "Commanders");
+        var spinBadge = Open(main, "DailySpinBTN", "DailySpin").AddComponent<SpinWheelNotification>();
+        spinBadge.NotificationText = Label("Badge", spinBadge.transform);
+        Open(main, "StoreBTN", "IAP");
+        var owned = Add("OwnedInfo_OverlayMainMenu (1)", main.transform);
+        owned.AddComponent<OwnedShipPanel>().Arrow = Add("Arrow", owned.transform, false);
+        Button("InfoBTN", main.transform, () => owned.SetActive(true));
+        var strength = Add("StrengthenPanel", main.transform, false);
+        strength.AddComponent<StrengthPanel>().buttons = new[] { Add("OkBTN", strength.transform).AddComponent<Button>() };
+        main.AddComponent<GUICheckStrengthen>().strengthenPanel = strength;
+        return main;
+    }
+
+    // 1: controls settings, sliding in from below.
+    static GameObject Settings(List<MenuInfo> menus, GameObject canvas)
+    {
+        var settings = Menu(menus, "Settings", canvas);
+        var controls = settings.AddComponent<ControlsUI>();
+        controls.PaddelsButton = Button("PaddelsBTN", settings.transform);
+        controls.JoystickButton = Button("JoystickBTN", settings.transform);
+        controls.TiltButton = Button("TiltBTN", settings.transform);
+        controls.TouchButton = Button("TouchBTN", settings.transform);
+        controls.ToggleButton = Button("AutoAimBTN", settings.transform);
+        controls.ToggleButton.IsToggle = true;
+        var picker = Button("CameraBTN", settings.transform).gameObject.AddComponent<ControlPicker>();
+        picker.buttonText = Label("Text", picker.transform);
+        picker.GetComponent<UIButton>().onClick.AddListener(picker.SwitchControls);
+        Back(settings);
+        var slide = settings.AddComponent<MenuEffectLocation>();
+        slide.MenuId = "Settings";
+        slide.OpenEffect.Duration = slide.CloseEffect.Duration = slide.DisableEffect.Duration = 0.25f;
+        slide.CloseEffect.Coordinate = new Vector3(0, -1000, 0);
+        return settings;
+    }
+
+    // 2 and 3: the message boxes, one per MessageType.
+    static void MessageBoxes(List<MenuInfo> menus, GameObject canvas)
+    {
+        for (int i = 0; i < 2; i++)
+        {
+            var box = Menu(menus, i == 0 ? "MessageBox" : "MessageOkay", canvas).AddComponent<MessageMenu>();
+            box.MessageType = i == 0 ? MessageType.Default : MessageType.Okay;
+            box.TitelText = Label("Title", box.transform);
+            box.MessageText = Label("Message", box.transform);
+            box.ConformButton = Button("OkBTN", box.transform);
+            box.CancelButton = i == 0 ? Button("CancelBTN", box.transform) : null;
+        }
+    }
+
+    // 4: game modes: the campaign, endless mode and the daily missions; 5: the campaign's
+    // missions, five episode pages of mission buttons, the difficulties and Start.
+    static void Campaign(List<MenuInfo> menus, GameObject canvas)
+    {
+        var modes = Menu(menus, "GameModes", canvas);
+        modes.AddComponent<GameModelsPanel>().Guide = Add("Guide", modes.transform, false);
+        Open(modes, "CampaignBTN", "Missions");
+        Button("EndlessBTN", modes.transform).gameObject.AddComponent<PlayEndless>();
+        Open(modes, "DailyBTN", "DailyMissions");
+        Back(modes);
+        var missions = Menu(menus, "Missions", canvas);
+        missions.AddComponent<MissionsPanel>().Arrow = Add("Arrow", missions.transform, false);
+        var pages = missions.AddComponent<UISwitchMenu>();
+        pages.Menus = new GameObject[5];
+        pages.PreviousButton = Button("PreviousBTN", missions.transform);
+        pages.NextButton = Button("NextBTN", missions.transform);
+        var list = missions.AddComponent<CanPlayMission>();
+        for (int i = 1; i <= 29; i++)
+        {
+            int page = i < 4 ? 0 : i < 25 ? (i + 3) / 7 : 4;
+            pages.Menus[page] = pages.Menus[page] ?? Add("Episode" + (page + 1), missions.transform);
+            var group = Add("Mission" + i, pages.Menus[page].transform).AddComponent<ButtonStateGroup>();
+            group.ActiveButton = Button("Active", group.transform, null, true);
+            group.InActiveButton = Button("Locked", group.transform, null, true);
+            group.SelectedButton = Button("Selected", group.transform, null, true);
+            list.buttons.Add(group);
+        }
+        var difficulty = list.DifficultyToggleGroup = Add("Difficulty", missions.transform).AddComponent<UIToggleGroup>();
+        difficulty.Toggles = new[] { Button("Normal", difficulty.transform), Button("Hard", difficulty.transform), Button("Veteran", difficulty.transform) };
+        list.HardButton = difficulty.Toggles[1];
+        list.VeteranButton = difficulty.Toggles[2];
+        list.HardLocked = Add("HardLocked", missions.transform);
+        list.VeteranLocked = Add("VeteranLocked", missions.transform);
+        Button("StartBTN", missions.transform, list.StartMission);
+        Back(missions);
+    }
+
+    // 6: the store: the once-only gift, VIP, gems, free gems by an ad, the starter packs' texts.
+    static void Store(List<MenuInfo> menus, GameObject canvas, MenuManager manager)
+    {
+        var store = Menu(menus, "IAP", canvas);
+        store.AddComponent<IAPStore>();
+        foreach (string id in new[] { "HardCurrency1", "Hardcurrency2", "Hardcurrency3" })
+        {
+            var frame = Add("IAP_frame", Add(id, store.transform).transform);
+            frame.AddComponent<UIButton>();
+            frame.AddComponent<IAPButtonDefault>().ProductId = id.Replace("HardCurrency", "Hardcurrency");
+            Add("BTN_frame", frame.transform);
+        }
+        Button("FreeGemsBTN", store.transform, () => SingleData<UnityCallSDK>.Instance.Diamon_Free());
+        manager.startpakage1 = Label("StarterPack1", store.transform);
+        manager.startpackage2 = Label("StarterPack2", store.transform);
+        manager.startpakage3 = Label("StarterPack3", store.transform);
+        Back(store);
+    }
+
+    // 7: the commanders, a card each, and the current one.
+    static void Commanders(List<MenuInfo> menus, GameObject canvas)
+    {
+        var commanders = Menu(menus, "Commanders", canvas);
+        for (int i = 0; i < 2; i++)
+        {
+            var card = Add("Commander" + i, commanders.transform).AddComponent<CommanderUI>();
+            card.index = i;
+            card.Name = Label("Name", card.transform);
+            card.Selected = Add("Selected", card.transform).AddComponent<Image>();
+            card.HardCurrencyButton = Button("GoldBTN", card.transform, null, true);
+            card.SoftCurrencyButton = Button("CashBTN", card.transform, null, true);
+            card.SelectButton = Button("SelectBTN", card.transform);
+        }
+        var current = Add("CurrentCommander", commanders.transform).AddComponent<CurrentCommanderUI>();
+        current.Name = Label("Name", current.transform);
+        Back(commanders);
+    }
+
+    // 8: the garage: the ships, the current one, the armour upgrade and the nudge towards a ship
+    // the player can afford; on opening, the MenuManager shows the first "InfoBTN" and hides child 1.
+    static void Garage(List<MenuInfo> menus, GameObject canvas)
+    {
+        var upgrades = Menu(menus, "Upgrades", canvas);
+        Button("InfoBTN", upgrades.transform);
+        Add("Hint", upgrades.transform);
+        var garage = Add("Garage", upgrades.transform).AddComponent<GarageMenu>();
+        garage.Name = "Shop";
+        garage.ShopItem = Singleton<Database>.Instance.transform.Find("Prefabs/ShopItem").GetComponent<GaragePlayer>();
+        garage.PreviousButton = Button("PreviousBTN", garage.transform);
+        garage.NextButton = Button("NextBTN", garage.transform);
+        var ship = Add("CurrentShip", upgrades.transform).AddComponent<CurrentShipUI>();
+        ship.GarageMenu = garage;
+        ship.NameTexts = new[] { Label("Name", ship.transform) };
+        var slots = Add("UpgradeMenu", upgrades.transform).AddComponent<UISwitchMenu>();
+        var armor = Add("Armor", slots.transform).AddComponent<UpgradeItemUI>();
+        slots.Menus = new[] { armor.gameObject };
+        armor.SlotType = UpgradeSlotType.Armor;
+        armor.GarageMenu = garage;
+        armor.UIToggleGroup = slots.gameObject.AddComponent<UIToggleGroup>();
+        armor.ShipStatsUI = Add("ShipStats", slots.transform).AddComponent<ShipStatsUI>();
+        armor.ShipStatsUI.ValueText = Label("Value", armor.ShipStatsUI.transform);
+        armor.UpradeButton = Button("UpgradeBTN", armor.transform, null, true);
+        armor.UpgradeButtonAds = Button("UpgradeAdsBTN", armor.transform, armor.OnClickAds).gameObject;
+        armor.UpgradeBarImages = new Image[5];
+        for (int i = 0; i < 5; i++)
+        {
+            armor.UpgradeBarImages[i] = Add("Bar" + i, armor.transform).AddComponent<Image>();
+        }
+        var upgradeButtons = Add("Buttons", armor.transform).AddComponent<UpgradeBTN>();
+        upgradeButtons.button = armor.UpradeButton.gameObject;
+        upgradeButtons.buttonAds = armor.UpgradeButtonAds;
+        var layout = Add("UnlockMessage", upgrades.transform).AddComponent<UnlockMessageLayout>();
+        var tab = Add("Tab", layout.transform, false);
+        Set(layout, "tab", tab);
+        Set(layout, "text_description", Label("Description", tab.transform));
+        Set(layout, "bt_cancel", Button("CancelBTN", tab.transform));
+        Set(layout, "bt_checkout", Button("CheckoutBTN", tab.transform));
+        Set(layout, "bt_close", Button("CloseBTN", tab.transform));
+        var nudge = Add("UnlockMessages", upgrades.transform).AddComponent<UnlockMessageManager>();
+        Set(nudge, "shopItem", garage.ShopItem.gameObject);
+        Set(nudge, "messageTab", layout);
+        Set(nudge, "inMenu", true);
+        Set(nudge, "garageMenu", garage);
+        Set(nudge, "useSoftCurreny", true);
+        Back(upgrades);
+    }
+
+    // 9: the wheels: the daily free one (a spin for a video too) and the paid one; the main menu's
+    // badge counts the free spins.
+    static void Wheels(List<MenuInfo> menus, GameObject canvas, SpinWheelNotification spinBadge)
+    {
+        var wheels = Menu(menus, "DailySpin", canvas);
+        var free = Wheel<DailySpin>(wheels, "FreeWheel", "SpinBTN");
+        spinBadge.SpinTheWheelObject = free;
+        var video = Button("VideoSpinBTN", wheels.transform).gameObject.AddComponent<VideoAdFreeSpinButton>();
+        video.SpinTheWheelObject = free;
+        var paid = Wheel<PaidSpin>(wheels, "DailySpinDouble", "SpinButtonActive");
+        Label("SpinsLeft", Add("DailySpinsSign", paid.Wheel).transform);
+        foreach (int amount in new[] { 1, 3, 5 })
+        {
+            Button("Buy" + amount + "BTN", paid.transform, () => paid.BuySpins(amount));
+        }
+        Back(wheels);
+    }
+
+    // 10: the daily missions: two slots, each with its texts, rerolls and start.
+    static void DailyMissions(List<MenuInfo> menus, GameObject canvas)
+    {
+        var daily = Menu(menus, "DailyMissions", canvas).AddComponent<DailyMissionsHandler>();
+        daily.missions = Singleton<Database>.Instance.Missions.ToArray();
+        daily.timers = new[] { Label("Timer", daily.transform) };
+        daily.refreshText = Add("RefreshText", daily.transform, false);
+        daily.missionsCompletedText = Add("AllDoneText", daily.transform, false);
+        daily.DescriptionComponentsMission1 = Slot(daily, 1, daily.RefreshMission1, daily.StartMission1, out daily.mission1Deactive, out Text rerolls1);
+        daily.DescriptionComponentsMission2 = Slot(daily, 2, daily.RefreshMission2, daily.StartMission2, out daily.mission2Deactive, out Text rerolls2);
+        daily.rerollObj = new[] { rerolls1.transform.parent.gameObject, rerolls2.transform.parent.gameObject };
+        daily.rerollCounters = new[] { rerolls1, rerolls2 };
+        Back(daily.gameObject);
+    }
+
+    // The rate prompt over every menu, and the main menu's button that brings it back.
+    static void Rate(GameObject canvas, GameObject main)
+    {
+        var rate = Add("RateScreen", canvas.transform).AddComponent<RateScreen>();
+        rate.Screen = Add("RatePopup", rate.transform, false);
+        Button("RateNowBTN", rate.Screen.transform, rate.Rate);
+        Button("NotNowBTN", rate.Screen.transform, rate.NotNow);
+        rate.RateButton = Button("RateBTN", main.transform, () => rate.Screen.SetActive(true)).gameObject;
+        rate.RateButton.SetActive(false);
+    }
+
+    static GameObject Add(string name, Transform parent = null, bool active = true)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        go.SetActive(active);
+        return go;
+    }
+
+    static Text Label(string name, Transform parent)
+    {
+        return Add(name, parent).AddComponent<Text>();
+    }
+
+    // A button; with a label, its Text is a child "Text".
+    static UIButton Button(string name, Transform parent, UnityAction onClick = null, bool label = false)
+    {
+        var button = Add(name, parent).AddComponent<UIButton>();
+        if (onClick != null)
+        {
+            button.onClick.AddListener(onClick);
+        }
+        if (label)
+        {
+            button.Text = Label("Text", button.transform);
+        }
+        return button;
+    }
+
+    static GameObject Open(GameObject menu, string name, string menuId)
+    {
+        var button = Button(name, menu.transform).gameObject;
+        button.AddComponent<MenuButton>().MenuId = menuId;
+        return button;
+    }
+
+    static void Back(GameObject menu)
+    {
+        Button("BackBTN", menu.transform).gameObject.AddComponent<MenuButton>().Type = MenuButton.ButtonType.CloseCurrentMenu;
+    }
+
+    static void Currency(GameObject background, CurrencyType type)
+    {
+        var ui = Add("Value", background.transform).AddComponent<CurrencyUI>();
+        ui.Currency = type;
+        ui.CurrencyText = ui.gameObject.AddComponent<Text>();
+    }
+
+    static GameObject Menu(List<MenuInfo> menus, string id, GameObject canvas)
+    {
+        var rect = Add(id, canvas.transform);
+        menus.Add(new MenuInfo
+        {
+            Id = id,
+            Name = id,
+            menuOrder = -1,
+            MenuRect = (RectTransform)rect.transform,
+            MenuOpen = new UnityEvent(),
+            MenuDisable = new UnityEvent(),
+            MenuClosed = new UnityEvent()
+        });
+        return rect;
+    }
+
+    // A wheel with its spin button under "Wheel", a cash and a gold slot, the spin effect and the
+    // prize popup.
+    static T Wheel<T>(GameObject menu, string name, string spinButton) where T : DailySpin
+    {
+        var wheel = Add(name, menu.transform).AddComponent<T>();
+        wheel.Wheel = Add("Wheel", wheel.transform).transform;
+        wheel.SpinButton = Button(spinButton, wheel.Wheel);
+        var cash = Add("CashSlot", wheel.Wheel).AddComponent<SoftCurrencyWheelItem>();
+        cash.Amount = 500;
+        var gold = Add("GoldSlot", wheel.Wheel).AddComponent<HardCurrencyWheelItem>();
+        gold.Amount = 5;
+        wheel.WheelItems = new WheelItemBase[] { cash, gold };
+        wheel.SpinEffect = Add("SpinEffect", wheel.transform, false);
+        wheel.TextShakeEffect = Add("Prize", wheel.transform).AddComponent<TextShakeEffect>();
+        wheel.TextShakeEffect.Text = wheel.TextShakeEffect.gameObject.AddComponent<Text>();
+        return wheel;
+    }
+
+    // A daily mission slot "Slot<n>": its texts, the done cover, the reroll button with its count
+    // and the start button.
+    static DailyMissionsHandler.Descriptions Slot(DailyMissionsHandler daily, int n, UnityAction reroll, UnityAction start, out GameObject done, out Text rerolls)
+    {
+        var slot = Add("Slot" + n, daily.transform).transform;
+        done = Add("Done", slot, false);
+        rerolls = Label("Count", Button("RerollBTN", slot, reroll).transform);
+        Button("StartBTN", slot, start);
+        return new DailyMissionsHandler.Descriptions
+        {
+            missionName = Label("Name", slot),
+            missionDescription = Label("Description", slot),
+            missionOverview = Label("Overview", slot),
+            gold = Label("Gold", slot),
+            Money = Label("Money", slot)
+        };
+    }
+
+    // A private field the inspector sets ([SerializeField]).
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}
