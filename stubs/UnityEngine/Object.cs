@@ -217,6 +217,11 @@ namespace UnityEngine
                 }
                 return copy;
             }
+            // A UnityEvent is the copy's own; listeners added from code are not copied, as in Unity.
+            if (value is Events.UnityEventBase)
+            {
+                return Activator.CreateInstance(value.GetType());
+            }
             return value;
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement (the Unity engine is not rebuilt here): scenes are kept
 // by name and start empty; a host fills one by handling sceneLoaded.
+using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -140,7 +141,17 @@ namespace UnityEngine.SceneManagement
             loading = scene;
             try
             {
+                // Scripts of the scene that the host creates while handling the event are awake
+                // before it ends in Unity, so they hear it too.
+                Delegate[] heard = sceneLoaded?.GetInvocationList() ?? new Delegate[0];
                 sceneLoaded?.Invoke(new Scene { record = scene }, mode);
+                foreach (Delegate late in sceneLoaded?.GetInvocationList() ?? new Delegate[0])
+                {
+                    if (Array.IndexOf(heard, late) < 0)
+                    {
+                        ((UnityAction<Scene, LoadSceneMode>)late)(new Scene { record = scene }, mode);
+                    }
+                }
             }
             finally
             {
