@@ -45,12 +45,6 @@ namespace BehaviorDesigner.Runtime
         {
             variables[name] = sharedVariable;
         }
-
-        // For hosts: the variable set under name, or null.
-        public SharedVariable GetVariable(string name)
-        {
-            return variables.TryGetValue(name, out SharedVariable variable) ? variable : null;
-        }
     }
 
     public abstract class Behavior : MonoBehaviour

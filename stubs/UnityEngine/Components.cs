@@ -49,9 +49,7 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => values[name] = value;
         public void SetVector(string name, Vector4 value) => values[name] = value;
 
-        // Host-side readers of what the scripts set.
-        public float GetFloat(string name) => values.TryGetValue(name, out object v) ? (float)v : 0f;
-        public Color GetColor(string name) => values.TryGetValue(name, out object v) ? (Color)v : default;
+        // Host-side reader of what the scripts set.
         public Vector4 GetVector(string name) => values.TryGetValue(name, out object v) ? (Vector4)v : default;
     }
 
