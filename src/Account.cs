@@ -127,7 +127,10 @@ public class Account : Singleton<Account>
 
     public void AccountChanged()
     {
-        OnChanged?.Invoke();
+        if (OnChanged != null)
+        {
+            OnChanged();
+        }
     }
 
     /// <summary>

@@ -18,61 +18,91 @@ public static class EventManager
     public static event GenericDelegate<int> OnSetCampaign;
     public static void SetCampain(int value)
     {
-        OnSetCampaign?.Invoke(value);
+        if (OnSetCampaign != null)
+        {
+            OnSetCampaign(value);
+        }
     }
 
     public static event GenericDelegate<int> OnSetMission;
     public static void SetMission(int value)
     {
-        OnSetMission?.Invoke(value);
+        if (OnSetMission != null)
+        {
+            OnSetMission(value);
+        }
     }
 
     public static event GenericDelegate<int> OnSetSpecialMission;
     public static void SetSpecialMission(int value)
     {
-        OnSetSpecialMission?.Invoke(value);
+        if (OnSetSpecialMission != null)
+        {
+            OnSetSpecialMission(value);
+        }
     }
 
     public static event GenericDelegate<SharedInt> OnSetDifficulty;
     public static void SetDifficulty(SharedInt value)
     {
-        OnSetDifficulty?.Invoke(value);
+        if (OnSetDifficulty != null)
+        {
+            OnSetDifficulty(value);
+        }
     }
 
     public static event Event OnLoadNextMission;
     public static void LoadNextMission()
     {
-        OnLoadNextMission?.Invoke();
+        if (OnLoadNextMission != null)
+        {
+            OnLoadNextMission();
+        }
     }
 
     public static event Event OnRestartMission;
     public static void RestartMission()
     {
-        OnRestartMission?.Invoke();
+        if (OnRestartMission != null)
+        {
+            OnRestartMission();
+        }
     }
 
     public static event Event OnRestartEndless;
     public static void RestartEndless()
     {
-        OnRestartEndless?.Invoke();
+        if (OnRestartEndless != null)
+        {
+            OnRestartEndless();
+        }
     }
 
     public static event Event OnLoadMenu;
     public static void LoadMenu()
     {
-        OnLoadMenu?.Invoke();
+        if (OnLoadMenu != null)
+        {
+            OnLoadMenu();
+        }
     }
 
     public static event Event OnMissionComplete;
     public static void MissionComplete()
     {
-        OnMissionComplete?.Invoke();
+        if (OnMissionComplete != null)
+        {
+            OnMissionComplete();
+        }
     }
 
     public static event Event OnDifficultyCompleted;
     public static void DifficultyCompleted()
     {
-        OnDifficultyCompleted?.Invoke();
+        if (OnDifficultyCompleted != null)
+        {
+            OnDifficultyCompleted();
+        }
     }
 
     /// <summary>
@@ -87,13 +117,19 @@ public static class EventManager
     public static event ObjectiveTimeLimitDelegate OnSetObjectiveTimeLimit;
     public static void SetObjectiveTimeLimit(float timeLimit, float remainingTime, string objectiveDescription)
     {
-        OnSetObjectiveTimeLimit?.Invoke(timeLimit, remainingTime, objectiveDescription);
+        if (OnSetObjectiveTimeLimit != null)
+        {
+            OnSetObjectiveTimeLimit(timeLimit, remainingTime, objectiveDescription);
+        }
     }
 
     public static event Event OnHideObjectiveTimeLimit;
     public static void HideObjectiveTimeLimit()
     {
-        OnHideObjectiveTimeLimit?.Invoke();
+        if (OnHideObjectiveTimeLimit != null)
+        {
+            OnHideObjectiveTimeLimit();
+        }
     }
     #endregion
 
@@ -101,61 +137,91 @@ public static class EventManager
     public static event GenericDelegate<Transform> OnRegisterPlayer;
     public static void RegisterPlayer(Transform player)
     {
-        OnRegisterPlayer?.Invoke(player);
+        if (OnRegisterPlayer != null)
+        {
+            OnRegisterPlayer(player);
+        }
     }
 
     public static event Event OnPlayerKilled;
     public static void PlayerKilled()
     {
-        OnPlayerKilled?.Invoke();
+        if (OnPlayerKilled != null)
+        {
+            OnPlayerKilled();
+        }
     }
 
     public static event GenericDelegate<Transform> OnEnemyKilled;
     public static void EnemyKilled(Transform item)
     {
-        OnEnemyKilled?.Invoke(item);
+        if (OnEnemyKilled != null)
+        {
+            OnEnemyKilled(item);
+        }
     }
 
     public static event GenericDelegate<Transform> OnAllyKilled;
     public static void AllyKilled(Transform item)
     {
-        OnAllyKilled?.Invoke(item);
+        if (OnAllyKilled != null)
+        {
+            OnAllyKilled(item);
+        }
     }
 
     public static event Event OnEmergencyRepairShip;
     public static void EmergencyRepairShip()
     {
-        OnEmergencyRepairShip?.Invoke();
+        if (OnEmergencyRepairShip != null)
+        {
+            OnEmergencyRepairShip();
+        }
     }
 
     public static event GenericDelegate<float> OnGunsFired;
     public static void GunsFired(float intensity)
     {
-        OnGunsFired?.Invoke(intensity);
+        if (OnGunsFired != null)
+        {
+            OnGunsFired(intensity);
+        }
     }
 
     public static event GenericDelegate<PickupType, float> OnPickup;
     public static void Pickup(PickupType type, float amount)
     {
-        OnPickup?.Invoke(type, amount);
+        if (OnPickup != null)
+        {
+            OnPickup(type, amount);
+        }
     }
 
     public static event GenericDelegate<Vector3> OnDropPickup;
     public static void DropPickup(Vector3 position)
     {
-        OnDropPickup?.Invoke(position);
+        if (OnDropPickup != null)
+        {
+            OnDropPickup(position);
+        }
     }
 
     public static event GenericDelegate<SpecialType, int> OnSpecialClick;
     public static void SpecialClicked(SpecialType type, int amount)
     {
-        OnSpecialClick?.Invoke(type, amount);
+        if (OnSpecialClick != null)
+        {
+            OnSpecialClick(type, amount);
+        }
     }
 
     public static event GenericDelegate<SpecialType, int> OnSpecialUsed;
     public static void SpecialUsed(SpecialType type, int amount)
     {
-        OnSpecialUsed?.Invoke(type, amount);
+        if (OnSpecialUsed != null)
+        {
+            OnSpecialUsed(type, amount);
+        }
     }
     #endregion
 
@@ -172,7 +238,10 @@ public static class EventManager
     public static event GenericDelegate<GameObject> OnDespawnProjectile;
     public static void DespawnProjectile(GameObject item)
     {
-        OnDespawnProjectile?.Invoke(item);
+        if (OnDespawnProjectile != null)
+        {
+            OnDespawnProjectile(item);
+        }
     }
 
     public static event GenericReturnDelegate<GameObject, GameObject> OnRequestEnemy;
@@ -184,7 +253,10 @@ public static class EventManager
     public static event GenericDelegate<Transform> OnShipRecycle;
     public static void ShipRecycle(Transform item)
     {
-        OnShipRecycle?.Invoke(item);
+        if (OnShipRecycle != null)
+        {
+            OnShipRecycle(item);
+        }
     }
     #endregion
 
@@ -192,31 +264,46 @@ public static class EventManager
     public static event GenericDelegate<int> OnWaveStart;
     public static void WaveStart(int wave)
     {
-        OnWaveStart?.Invoke(wave);
+        if (OnWaveStart != null)
+        {
+            OnWaveStart(wave);
+        }
     }
 
     public static event GenericDelegate<int> OnWaveClear;
     public static void WaveClear(int wave)
     {
-        OnWaveClear?.Invoke(wave);
+        if (OnWaveClear != null)
+        {
+            OnWaveClear(wave);
+        }
     }
 
     public static event GenericDelegate<int> OnWaveFailed;
     public static void WaveFailed(int wave)
     {
-        OnWaveFailed?.Invoke(wave);
+        if (OnWaveFailed != null)
+        {
+            OnWaveFailed(wave);
+        }
     }
 
     public static event Event OnWaveClearAnimationFinished;
     public static void WaveClearAnimationFinished()
     {
-        OnWaveClearAnimationFinished?.Invoke();
+        if (OnWaveClearAnimationFinished != null)
+        {
+            OnWaveClearAnimationFinished();
+        }
     }
 
     public static event Event OnWaveFailAnimationFinished;
     public static void WaveFailAnimationFinished()
     {
-        OnWaveFailAnimationFinished?.Invoke();
+        if (OnWaveFailAnimationFinished != null)
+        {
+            OnWaveFailAnimationFinished();
+        }
     }
     #endregion
 
@@ -228,7 +315,10 @@ public static class EventManager
     public static void SetCameraControl(int control)
     {
         Singleton<Account>.Instance.RotateControls = (ControlType)control;
-        OnSetCameraControl?.Invoke(control);
+        if (OnSetCameraControl != null)
+        {
+            OnSetCameraControl(control);
+        }
     }
 
     /// <summary>
@@ -243,31 +333,46 @@ public static class EventManager
     public static void SetMovementControl(int control)
     {
         Singleton<Account>.Instance.MovementControls = (ThrottleType)control;
-        OnSetMovementControl?.Invoke(control);
+        if (OnSetMovementControl != null)
+        {
+            OnSetMovementControl(control);
+        }
     }
 
     public static event GenericDelegate<bool> OnToggleTargeting;
     public static void ToggleTargeting(bool value)
     {
-        OnToggleTargeting?.Invoke(value);
+        if (OnToggleTargeting != null)
+        {
+            OnToggleTargeting(value);
+        }
     }
 
     public static event GenericDelegate<float> OnUpdateSteeringInput;
     public static void UpdateSteeringInput(float value)
     {
-        OnUpdateSteeringInput?.Invoke(value);
+        if (OnUpdateSteeringInput != null)
+        {
+            OnUpdateSteeringInput(value);
+        }
     }
 
     public static event GenericDelegate<float> OnUpdateThrottleInput;
     public static void UpdateThrottleInput(float value)
     {
-        OnUpdateThrottleInput?.Invoke(value);
+        if (OnUpdateThrottleInput != null)
+        {
+            OnUpdateThrottleInput(value);
+        }
     }
 
     public static event Event OnZoomInput;
     public static void ZoomInput()
     {
-        OnZoomInput?.Invoke();
+        if (OnZoomInput != null)
+        {
+            OnZoomInput();
+        }
     }
     #endregion
 }

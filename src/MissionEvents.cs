@@ -5,7 +5,6 @@
 public static class MissionEvents
 {
     public delegate void Event();
-    public delegate void GenericDelegate<T>(T item);
 
     /// <summary>
     /// Set by SkipMission; the finish screen reads it when paying out, and each mission starts
@@ -37,66 +36,93 @@ public static class MissionEvents
     public static void MissionBegin()
     {
         Skipped = false;
-        OnMissionBegin?.Invoke();
+        if (OnMissionBegin != null)
+        {
+            OnMissionBegin();
+        }
     }
 
     public static event Event OnNewObjectiveBegin;
     public static void NewObjectiveBegin()
     {
-        OnNewObjectiveBegin?.Invoke();
+        if (OnNewObjectiveBegin != null)
+        {
+            OnNewObjectiveBegin();
+        }
     }
 
     public static event Event OnObjectiveComplete;
     public static void ObjectiveComplete()
     {
-        OnObjectiveComplete?.Invoke();
+        if (OnObjectiveComplete != null)
+        {
+            OnObjectiveComplete();
+        }
     }
 
     public static event Event OnMissionComplete;
     public static void MissionComplete()
     {
-        OnMissionComplete?.Invoke();
+        if (OnMissionComplete != null)
+        {
+            OnMissionComplete();
+        }
     }
 
     /// <summary>
-    /// Hands the registered data to the finish screen's handler, then raises OnMissionComplete as
-    /// for any mission.
+    /// A special mission completes as any mission does: its finish screen reads SpecialMissionData.
     /// </summary>
-    public static event GenericDelegate<SpecialMission.MissionData> OnSpecialMissionComplete;
     public static void SpecialMissionComplete()
     {
-        OnSpecialMissionComplete?.Invoke(SpecialMissionData);
-        OnMissionComplete?.Invoke();
+        if (OnMissionComplete != null)
+        {
+            OnMissionComplete();
+        }
     }
 
     public static event Event OnMissionFail;
     public static void MissionFail()
     {
-        OnMissionFail?.Invoke();
+        if (OnMissionFail != null)
+        {
+            OnMissionFail();
+        }
     }
 
     public static event Event OnExternalCompleteMission;
     public static void ExternalCompleteMission()
     {
-        OnExternalCompleteMission?.Invoke();
+        if (OnExternalCompleteMission != null)
+        {
+            OnExternalCompleteMission();
+        }
     }
 
     public static event Event OnExternalFailMission;
     public static void ExternalFailMission()
     {
-        OnExternalFailMission?.Invoke();
+        if (OnExternalFailMission != null)
+        {
+            OnExternalFailMission();
+        }
     }
 
     public static event Event OnSkipMission;
     public static void SkipMission()
     {
         Skipped = true;
-        OnSkipMission?.Invoke();
+        if (OnSkipMission != null)
+        {
+            OnSkipMission();
+        }
     }
 
     public static event Event OnClearEnableGameObjectsCondition;
     public static void ClearEnableGameObjectsCondition()
     {
-        OnClearEnableGameObjectsCondition?.Invoke();
+        if (OnClearEnableGameObjectsCondition != null)
+        {
+            OnClearEnableGameObjectsCondition();
+        }
     }
 }

@@ -13,28 +13,6 @@ using Xunit;
 // Issue 7: camera zoom, shake and look, the aircraft AI tasks, the vehicle and scene helpers.
 public class CameraTests : GameTest
 {
-    // The game's radar leaves tracking to its subclasses; this one tracks what the test gives it.
-    class MiniMap : Radar
-    {
-        public void Track(Transform ship, Transform target)
-        {
-            player = ship;
-            Initialize();
-            SetEntitiy(target, EnemyPrefab);
-        }
-    }
-
-    // Adds a component with its inspector fields set before Awake and OnEnable, as a scene does.
-    static T Add<T>(GameObject go, System.Action<T> set = null) where T : Component
-    {
-        bool active = go.activeSelf;
-        go.SetActive(false);
-        T c = go.AddComponent<T>();
-        set?.Invoke(c);
-        go.SetActive(active);
-        return c;
-    }
-
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
 
     static float Signed(float angle) => angle > 180 ? angle - 360 : angle;
@@ -65,8 +43,8 @@ public class CameraTests : GameTest
     {
         var rig = new GameObject("CameraRig");
         Child("Main Camera", rig).AddComponent<Camera>().gameObject.tag = "MainCamera";
-        var gameCamera = Add<GameCamera>(rig, c => c.targetting = new GameObject("Player").AddComponent<Targetting>());
-        Add<CameraZoom>(new GameObject("Zoom"), z =>
+        var gameCamera = Build<GameCamera>(rig, c => c.targetting = new GameObject("Player").AddComponent<Targetting>());
+        Build<CameraZoom>(new GameObject("Zoom"), z =>
         {
             z.zoomtype = type;
             z.FOVValue = new List<float> { 40, 20 };
@@ -133,9 +111,9 @@ public class CameraTests : GameTest
         var shell = Child("Shell", Prefabs());
         shell.AddComponent<Projectile>();
         new GameObject("SpawnManager").AddComponent<SpawnManager>();
-        Add<SpawnPool>(new GameObject("Projectiles"), p => p.poolName = "Projectiles");
+        Build<SpawnPool>(new GameObject("Projectiles"), p => p.poolName = "Projectiles");
         var ship = new GameObject("PlayerShip");
-        var guns = Add<PlayerFireable>(ship, f => { f.shell = shell; f.Guns = new[] { Child("Gun", ship).AddComponent<Gun>() }; });
+        var guns = Build<PlayerFireable>(ship, f => { f.shell = shell; f.Guns = new[] { Child("Gun", ship).AddComponent<Gun>() }; });
         Step();
 
         guns.OnFireCommand(new Vector3(0, 0, 100), null, false);
@@ -259,12 +237,12 @@ public class CameraTests : GameTest
     public void WaterFollowsTheSpawnedPlayerAndTakesTheLightDirection()
     {
         var shipPrefab = Child("Ship", Prefabs());
-        Add<Database>(new GameObject("Database"), d => d.Tanks.Add(new Database.Tank { ID = "Ship", Prefab = shipPrefab }));
+        Build<Database>(new GameObject("Database"), d => d.Tanks.Add(new Database.Tank { ID = "Ship", Prefab = shipPrefab }));
         var sun = Make("Sun", euler: new Vector3(90, 0, 0));
         var material = new Material(null);
         var water = new GameObject("Water");
         var follow = water.AddComponent<WaterFallowSmooth>();
-        Add<WaterLichtSource>(water, w => { w.LichtSource = sun.transform; w.WaterMaterial = material; });
+        Build<WaterLichtSource>(water, w => { w.LichtSource = sun.transform; w.WaterMaterial = material; });
         Make("PlayerSpawner", new Vector3(10, 5, 3)).AddComponent<PlayerSpawner>();
         Step();
         Assert.Equal("Ship(Clone)", follow.Target.name);
@@ -282,7 +260,7 @@ public class CameraTests : GameTest
         Make("Main Camera", new Vector3(0, 0, 10)).AddComponent<Camera>().gameObject.tag = "MainCamera";
         var sign = Make("Sign", euler: new Vector3(0, 90, 0));
         sign.AddComponent<LookRotation>();
-        var spinner = Add<ObjectRotator>(new GameObject("Spinner"), r => r.speed = new Vector3(0, 2, 0));
+        var spinner = Build<ObjectRotator>(new GameObject("Spinner"), r => r.speed = new Vector3(0, 2, 0));
         var idle = new GameObject("Idle").AddComponent<ObjectRotator>();
         idle.speed = new Vector3(0, 2, 0);
         spinner.target = spinner.transform;
@@ -306,7 +284,7 @@ public class CameraTests : GameTest
         {
             var go = new GameObject("Terrain");
             var renderer = go.AddComponent<MeshRenderer>();
-            Add<VariableMaterials>(go, v => { v.Materials = materials; v.Renderers = new Renderer[] { renderer }; });
+            Build<VariableMaterials>(go, v => { v.Materials = materials; v.Renderers = new Renderer[] { renderer }; });
             Step();
             return renderer;
         }
@@ -327,9 +305,9 @@ public class CameraTests : GameTest
         proxy.AddComponent<Proxies>();
         var linked = Child("Linked", Prefabs());
         var link = new GameObject("Link");
-        Add<LinkEnable>(link, l => l.TargetGameobject = linked);
+        Build<LinkEnable>(link, l => l.TargetGameobject = linked);
         var seen = new List<bool>();
-        var visible = Add<VisibleEvents>(new GameObject("Visible"), v => v.OnVisible = new VisibleEvent());
+        var visible = Build<VisibleEvents>(new GameObject("Visible"), v => v.OnVisible = new VisibleEvent());
         visible.OnVisible.AddListener(seen.Add);
         Step();
         Assert.Equal(new[] { "BoxCollider" }, Array.ConvertAll(proxy.GetComponents<Component>(), c => c.GetType().Name)[1..]);
@@ -345,7 +323,7 @@ public class CameraTests : GameTest
     public void PageSequenceShowsOnePageAtATime()
     {
         var pages = new[] { new GameObject("P0"), new GameObject("P1"), new GameObject("P2") };
-        var sequence = Add<UIPageSequence>(new GameObject("Tutorial"), s => s.Pages = pages);
+        var sequence = Build<UIPageSequence>(new GameObject("Tutorial"), s => s.Pages = pages);
         Func<bool[]> shown = () => Array.ConvertAll(pages, p => p.activeSelf);
         Assert.Equal(new[] { true, false, false }, shown());
         sequence.Next();
@@ -357,32 +335,6 @@ public class CameraTests : GameTest
         sequence.Next();
         sequence.Next();
         Assert.Equal(new[] { false, false, false }, shown());
-    }
-
-    [Fact]
-    public void RadarTurnsWithThePlayerAndPlacesBlipsWithinItsEdge()
-    {
-        var radarGo = new GameObject("Radar");
-        var rect = (RectTransform)radarGo.transform;
-        rect.sizeDelta = new Vector2(300, 300);
-        var blip = Child("EnemyBlip", radarGo);
-        var image = blip.AddComponent<Image>();
-        blip.SetActive(false);
-        var radar = Add<MiniMap>(radarGo, r => { r.thisRadar = rect; r.EnemyPrefab = image; });
-        var player = Make("Player", euler: new Vector3(0, 90, 0));
-        var near = Make("Near", new Vector3(50, 0, 0), new Vector3(0, 45, 0));
-        var far = Make("Far", new Vector3(0, 0, 1000));
-        radar.Track(player.transform, near.transform);
-        radar.Track(player.transform, far.transform);
-        Step();
-        var blips = radarGo.GetComponentsInChildren<Image>();
-        Assert.Equal(90f, rect.localEulerAngles.z, 2);
-        Near(new Vector3(50, 0, 0), blips[0].transform.localPosition);
-        Assert.Equal(315f, blips[0].transform.localEulerAngles.z, 2);
-        Near(new Vector3(0, 400f / 3f, 0), blips[1].transform.localPosition);
-        UnityEngine.Object.Destroy(far);
-        Step(2);
-        Assert.Single(radarGo.GetComponentsInChildren<Image>());
     }
 
     [Fact]

@@ -10,7 +10,6 @@ using I2.Loc;
 using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
-using WelbeVel.Audio;
 using WelbeVel.Effects.Impl;
 using WelbeVel.Pool.Impl;
 using WelbeVel.UI;
@@ -76,7 +75,7 @@ public class CombatTests : GameTest, IDisposable
         Assert.Same(guns.transform, target.lastAttacker);
         Assert.Equal(new[] { "GunsFired 1" }, _events);
         Assert.Equal(flying.transform.position, GameObject.Find("ShellHit(Clone)").transform.position);
-        Assert.Same(shell.HitClip, AudioManager.Instance.Played.Single().Clip);
+        Assert.Same(shell.HitClip, AudioSource.Played.Single());
         Assert.False(pool.IsSpawned(flying.transform) || flying.gameObject.activeSelf);
     }
 
@@ -148,7 +147,7 @@ public class CombatTests : GameTest, IDisposable
         Assert.True(message.transform.localPosition.y > restY);
         Wait(0.2f);
         Assert.True(crate == null);
-        Assert.Same(crate.PickupSound, AudioManager.Instance.Played.Single().Clip);
+        Assert.Same(crate.PickupSound, AudioSource.Played.Single());
         Wait(3f);
         Assert.Equal((false, restY), (message.gameObject.activeSelf, message.transform.localPosition.y));
         ScriptLocalization.Terms["Daily Spins/Cash Reward"] = "Cash";
@@ -163,11 +162,11 @@ public class CombatTests : GameTest, IDisposable
         PlayerPrefsManager.SelectSceneIndex = 1;
         Account.Instance.SpecialPowerAmounts[SpecialType.Repair] = 2;
         var shown = new List<string>();
-        var powerUps = Scene<PowerUpsEvent>("PowerUps", e => (e.OnClick, e.OnUse) = (new PowerUpsEvent.SpecialUnityEvent(), new PowerUpsEvent.SpecialUnityEvent()));
+        var powerUps = Build<PowerUpsEvent>(Make("PowerUps"), e => (e.OnClick, e.OnUse) = (new PowerUpsEvent.SpecialUnityEvent(), new PowerUpsEvent.SpecialUnityEvent()));
         powerUps.OnClick.AddListener(t => shown.Add("clicked " + t));
         powerUps.OnUse.AddListener(t => shown.Add("used " + t));
         var health = Ship(null).gameObject.AddComponent<PlayerHealth>();
-        var notification = Scene<SpecialPowerNotification>("Notification", n => n.NotificationText = n.gameObject.AddComponent<Text>());
+        var notification = Build<SpecialPowerNotification>(Make("Notification"), n => n.NotificationText = n.gameObject.AddComponent<Text>());
         var powers = Buttons();
         health.TakeDamage(60);
         EngineHost.Click(powers.Specials[0].Button.gameObject);
@@ -252,7 +251,7 @@ public class CombatTests : GameTest, IDisposable
     [Fact]
     public void CarEffectsPlayPauseAndStopPooledEffectsById()
     {
-        var effects = Scene<CarEffects>("Car", car =>
+        var effects = Build<CarEffects>(Make("Car"), car =>
         {
             Set(car, "_collisionHit", Effect(car, "Hit", 1f));
             Set(car, "_exhaustSmokes", new EffectHandlerBase[] { Effect(car, "SmokeL", 0.5f), Effect(car, "SmokeR", 0.5f) });
@@ -282,13 +281,13 @@ public class CombatTests : GameTest, IDisposable
         var sparks = Prefab("Sparks").AddComponent<ParticleSystem>();
         music.gameObject.AddComponent<OnSpawnedExample>();
         sparks.gameObject.AddComponent<OnSpawnedExample>();
-        Scene<SpawnPool>("Audio", p =>
+        Build<SpawnPool>(Make("Audio"), p =>
         {
             var spawner = p.gameObject.AddComponent<ReallySimpleAudioSpawner>();
             (p.poolName, spawner.prefab, spawner.musicPrefab) = ("Audio", sfx, music);
         });
         var particles = Pool("Particles");
-        Scene<ParticleWaitTest>("ParticleWaitTest", t => (t.particlesPoolName, t.particleSystemPrefab) = ("Particles", sparks));
+        Build<ParticleWaitTest>(Make("ParticleWaitTest"), t => (t.particlesPoolName, t.particleSystemPrefab) = ("Particles", sparks));
         Func<string, int> live = name => Object.FindObjectsOfType<Transform>().Count(t => t.name == name + "(Clone)");
         string log = Log(() =>
         {
@@ -314,7 +313,7 @@ public class CombatTests : GameTest, IDisposable
         poolPrefab.poolName = "Audio";
         string log = Log(() =>
         {
-            Scene<DeleteAndCreateInSameFrame>("Samples", d =>
+            Build<DeleteAndCreateInSameFrame>(Make("Samples"), d =>
             {
                 d.poolPrefab = poolPrefab;
                 d.gameObject.AddComponent<OnCreatedDelegateExample>();
@@ -350,7 +349,7 @@ public class CombatTests : GameTest, IDisposable
         flying.DoSelfDestruct(); // a second despawn is ignored
         Assert.Equal(100f, bystander.CurrentHealth);
         Assert.NotNull(GameObject.Find("ShellMiss(Clone)"));
-        Assert.Same(shell.DestroyClip, AudioManager.Instance.Played.Single().Clip);
+        Assert.Same(shell.DestroyClip, AudioSource.Played.Single());
         Assert.False(pool.IsSpawned(flying.transform));
         Wait(2.1f);
         guns.OnFireCommand(new Vector3(0, 0, 100), null, false); // the same shell again, which hits nothing
@@ -426,24 +425,13 @@ public class CombatTests : GameTest, IDisposable
         return go;
     }
 
-    // A scene object whose inspector fields are set before it wakes, as a loaded scene's are.
-    static T Scene<T>(string name, Action<T> inspector) where T : Component
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        T component = go.AddComponent<T>();
-        inspector(component);
-        go.SetActive(true);
-        return component;
-    }
-
     GameObject Prefab(string name) => Make(name, _assets.transform);
 
     // A private inspector field ([SerializeField]).
     static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
-    static SpawnPool Pool(string name) => Scene<SpawnPool>(name + "Pool", p => p.poolName = name);
+    static SpawnPool Pool(string name) => Build<SpawnPool>(Make(name + "Pool"), p => p.poolName = name);
 
     // The level's pools and the spawner that answers the projectile requests.
     static SpawnPool Projectiles()
@@ -520,9 +508,9 @@ public class CombatTests : GameTest, IDisposable
     }
 
     static Text PickupText() =>
-        Scene<PickupMessage>("PickupMessage", m => m.Message = Make("Message", m.transform).AddComponent<Text>()).Message;
+        Build<PickupMessage>(Make("PickupMessage"), m => m.Message = Make("Message", m.transform).AddComponent<Text>()).Message;
 
-    static Text Dialog() => Scene<DialogMgr>("DialogMgr", d =>
+    static Text Dialog() => Build<DialogMgr>(Make("DialogMgr"), d =>
     {
         d.dialog = Make("Dialog", d.transform);
         d.text = Make("Text", d.dialog.transform).AddComponent<Text>();
@@ -532,7 +520,7 @@ public class CombatTests : GameTest, IDisposable
     static SpecialPowers Buttons()
     {
         Database.Instance.Tanks.Add(new Database.Tank { ID = "Tank" });
-        var powers = Scene<SpecialPowers>("SpecialPowers", p =>
+        var powers = Build<SpecialPowers>(Make("SpecialPowers"), p =>
         {
             foreach (SpecialType type in new[] { SpecialType.Repair, SpecialType.Flamethrower })
             {
@@ -547,7 +535,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     static PurchaseSpecialPower Purchase(SpecialType type, CurrencyType currency, int price) =>
-        Scene<UIButton>("Buy" + type, button =>
+        Build<UIButton>(Make("Buy" + type), button =>
         {
             var buy = button.gameObject.AddComponent<PurchaseSpecialPower>();
             (buy.SpecialType, buy.currencyType, buy.Price) = (type, currency, price);
@@ -555,7 +543,7 @@ public class CombatTests : GameTest, IDisposable
         }).GetComponent<PurchaseSpecialPower>();
 
     // The level's panel with the attack boost offer, whose button asks for the ad.
-    static GameUIPanel BoostPanel() => Scene<GameUIPanel>("GameUIPanel", p =>
+    static GameUIPanel BoostPanel() => Build<GameUIPanel>(Make("GameUIPanel"), p =>
     {
         p.airPenetrator = Make("AirPenetrator", p.transform);
         p.airPenetrator.AddComponent<UIButton>().onClick.AddListener(p.AirPenetratorAds);

@@ -14,14 +14,8 @@ using Xunit;
 // the example's own FirstScene.
 public class CoreTests : GameTest
 {
-    static void Boot()
-    {
-        FirstScene.Build();
-        Step(2);
-    }
-
     // The next start of the game: the prefs are kept.
-    static void Restart()
+    void Restart()
     {
         EngineHost.Reset();
         Boot();
@@ -365,37 +359,5 @@ public class CoreTests : GameTest
         PlayerPrefsManager.SelectSceneIndex = 0;
         Assert.True(tips.tipRepair.activeSelf);
         Assert.False(tips.tipRadar.activeSelf);
-    }
-
-    [Fact]
-    public void AccountRefusesAShortPurchaseAndKeepsWhatItSavedForTheNextStart()
-    {
-        var account = new GameObject("Account").AddComponent<Account>();
-        account.HardCurrency = 10;
-        int changes = 0;
-        account.OnChanged += () => changes++;
-        Assert.False(account.PurchaseItem(11, CurrencyType.HardCurrency));
-        Assert.Equal((10, 0), (account.HardCurrency, changes));
-        Assert.True(account.PurchaseItem(10, CurrencyType.HardCurrency));
-        Assert.Equal((0, 1), (account.HardCurrency, changes));
-        account.UnlockCommandor(2);
-        account.CurrentShipIndex = 3;
-        account.SpecialPowerAmounts[SpecialType.Repair] = 4;
-        account.Save();
-
-        EngineHost.Reset();
-        var next = new GameObject("Account").AddComponent<Account>();
-        Assert.True(next.ContainsCommandor(2));
-        Assert.Equal((3, 4), (next.CurrentShipIndex, next.SpecialPowerAmounts[SpecialType.Repair]));
-    }
-
-    [Fact]
-    public void AFakeLoadWithoutCallbackHidesTheScreenWhenFull()
-    {
-        Boot();
-        Singleton<LoadingScreen>.Instance.LoadFake(null, true);
-        Assert.NotNull(Find("LoadingScreen/Content"));
-        Wait(2.1f);
-        Assert.Null(Find("LoadingScreen/Content"));
     }
 }

@@ -36,7 +36,7 @@ public class EndlessTests : GameTest
         var loading = new GameObject("LoadingScreen");
         loading.AddComponent<DontDestroyOnLoad>();
         var content = Child("Content", loading, false);
-        Add<LoadingScreen>(loading, l => l.Content = content);
+        Build<LoadingScreen>(loading, l => l.Content = content);
         return content;
     }
 
@@ -46,17 +46,6 @@ public class EndlessTests : GameTest
         go.transform.SetParent(parent?.transform);
         go.SetActive(active);
         return go;
-    }
-
-    // Adds a component with its inspector fields set before Awake and OnEnable, as a scene does.
-    static T Add<T>(GameObject go, System.Action<T> set) where T : Component
-    {
-        bool active = go.activeSelf;
-        go.SetActive(false);
-        T c = go.AddComponent<T>();
-        set(c);
-        go.SetActive(active);
-        return c;
     }
 
     static GameObject Button(string name, GameObject parent, UnityEngine.Events.UnityAction onClick)
@@ -71,7 +60,7 @@ public class EndlessTests : GameTest
     static EndlessFinishUI FinishScreen(string name, GameObject canvas, MissionFinishUI.eFailType type)
     {
         var go = Child(name, canvas, false);
-        return Add<EndlessFinishUI>(go, f =>
+        return Build<EndlessFinishUI>(go, f =>
         {
             f.FailType = type;
             f.MissionRewardBar = Bar(go);
@@ -112,14 +101,14 @@ public class EndlessTests : GameTest
         enemy.AddComponent<EndlessAI>();
         var line = Child("ObjectiveLine", prefabs);
         line.AddComponent<Text>();
-        Add<Database>(new GameObject("Database"), d => d.Tanks.Add(new Database.Tank { ID = "Ship", Prefab = ship }));
+        Build<Database>(new GameObject("Database"), d => d.Tanks.Add(new Database.Tank { ID = "Ship", Prefab = ship }));
 
         new GameObject("GameStats").AddComponent<GameStats>();
         new GameObject("PlayerSpawner").AddComponent<PlayerSpawner>();
         var spawns = new GameObject("Spawns");
         Child("Spawn1", spawns).transform.position = new Vector3(200, 0, 0);
         Child("Spawn2", spawns).transform.position = new Vector3(0, 0, 300);
-        s.Manager = Add<EndlessManager>(new GameObject("EndlessManager"), m =>
+        s.Manager = Build<EndlessManager>(new GameObject("EndlessManager"), m =>
         {
             m.Enemies = new[]
             {
@@ -134,11 +123,11 @@ public class EndlessTests : GameTest
             m.EnemyPrefab = enemy;
         });
         s.Objectives = new GameObject("Objectives");
-        Add<MissionObjectiveUI>(s.Objectives, o => o.ObjectiveTextPrefab = line);
+        Build<MissionObjectiveUI>(s.Objectives, o => o.ObjectiveTextPrefab = line);
 
         s.ClearAnimation = Child("EndlessClearAnimation", null, false);
         s.FailAnimation = Child("EndlessFailAnimation", null, false);
-        s.Events = Add<EndlessEventsHandler>(new GameObject("EndlessEvents"), e =>
+        s.Events = Build<EndlessEventsHandler>(new GameObject("EndlessEvents"), e =>
         {
             e.EnableOnWaveEnd = e.DisableOnWaveClearAnimationFinished = new[] { s.ClearAnimation };
             e.EnableOnWaveFailed = e.DisableOnWaveFailedAnimationFinished = new[] { s.FailAnimation };
@@ -154,8 +143,8 @@ public class EndlessTests : GameTest
         s.End = FinishScreen("EndofEndless", canvas, MissionFinishUI.eFailType.End);
         s.DoubleReward = Button("DoubleReward", s.Complete.gameObject, s.Complete.DoubleRewardsAds);
         s.Continue = Button("Continue", s.Complete.gameObject, s.Manager.LoadNextWave);
-        Add<MenuButton>(s.Continue, b => { b.Type = MenuButton.ButtonType.CloseMenu; b.MenuId = "WaveComplete"; });
-        Add<MenuManager>(new GameObject("MenuManager"), m => m.Menus = new[] { Menu(hud), Menu(s.RepairMenu), Menu(s.Complete.gameObject), Menu(s.End.gameObject) });
+        Build<MenuButton>(s.Continue, b => { b.Type = MenuButton.ButtonType.CloseMenu; b.MenuId = "WaveComplete"; });
+        Build<MenuManager>(new GameObject("MenuManager"), m => m.Menus = new[] { Menu(hud), Menu(s.RepairMenu), Menu(s.Complete.gameObject), Menu(s.End.gameObject) });
         Step(2);
         return s;
     }

@@ -68,7 +68,7 @@ public class GarageTests : GameTest
     {
         SaveLevel("Alpha", Armor, 4);
         U3dPlugin.AdsAvailable = false;
-        DialogMgr dialog = Build<DialogMgr>("DialogMgr", d =>
+        DialogMgr dialog = Build<DialogMgr>(new GameObject("DialogMgr"), d =>
         {
             d.dialog = new GameObject("Dialog");
             d.text = d.dialog.AddComponent<Text>();
@@ -89,7 +89,7 @@ public class GarageTests : GameTest
     {
         PlayerPrefs.SetInt("CurrentShipIndex", 2);
         GarageMenu garage = Garage(Ship("Alpha"), Ship("Bravo", 500), Ship("Charlie"));
-        CurrentShipUI ui = Build<CurrentShipUI>("CurrentShip", c =>
+        CurrentShipUI ui = Build<CurrentShipUI>(new GameObject("CurrentShip"), c =>
         {
             c.GarageMenu = garage;
             c.NameTexts = new[] { Add<Text>("Name", c.transform) };
@@ -169,7 +169,7 @@ public class GarageTests : GameTest
         Account.Instance.SoftCurrency = 999;
         Account.Instance.HardCurrency = 25;
         CommanderUI card = Commanders();
-        CurrentCommanderUI current = Build<CurrentCommanderUI>("CurrentCommander", c => c.Name = Add<Text>("Name", c.transform));
+        CurrentCommanderUI current = Build<CurrentCommanderUI>(new GameObject("CurrentCommander"), c => c.Name = Add<Text>("Name", c.transform));
         Step();
         CommanderDataObject data = card.CommanderData;
         Assert.Equal("3", card.Rank.text);
@@ -194,17 +194,6 @@ public class GarageTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentCommandorIndex"));
         Assert.True(card.Selected.gameObject.activeSelf);
         Assert.Equal("Bishop", current.Name.text);
-    }
-
-    // Scene building: a root built inactive, its inspector fields set, then woken as a scene load does.
-    static T Build<T>(string name, Action<T> setup) where T : Component
-    {
-        var root = new GameObject(name);
-        root.SetActive(false);
-        T component = root.AddComponent<T>();
-        setup(component);
-        root.SetActive(true);
-        return component;
     }
 
     static T Add<T>(string name, Transform parent) where T : Component
@@ -262,7 +251,7 @@ public class GarageTests : GameTest
     GarageMenu Garage(params PlayerShipData[] ships)
     {
         Catalogue(ships);
-        return Build<GarageMenu>("Garage", g =>
+        return Build<GarageMenu>(new GameObject("Garage"), g =>
         {
             g.Name = "Shop";
             g.ShopItem = shopItem.GetComponent<GaragePlayer>();
@@ -275,7 +264,7 @@ public class GarageTests : GameTest
     static UpgradeItemUI[] Upgrades(GarageMenu garage, params UpgradeSlotType[] slots)
     {
         var pages = new UpgradeItemUI[slots.Length];
-        Build<UISwitchMenu>("UpgradeMenu", menu =>
+        Build<UISwitchMenu>(new GameObject("UpgradeMenu"), menu =>
         {
             menu.NextButton = Button("Next", menu.transform);
             var toggles = menu.gameObject.AddComponent<UIToggleGroup>();
@@ -308,7 +297,7 @@ public class GarageTests : GameTest
 
     static UnlockMessageLayout Layout()
     {
-        return Build<UnlockMessageLayout>("UnlockMessage", layout =>
+        return Build<UnlockMessageLayout>(new GameObject("UnlockMessage"), layout =>
         {
             var tab = new GameObject("Tab");
             tab.transform.SetParent(layout.transform);
@@ -326,7 +315,7 @@ public class GarageTests : GameTest
 
     UnlockMessageManager Nudge(GarageMenu garage, UnlockMessageLayout layout)
     {
-        return Build<UnlockMessageManager>("UnlockMessages", m =>
+        return Build<UnlockMessageManager>(new GameObject("UnlockMessages"), m =>
         {
             Set(m, "shopItem", shopItem);
             Set(m, "messageTab", layout);
@@ -346,7 +335,7 @@ public class GarageTests : GameTest
             Name = "Bishop", Rank = 3, PrimaryGun = 0.4f, Avatar = new Sprite(), AvatarBW = new Sprite(),
             Locked = true, SoftCurrency = 1000, HardCurrency = 20
         });
-        return Build<CommanderUI>("Commander1", card =>
+        return Build<CommanderUI>(new GameObject("Commander1"), card =>
         {
             card.index = 1;
             card.Rank = Add<Text>("Rank", card.transform);

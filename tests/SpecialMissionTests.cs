@@ -14,21 +14,8 @@ using Xunit;
 
 // Issue 5: special missions, daily missions, the shooting tutorial and Mission3Guide, from the
 // menus' taps through the missions to the finish screen's payout.
-public class SpecialMissionTests : GameTest, IDisposable
+public class SpecialMissionTests : GameTest
 {
-    // What the host puts into a scene when it is loaded, by scene name.
-    readonly Dictionary<string, Action> sceneContent = new Dictionary<string, Action>();
-
-    public SpecialMissionTests() => SceneManager.sceneLoaded += FillScene;
-
-    public new void Dispose()
-    {
-        SceneManager.sceneLoaded -= FillScene;
-        base.Dispose();
-    }
-
-    void FillScene(Scene scene, LoadSceneMode mode) => sceneContent.GetValueOrDefault(scene.name)?.Invoke();
-
     // ---- Special missions ----
 
     [Fact]
@@ -80,7 +67,7 @@ public class SpecialMissionTests : GameTest, IDisposable
         EventManager.SetSpecialMission(2);
         EventManager.SetDifficulty(1);
         Singleton<Account>.Instance.CurrentShipIndex = 5;
-        TriggerObject destination = Make<TriggerObject>("Destination");
+        TriggerObject destination = Build<TriggerObject>(new GameObject("Destination"));
         var player = new GameObject("Player") { tag = "Player" };
         var hold = new ObjectiveConditionData { ConditionType = ConditionType.TimeLimit, TimeLimit = 2, SuccessOnZero = true };
         SpecialMission mission = PlaySpecial(2, new List<ObjectiveConditionData> { hold },
@@ -127,8 +114,8 @@ public class SpecialMissionTests : GameTest, IDisposable
     public void SpecialWinPaysInFullUnlocksTheNextDifficultyAndRestartReplaysItForHalf()
     {
         Managers();
-        sceneContent["SpecialMission2"] = () => PlaySpecial(2, null, Objective(Hold()));
-        sceneContent["VictoryAnimation"] = () => FinishScreen();
+        SceneContent["SpecialMission2"] = () => PlaySpecial(2, null, Objective(Hold()));
+        SceneContent["VictoryAnimation"] = () => FinishScreen();
         EventManager.SetSpecialMission(2);
         EventManager.SetDifficulty(1);
         Singleton<LoadInScenes>.Instance.StartScenesSpecial();
@@ -320,7 +307,7 @@ public class SpecialMissionTests : GameTest, IDisposable
         EventManager.SetMission(4);
         Mission first = PlayMission(4, Objective(Hold()));
         MissionFinishUI screen = FinishScreen();
-        Button("Skip", Make<MissionSkipper>("Skipper").SkipMission);
+        Button("Skip", Build<MissionSkipper>(new GameObject("Skipper")).SkipMission);
         Step();
         EngineHost.Click(GameObject.Find("Skip"));
         AssertPurse(200, 1);
@@ -383,14 +370,14 @@ public class SpecialMissionTests : GameTest, IDisposable
     static CanPlaySpecialMission SpecialMenu()
     {
         UIButton[] difficulties = { Button("Normal"), Button("Hard"), Button("Veteran") };
-        UIToggleGroup toggles = Make<UIToggleGroup>("Difficulty", g => g.Toggles = difficulties);
+        UIToggleGroup toggles = Build<UIToggleGroup>(new GameObject("Difficulty"), g => g.Toggles = difficulties);
         UIButton next = Button("NextEpisode");
-        return Make<CanPlaySpecialMission>("SpecialMissions", m =>
+        return Build<CanPlaySpecialMission>(new GameObject("SpecialMissions"), m =>
         {
             UISwitchMenu episodes = m.gameObject.AddComponent<UISwitchMenu>();
             episodes.Menus = Enumerable.Range(1, 5).Select(i => new GameObject("Episode" + i)).ToArray();
             episodes.NextButton = next;
-            m.buttons = Enumerable.Range(1, 5).Select(i => Make<ButtonStateGroup>("Special" + i, b =>
+            m.buttons = Enumerable.Range(1, 5).Select(i => Build<ButtonStateGroup>(new GameObject("Special" + i), b =>
             {
                 b.ActiveButton = Button("Active");
                 b.InActiveButton = Button("Locked");
@@ -407,7 +394,7 @@ public class SpecialMissionTests : GameTest, IDisposable
 
     static SpecialMission PlaySpecial(int number, List<ObjectiveConditionData> globals, params MissionObjective[] objectives)
     {
-        return Make<SpecialMission>("SpecialMission", m =>
+        return Build<SpecialMission>(new GameObject("SpecialMission"), m =>
         {
             Set(m, "MissionNumber", (uint)number);
             Set(m, "Data", Singleton<Database>.Instance.GetSpecialMission(number));
@@ -418,7 +405,7 @@ public class SpecialMissionTests : GameTest, IDisposable
 
     static Mission PlayMission(int number, params MissionObjective[] objectives)
     {
-        return Make<Mission>("Mission", m =>
+        return Build<Mission>(new GameObject("Mission"), m =>
         {
             Set(m, "MissionNumber", (uint)number);
             Set(m, "Data", MissionData(number));
@@ -446,7 +433,7 @@ public class SpecialMissionTests : GameTest, IDisposable
     // The Complete screen; its double-rewards button asks the SDK for the rewarded ad.
     static MissionFinishUI FinishScreen()
     {
-        return Make<MissionFinishUI>("Victory", f =>
+        return Build<MissionFinishUI>(new GameObject("Victory"), f =>
         {
             f.FailType = MissionFinishUI.eFailType.Complete;
             f.Difficultys = new[] { "Normal", "Hard", "Veteran" }.Select(d => new MissionFinishUI.DifficultyInfo { Difficulty = d }).ToArray();
@@ -471,7 +458,7 @@ public class SpecialMissionTests : GameTest, IDisposable
 
     static DailyMissionsHandler DailyMenu()
     {
-        return Make<DailyMissionsHandler>("DailyMissions", d =>
+        return Build<DailyMissionsHandler>(new GameObject("DailyMissions"), d =>
         {
             d.missions = new[] { MissionData(5), MissionData(12), MissionData(20) };
             d.timers = new[] { Label("Timer") };
@@ -499,8 +486,8 @@ public class SpecialMissionTests : GameTest, IDisposable
     void StartDailyMission1()
     {
         Managers();
-        sceneContent["Mission5"] = () => PlayMission(5, Objective(Hold()));
-        sceneContent["VictoryAnimation"] = () => FinishScreen();
+        SceneContent["Mission5"] = () => PlayMission(5, Objective(Hold()));
+        SceneContent["VictoryAnimation"] = () => FinishScreen();
         SavedDay(DateTime.UtcNow.AddDays(1).Date, 3, 0);
         DailyMenu();
         Step();
@@ -513,10 +500,10 @@ public class SpecialMissionTests : GameTest, IDisposable
     {
         Managers();
         NewShootingTutorial tutorial = null;
-        sceneContent["VictoryAnimation"] = () => FinishScreen();
-        sceneContent["Mission2"] = () =>
+        SceneContent["VictoryAnimation"] = () => FinishScreen();
+        SceneContent["Mission2"] = () =>
         {
-            Transform hud = Make<GUIInputController>("HUD").transform;
+            Transform hud = Build<GUIInputController>(new GameObject("HUD")).transform;
             foreach (string part in new[] { "MissionObjectives", "Status", "NewControls/Pauze", "NewControls/Targetting/MissionTimeBG" })
             {
                 Node(hud, part);
@@ -525,7 +512,7 @@ public class SpecialMissionTests : GameTest, IDisposable
             Button("Flamethrower", () => tutorial.SpecialShot()).transform.SetParent(Node(hud, "NewControls/Power-Ups"));
             Button("Repair", () => tutorial.RepairTank()).transform.SetParent(Node(hud, "NewControls/Power-Ups"));
             PlayMission(2, Objective(Hold()));
-            tutorial = Make<NewShootingTutorial>("Tutorial", t =>
+            tutorial = Build<NewShootingTutorial>(new GameObject("Tutorial"), t =>
             {
                 t.Pages = Enumerable.Range(0, 6).Select(i => new GameObject("Page" + i)).ToArray();
                 t.SkipTutorial = Button("SkipTutorial", t.SkipMission).gameObject;
@@ -539,23 +526,13 @@ public class SpecialMissionTests : GameTest, IDisposable
 
     static GameObject Hud(string path) => GUIInputController.Instance.transform.Find(path).gameObject;
 
-    // The component on a new object, its inspector fields set before it wakes.
-    static T Make<T>(string name, Action<T> set = null) where T : Component
-    {
-        GameObject go = Hidden(name);
-        T component = go.AddComponent<T>();
-        set?.Invoke(component);
-        go.SetActive(true);
-        return component;
-    }
-
     // A serialized field that the scene sets though the script keeps it protected.
     static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
     static UIButton Button(string name, Action onTap = null)
     {
-        UIButton button = Make<UIButton>(name, b => b.Text = b.gameObject.AddComponent<Text>());
+        UIButton button = Build<UIButton>(new GameObject(name), b => b.Text = b.gameObject.AddComponent<Text>());
         if (onTap != null)
         {
             button.onClick.AddListener(() => onTap());

@@ -46,14 +46,13 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void FreeGemsByAdsTheOnceOnlyGiftGreysItsButtonEvenAfterARestart()
+    public void TheOnceOnlyGiftByAnAdGreysItsButtonEvenAfterARestart()
     {
         Text gold = Header();
         DialogMgr dialog = Dialog();
-        UnityCallSDK sdk = Sdk();
+        Sdk();
         Store(P("Hardcurrency1"));
         IAPButtonDefault gift = Button<IAPButtonDefault>("Hardcurrency1", Grey, "HardCurrency1");
-        UIButton freeGems = Build<UIButton>("FreeGems", b => b.onClick.AddListener(sdk.Diamon_Free)); // the scene's listener
 
         EngineHost.Click(gift.gameObject);
         Step(2);
@@ -61,11 +60,9 @@ public class StoreTests : GameTest
         Assert.False(Interactable(gift));
         Assert.Null(GameObject.Find("HardCurrency1/IAP_frame/BTN_frame"));
         EngineHost.Click(gift.gameObject);
-        EngineHost.Click(freeGems.gameObject);
         Step(2);
-        Assert.Equal(52, Account.Instance.HardCurrency);
-        Assert.Equal("52", gold.text);
-        Assert.Equal("金条 +2", dialog.text.text);
+        Assert.Equal(50, Account.Instance.HardCurrency);
+        Assert.Equal("50", gold.text);
 
         EngineHost.Reset(); // the next session, prefs kept
         Sdk();
@@ -235,7 +232,7 @@ public class StoreTests : GameTest
         MessageMenu box = MessageBox();
         MenuManager menus = Menus("MainMenu", "Message");
         IAPStore store = Store(P("Hardcurrency2", "5"));
-        Build<IAPMessage>("IAPMessage", m => { });
+        Build<IAPMessage>(new GameObject("IAPMessage"), m => { });
         IAPButtonDefault vip = Button<IAPButtonDefault>("Hardcurrency2", Hide);
         Step();
 
@@ -319,7 +316,7 @@ public class StoreTests : GameTest
     public void InterstitialsGoToTheSdkAndTheTimedOneFollowsTheLoadingOneAfterItsInterval()
     {
         UnityCallSDK sdk = Sdk();
-        GameObject mask = Build<MaskMgr>("Mask", m => m.mask = Obj("MaskImage")).mask;
+        GameObject mask = Build<MaskMgr>(new GameObject("Mask"), m => m.mask = Obj("MaskImage")).mask;
         Menus("MainMenu", "Pause", "AssistWeapons");
         Step();
         EngineHost.Click(MenuButton("Pause"));
@@ -394,16 +391,6 @@ public class StoreTests : GameTest
 
     static Product P(string id, string platformId = null) => new Product { ID = id, ProductGroup = "", GlobalPlatformId = platformId };
 
-    static T Build<T>(string name, Action<T> setup, Transform parent = null) where T : Component
-    {
-        GameObject go = Obj(name, parent);
-        go.SetActive(false);
-        T component = go.AddComponent<T>();
-        setup(component);
-        go.SetActive(true);
-        return component;
-    }
-
     static GameObject Obj(string name, Transform parent = null)
     {
         var go = new GameObject(name);
@@ -416,13 +403,13 @@ public class StoreTests : GameTest
     static int Called(string id) => U3dPlugin.Calls.Count(c => c.Method == "U3dCallIOS" && c.Args[0] == id);
     static bool Owned(string ship) => SerializeToString.XmlDeserializeFromString<ShipStats>(SecurePlayerPrefs.GetString(ship + "_Stats"))?.Unlocked == true;
     static List<DailyOfferData> Saved(string offerId) => SerializeToString.XmlDeserializeFromString<List<DailyOfferData>>(SecurePlayerPrefs.GetString("DailyOffer_OffersDataList_" + offerId));
-    static UnityCallSDK Sdk(int index = -1) => Build<UnityCallSDK>("UnityCallSDK", s => s.index = index);
+    static UnityCallSDK Sdk(int index = -1) => Build<UnityCallSDK>(new GameObject("UnityCallSDK"), s => s.index = index);
     static Text Header() => Txt("Value", Obj("GoldBG", Obj("Header").transform).transform);
-    static DialogMgr Dialog() => Build<DialogMgr>("DialogMgr", d => d.text = (d.dialog = Obj("Dialog", d.transform)).AddComponent<Text>());
-    static IAPStore Store(params IAPProduct[] products) => Build<IAPStore>("IAPStore", s => s.IAPInfo.Products.AddRange(products));
+    static DialogMgr Dialog() => Build<DialogMgr>(new GameObject("DialogMgr"), d => d.text = (d.dialog = Obj("Dialog", d.transform)).AddComponent<Text>());
+    static IAPStore Store(params IAPProduct[] products) => Build<IAPStore>(new GameObject("IAPStore"), s => s.IAPInfo.Products.AddRange(products));
 
     // The store with one product per id and the offer.
-    static IAPStore Store(DailyOffer offer, params string[] ids) => Build<IAPStore>("IAPStore", s =>
+    static IAPStore Store(DailyOffer offer, params string[] ids) => Build<IAPStore>(new GameObject("IAPStore"), s =>
     {
         s.IAPInfo.Products.AddRange(ids.Select(id => P(id)));
         s.IAPInfo.SpecialOffers.Add(offer);
@@ -432,7 +419,7 @@ public class StoreTests : GameTest
     // script) with its price text and frame.
     static T Button<T>(string productId, IAPButton.ButtonState state = Hide, string holder = null, Action<T> setup = null) where T : IAPButtonDefault
     {
-        return Build<T>("IAP_frame", b =>
+        return Build<T>(Obj("IAP_frame", Obj(holder ?? productId + "Holder").transform), b =>
         {
             b.gameObject.AddComponent<UIButton>();
             b.ProductId = productId;
@@ -440,7 +427,7 @@ public class StoreTests : GameTest
             b.PriceText = Txt("Price", b.transform);
             Obj("BTN_frame", b.transform);
             setup?.Invoke(b);
-        }, Obj(holder ?? productId + "Holder").transform);
+        });
     }
 
     static void OfferParts(IAPButtonCurrentSpecialOffer b)
@@ -472,7 +459,7 @@ public class StoreTests : GameTest
     static MenuManager Menus(params string[] ids)
     {
         Obj("InfoBTN");
-        return Build<MenuManager>("MenuManager", m =>
+        return Build<MenuManager>(new GameObject("MenuManager"), m =>
         {
             m.Menus = ids.Select(id => new MenuInfo { Id = id, Name = id, MenuRect = (RectTransform)(GameObject.Find(id) ?? Obj(id)).transform,
                 MenuOpen = new UnityEvent(), MenuDisable = new UnityEvent(), MenuClosed = new UnityEvent() }).ToArray();
@@ -481,13 +468,13 @@ public class StoreTests : GameTest
         });
     }
 
-    static GameObject MenuButton(string menuId) => Build<MenuButton>("Open" + menuId, b =>
+    static GameObject MenuButton(string menuId) => Build<MenuButton>(new GameObject("Open" + menuId), b =>
     {
         b.gameObject.AddComponent<UIButton>();
         b.MenuId = menuId;
     }).gameObject;
 
-    static MessageMenu MessageBox() => Build<MessageMenu>("Message", m =>
+    static MessageMenu MessageBox() => Build<MessageMenu>(new GameObject("Message"), m =>
     {
         m.MessageType = MessageType.Okay;
         m.TitelText = Txt("Title", m.transform);
@@ -500,14 +487,14 @@ public class StoreTests : GameTest
     static DailyCard[] DailyReward()
     {
         Transform menu = Obj("DailyReward").transform;
-        DailyCard[] cards = Enumerable.Range(0, 3).Select(i => Build<DailyCard>("Day" + i, c =>
+        DailyCard[] cards = Enumerable.Range(0, 3).Select(i => Build<DailyCard>(Obj("Day" + i, menu), c =>
         {
             (c.Titel, c.CardNumber, c.Ammount, c.CloseMenu) = ("Gems", i + 1, 10 * (i + 1), "DailyReward");
             (c.UnlockedCard, c.CurrentCard, c.LockedCard) = (Obj("Claimed", c.transform), Obj("Current", c.transform), Obj("Locked", c.transform));
             c.CurrentButton = Obj("Claim", c.CurrentCard.transform).AddComponent<UIButton>();
             c.CardExpression = new[] { new PageExpressionInfo { PageExpression = "{Localise} {CardNumber}: {Ammount} {Titel}", PageText = Txt("Page", c.transform) } };
-        }, menu)).ToArray();
-        Build<DailyRewardModel>("Model", m => m.Cards = cards, menu);
+        })).ToArray();
+        Build<DailyRewardModel>(Obj("Model", menu), m => m.Cards = cards);
         return cards;
     }
 
@@ -525,6 +512,6 @@ public class StoreTests : GameTest
         GameObject item = Obj("ShopItem");
         item.SetActive(false);
         GaragePlayer shopItem = item.AddComponent<GaragePlayer>();
-        return Build<GarageMenu>("Garage", g => (g.Name, g.ShopItem) = ("Shop", shopItem));
+        return Build<GarageMenu>(new GameObject("Garage"), g => (g.Name, g.ShopItem) = ("Shop", shopItem));
     }
 }

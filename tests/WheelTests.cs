@@ -140,7 +140,7 @@ public class WheelTests : GameTest
     {
         SaveSpins(0);
         PaidSpin paid = Wheel<PaidSpin>(true, Soft(1, 500));
-        UIButton buyThree = Build<UIButton>("BuyThree", b => b.onClick.AddListener(() => paid.BuySpins(3)));
+        UIButton buyThree = Build<UIButton>(new GameObject("BuyThree"), b => b.onClick.AddListener(() => paid.BuySpins(3)));
         Step();
 
         EngineHost.Click(buyThree.gameObject);
@@ -165,7 +165,7 @@ public class WheelTests : GameTest
     {
         SaveSpins(0);
         DailySpin wheel = Wheel<DailySpin>(true, Soft(1, 500));
-        VideoAdFreeSpinButton video = Build<VideoAdFreeSpinButton>("VideoSpin", v =>
+        VideoAdFreeSpinButton video = Build<VideoAdFreeSpinButton>(new GameObject("VideoSpin"), v =>
         {
             v.gameObject.AddComponent<UIButton>();
             v.SpinTheWheelObject = wheel;
@@ -185,7 +185,7 @@ public class WheelTests : GameTest
     {
         SaveSpins(0, DateTime.UtcNow.AddMinutes(-1));
         DailySpin wheel = Wheel<DailySpin>(false, Soft(1, 500)); // the wheel's screen is closed
-        SpinWheelNotification badge = Build<SpinWheelNotification>("Badge", b =>
+        SpinWheelNotification badge = Build<SpinWheelNotification>(new GameObject("Badge"), b =>
         {
             b.SpinTheWheelObject = wheel;
             b.NotificationText = Add<Text>("Count", b.transform);
@@ -205,17 +205,6 @@ public class WheelTests : GameTest
         Assert.False(Glow().activeSelf);
     }
 
-    // Scene building: a root built inactive, its inspector fields set, then woken as a scene load does.
-    static T Build<T>(string name, Action<T> setup, bool active = true) where T : Component
-    {
-        var root = new GameObject(name);
-        root.SetActive(false);
-        T component = root.AddComponent<T>();
-        setup(component);
-        root.SetActive(active);
-        return component;
-    }
-
     static T Add<T>(string name, Transform parent) where T : Component
     {
         var go = new GameObject(name);
@@ -232,7 +221,7 @@ public class WheelTests : GameTest
 
     static T Slot<T>(uint weight, Action<T> setup) where T : WheelItemBase
     {
-        return Build<T>("Slot", slot =>
+        return Build<T>(new GameObject("Slot"), slot =>
         {
             slot.ChancesOfWinning = weight;
             setup(slot);
@@ -252,7 +241,9 @@ public class WheelTests : GameTest
     // The wheel screen: the turning wheel, its spin button and effect, and the prize popup.
     static T Wheel<T>(bool open, params WheelItemBase[] slots) where T : DailySpin
     {
-        return Build<T>("DailySpin", w =>
+        var screen = new GameObject("DailySpin");
+        screen.SetActive(open);
+        return Build<T>(screen, w =>
         {
             w.WheelItems = slots;
             w.Wheel = new GameObject("Wheel").transform;
@@ -263,13 +254,13 @@ public class WheelTests : GameTest
             w.TextShakeEffect = Add<TextShakeEffect>("Popup", w.transform);
             w.TextShakeEffect.Text = w.TextShakeEffect.gameObject.AddComponent<Text>();
             w.TextShakeEffect.gameObject.SetActive(false);
-        }, open);
+        });
     }
 
     // The menu's glow, which looks at the saved spins when the menu opens.
     static GameObject Glow()
     {
-        DailySpinGlow glow = Build<DailySpinGlow>("SpinGlow", g => g.Glow = Add<Image>("Glow", g.transform).gameObject);
+        DailySpinGlow glow = Build<DailySpinGlow>(new GameObject("SpinGlow"), g => g.Glow = Add<Image>("Glow", g.transform).gameObject);
         Step();
         return glow.Glow;
     }
@@ -287,7 +278,7 @@ public class WheelTests : GameTest
         }
         var shopItem = new GameObject("ShopItem");
         shopItem.SetActive(false);
-        return Build<GarageMenu>("Garage", g =>
+        return Build<GarageMenu>(new GameObject("Garage"), g =>
         {
             g.Name = "Shop";
             g.ShopItem = shopItem.AddComponent<GaragePlayer>();

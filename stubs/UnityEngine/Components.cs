@@ -71,7 +71,20 @@ namespace UnityEngine
 
     public sealed class AudioSource : Behaviour
     {
+        // Nothing is heard: every clip a source plays is kept here, in order, for a host to read.
+        public static readonly List<AudioClip> Played = new List<AudioClip>();
+
+        static AudioSource()
+        {
+            EngineHost.Resetting += Played.Clear;
+        }
+
         public float pitch { get; set; } = 1f;
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            Played.Add(clip);
+        }
 
         // Nothing plays, so there is nothing to stop.
         public void Stop()

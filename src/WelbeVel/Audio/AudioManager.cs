@@ -4,20 +4,11 @@ using UnityEngine;
 namespace WelbeVel.Audio
 {
     /// <summary>
-    /// Plays one-shot sounds by type. Nothing is heard here, so every sound played is kept in
-    /// Played, in order.
+    /// Plays one-shot sounds, each sound type on an AudioSource of its own.
     /// </summary>
     public class AudioManager : Singleton<AudioManager>
     {
-        public class Sound
-        {
-            public AudioClip Clip;
-            public float Volume;
-            public SoundType Type;
-            public float Pitch;
-        }
-
-        public readonly List<Sound> Played = new List<Sound>();
+        private readonly Dictionary<SoundType, AudioSource> _sources = new Dictionary<SoundType, AudioSource>();
 
         /// <summary>
         /// A missing clip plays nothing.
@@ -28,7 +19,14 @@ namespace WelbeVel.Audio
             {
                 return;
             }
-            Played.Add(new Sound { Clip = clip, Volume = volume, Type = type, Pitch = pitch });
+            AudioSource source;
+            if (!_sources.TryGetValue(type, out source))
+            {
+                source = gameObject.AddComponent<AudioSource>();
+                _sources[type] = source;
+            }
+            source.pitch = pitch;
+            source.PlayOneShot(clip, volume);
         }
     }
 }

@@ -65,7 +65,10 @@ namespace WelbeVel.Garage
         public void ShipStatsChanged()
         {
             Load();
-            OnShipStatsChanged?.Invoke();
+            if (OnShipStatsChanged != null)
+            {
+                OnShipStatsChanged();
+            }
         }
 
         /// <summary>

@@ -84,7 +84,10 @@ namespace WelbeVel.Garage
             {
                 Items[i].gameObject.SetActive(i == _currentItemIndex);
             }
-            OnItemChanged?.Invoke();
+            if (OnItemChanged != null)
+            {
+                OnItemChanged();
+            }
         }
     }
 }

@@ -279,7 +279,10 @@ namespace WelbeVel.UI
                 menuSettings = new MenuSettings();
             if (id != "MainMenu" || id != "Upgrades")
             {
-                GameObject.Find("InfoBTN")?.SetActive(false);
+                if (GameObject.Find("InfoBTN"))
+                {
+                    GameObject.Find("InfoBTN").gameObject.SetActive(false);
+                }
             }
             else
             {

@@ -66,14 +66,20 @@ namespace WelbeVel.IAP.Store
                     button.ProductPurchase();
                 }
             }
-            OnPurchaseProduct?.Invoke(product);
+            if (OnPurchaseProduct != null)
+            {
+                OnPurchaseProduct(product);
+            }
         }
 
         public void ProductPurchaseFailed(string productId, string errorMessage)
         {
             IAPProduct product = IAPInfo.GetIAPProduct(productId);
             product.OnFailPurchaseProductEvent(errorMessage);
-            OnFailPurchaseProduct?.Invoke(errorMessage, product);
+            if (OnFailPurchaseProduct != null)
+            {
+                OnFailPurchaseProduct(errorMessage, product);
+            }
         }
     }
 }
