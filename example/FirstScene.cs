@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using WelbeVel;
+using WelbeVel.Ads;
 using WelbeVel.Garage;
 using WelbeVel.IAP.Store;
 using WelbeVel.IAP.UI;
@@ -29,6 +30,7 @@ public static class FirstScene
         managers.AddComponent<Account>();
         Content(managers.AddComponent<Database>());
         managers.AddComponent<LevelManager>();
+        managers.AddComponent<GameStats>();
         managers.AddComponent<LoadInScenes>();
         managers.AddComponent<UnityCallSDK>();
 
@@ -45,17 +47,33 @@ public static class FirstScene
         var bar = loading.AddComponent<ProgressBar>();
         bar.Bar = Add("Bar", screen.Content.transform).AddComponent<Image>();
         bar.Text = Label("Percent", screen.Content.transform);
+        var background = Add("Background", screen.Content.transform, false);
+        background.AddComponent<RawImage>();
+        background.AddComponent<LoadingScreenImage>().Screens = new[] { new Texture(), new Texture() };
+        background.SetActive(true);
+        var tip = Add("Tip", screen.Content.transform, false);
+        tip.AddComponent<LoadingScreenTips>().text = tip.AddComponent<Text>();
+        tip.SetActive(true);
+        var dots = Label("Loading", screen.Content.transform);
+        dots.text = "Loading";
+        dots.gameObject.AddComponent<LoadingText>().textComponent = dots;
         loading.AddComponent<StartFakeLoading>();
     }
 
-    // The game's content, assets in Unity: 29 missions, two commanders, two tanks with their armour
-    // upgrades, and the garage's item; the prefabs wait inactive under the Database.
+    // The game's content, assets in Unity: 29 missions and 29 special missions, two commanders,
+    // two tanks with their armour upgrades, and the garage's item; the prefabs wait inactive under
+    // the Database.
     static void Content(Database db)
     {
         var prefabs = Add("Prefabs", db.transform, false);
+        // Special missions' enemies grow stronger with the difficulty, and more so against a ship
+        // below the second.
+        var hard = new SpecialMissionDataObject.Difficulty { Type = DifficultyType.Hard, BaseDifficultyModifier = 0.25f, TargetShip = 1, IncreasePerLowerShip = 0.1f };
+        var veteran = new SpecialMissionDataObject.Difficulty { Type = DifficultyType.Veteran, BaseDifficultyModifier = 0.5f, TargetShip = 1, IncreasePerLowerShip = 0.1f };
         for (int i = 1; i <= 29; i++)
         {
             db.Missions.Add(new MissionDataObject { name = "Mission" + i.ToString("00"), SubTitle = "Mission " + i, EasyMoneyReward = 100 * i, EasyGoldReward = 1, MediumMoneyReward = 150 * i, MediumGoldReward = 2, HardMoneyReward = 200 * i, HardGoldReward = 3 });
+            db.SpecialMissions.Add(new SpecialMissionDataObject { name = "SpecialMission" + i.ToString("00"), SubTitle = "Special mission " + i, EasyMoneyReward = 150 * i, EasyGoldReward = 2, MediumMoneyReward = 200 * i, MediumGoldReward = 3, HardMoneyReward = 250 * i, HardGoldReward = 4, DifficultyModifiers = { new SpecialMissionDataObject.Difficulty(), hard, veteran } });
         }
         db.Commanders.Add(new CommanderDataObject { Name = "Ace", Rank = 1, PrimaryGun = 0.2f });
         db.Commanders.Add(new CommanderDataObject { Name = "Bishop", Rank = 3, Armor = 0.4f, Locked = true, SoftCurrency = 1000, HardCurrency = 20 });
@@ -95,6 +113,7 @@ public static class FirstScene
         Garage(menus, canvas);
         Wheels(menus, canvas, main.transform.Find("DailySpinBTN").GetComponent<SpinWheelNotification>());
         DailyMissions(menus, canvas);
+        SpecialMissions(menus, canvas);
         Rate(canvas, main);
 
         manager.Menus = menus.ToArray();
@@ -110,11 +129,18 @@ public static class FirstScene
     static GameObject MainMenu(List<MenuInfo> menus, GameObject canvas)
     {
         var main = Menu(menus, "MainMenu", canvas);
-        Open(main, "PlayBTN", "GameModes");
+        var play = Open(main, "PlayBTN", "GameModes");
+        play.AddComponent<Image>();
+        play.AddComponent<ColorTint>();
+        play.AddComponent<LocalScale>();
+        play.AddComponent<ForceFeedback>();
         Open(main, "SettingsBTN", "Settings");
         Open(main, "GarageBTN", "Upgrades");
         Open(main, "CommandersBTN", "Commanders");
-        var spinBadge = Open(main, "DailySpinBTN", "DailySpin").AddComponent<SpinWheelNotification>();
+        var spinButton = Open(main, "DailySpinBTN", "DailySpin");
+        var spinning = spinButton.AddComponent<ContinuingRotation>();
+        spinning.Normal = new ContinuingRotation.RotaionInfo { Enable = true, Rotation = new Vector3(0, 0, -1) };
+        var spinBadge = spinButton.AddComponent<SpinWheelNotification>();
         spinBadge.NotificationText = Label("Badge", spinBadge.transform);
         Open(main, "StoreBTN", "IAP");
         var owned = Add("OwnedInfo_OverlayMainMenu (1)", main.transform);
@@ -126,7 +152,7 @@ public static class FirstScene
         return main;
     }
 
-    // 1: controls settings, sliding in from below.
+    // 1: controls settings, sliding in from below (its rotation effect stands still).
     static GameObject Settings(List<MenuInfo> menus, GameObject canvas)
     {
         var settings = Menu(menus, "Settings", canvas);
@@ -143,12 +169,13 @@ public static class FirstScene
         Back(settings);
         var slide = settings.AddComponent<MenuEffectLocation>();
         slide.MenuId = "Settings";
+        settings.AddComponent<MenuEffectRotation>().MenuId = "Settings";
         slide.OpenEffect.Duration = slide.CloseEffect.Duration = slide.DisableEffect.Duration = 0.25f;
         slide.CloseEffect.Coordinate = new Vector3(0, -1000, 0);
         return settings;
     }
 
-    // 2 and 3: the message boxes, one per MessageType.
+    // 2 and 3: the message boxes, one per MessageType, over a blurred or a darkened screen.
     static void MessageBoxes(List<MenuInfo> menus, GameObject canvas)
     {
         for (int i = 0; i < 2; i++)
@@ -160,43 +187,31 @@ public static class FirstScene
             box.ConformButton = Button("OkBTN", box.transform);
             box.CancelButton = i == 0 ? Button("CancelBTN", box.transform) : null;
         }
+        Add("Blur", canvas.transform.Find("MessageBox")).AddComponent<MenuEffectBlur>();
+        Add("Vignette", canvas.transform.Find("MessageOkay")).AddComponent<MenuEffectVignetting>();
     }
 
-    // 4: game modes: the campaign, endless mode and the daily missions; 5: the campaign's
-    // missions, five episode pages of mission buttons, the difficulties and Start.
+    // 4: game modes: the campaign, endless mode, the daily and the special missions; 5: the
+    // campaign's missions.
     static void Campaign(List<MenuInfo> menus, GameObject canvas)
     {
         var modes = Menu(menus, "GameModes", canvas);
         modes.AddComponent<GameModelsPanel>().Guide = Add("Guide", modes.transform, false);
         Open(modes, "CampaignBTN", "Missions");
-        Button("EndlessBTN", modes.transform).gameObject.AddComponent<PlayEndless>();
+        var endless = Button("EndlessBTN", modes.transform).gameObject;
+        endless.AddComponent<PlayEndless>();
+        endless.AddComponent<MenuButton>().Type = MenuButton.ButtonType.CloseAllMenus;
         Open(modes, "DailyBTN", "DailyMissions");
+        Open(modes, "SpecialBTN", "SpecialMissions");
         Back(modes);
         var missions = Menu(menus, "Missions", canvas);
-        missions.AddComponent<MissionsPanel>().Arrow = Add("Arrow", missions.transform, false);
-        var pages = missions.AddComponent<UISwitchMenu>();
-        pages.Menus = new GameObject[5];
-        pages.PreviousButton = Button("PreviousBTN", missions.transform);
-        pages.NextButton = Button("NextBTN", missions.transform);
+        var arrow = Add("Arrow", missions.transform, false);
+        arrow.AddComponent<AnimationArrow_Double>();
+        missions.AddComponent<MissionsPanel>().Arrow = arrow;
         var list = missions.AddComponent<CanPlayMission>();
-        for (int i = 1; i <= 29; i++)
-        {
-            int page = i < 4 ? 0 : i < 25 ? (i + 3) / 7 : 4;
-            pages.Menus[page] = pages.Menus[page] ?? Add("Episode" + (page + 1), missions.transform);
-            var group = Add("Mission" + i, pages.Menus[page].transform).AddComponent<ButtonStateGroup>();
-            group.ActiveButton = Button("Active", group.transform, null, true);
-            group.InActiveButton = Button("Locked", group.transform, null, true);
-            group.SelectedButton = Button("Selected", group.transform, null, true);
-            list.buttons.Add(group);
-        }
-        var difficulty = list.DifficultyToggleGroup = Add("Difficulty", missions.transform).AddComponent<UIToggleGroup>();
-        difficulty.Toggles = new[] { Button("Normal", difficulty.transform), Button("Hard", difficulty.transform), Button("Veteran", difficulty.transform) };
-        list.HardButton = difficulty.Toggles[1];
-        list.VeteranButton = difficulty.Toggles[2];
-        list.HardLocked = Add("HardLocked", missions.transform);
-        list.VeteranLocked = Add("VeteranLocked", missions.transform);
-        Button("StartBTN", missions.transform, list.StartMission);
-        Back(missions);
+        MissionList(missions, list.buttons, list.StartMission, out list.DifficultyToggleGroup, out list.HardLocked, out list.VeteranLocked);
+        list.HardButton = list.DifficultyToggleGroup.Toggles[1];
+        list.VeteranButton = list.DifficultyToggleGroup.Toggles[2];
     }
 
     // 6: the store: the once-only gift, VIP, gems, free gems by an ad, the starter packs' texts.
@@ -312,11 +327,21 @@ public static class FirstScene
         daily.timers = new[] { Label("Timer", daily.transform) };
         daily.refreshText = Add("RefreshText", daily.transform, false);
         daily.missionsCompletedText = Add("AllDoneText", daily.transform, false);
-        daily.DescriptionComponentsMission1 = Slot(daily, 1, daily.RefreshMission1, daily.StartMission1, out daily.mission1Deactive, out Text rerolls1);
-        daily.DescriptionComponentsMission2 = Slot(daily, 2, daily.RefreshMission2, daily.StartMission2, out daily.mission2Deactive, out Text rerolls2);
+        daily.DescriptionComponentsMission1 = Slot(daily, 1, daily.RefreshMission1, daily.SetMission1Difficulty, daily.StartMission1, out daily.mission1Deactive, out Text rerolls1);
+        daily.DescriptionComponentsMission2 = Slot(daily, 2, daily.RefreshMission2, daily.SetMission2Difficulty, daily.StartMission2, out daily.mission2Deactive, out Text rerolls2);
         daily.rerollObj = new[] { rerolls1.transform.parent.gameObject, rerolls2.transform.parent.gameObject };
         daily.rerollCounters = new[] { rerolls1, rerolls2 };
         Back(daily.gameObject);
+    }
+
+    // 11: the special missions, listed as the campaign's missions are.
+    static void SpecialMissions(List<MenuInfo> menus, GameObject canvas)
+    {
+        var special = Menu(menus, "SpecialMissions", canvas);
+        var list = special.AddComponent<CanPlaySpecialMission>();
+        MissionList(special, list.buttons, list.StartMission, out list.DifficultyToggleGroup, out list.HardLocked, out list.VeteranLocked);
+        list.HardButton = list.DifficultyToggleGroup.Toggles[1];
+        list.VeteranButton = list.DifficultyToggleGroup.Toggles[2];
     }
 
     // The rate prompt over every menu, and the main menu's button that brings it back.
@@ -411,13 +436,15 @@ public static class FirstScene
         return wheel;
     }
 
-    // A daily mission slot "Slot<n>": its texts, the done cover, the reroll button with its count
-    // and the start button.
-    static DailyMissionsHandler.Descriptions Slot(DailyMissionsHandler daily, int n, UnityAction reroll, UnityAction start, out GameObject done, out Text rerolls)
+    // A daily mission slot "Slot<n>": its texts, the done cover with a new mission for a rewarded
+    // video, the reroll button with its count, the difficulty picker and the start button.
+    static DailyMissionsHandler.Descriptions Slot(DailyMissionsHandler daily, int n, UnityAction reroll, UnityAction<int> difficulty, UnityAction start, out GameObject done, out Text rerolls)
     {
         var slot = Add("Slot" + n, daily.transform).transform;
         done = Add("Done", slot, false);
+        Button("AdRerollBTN", done.transform, () => VideoAdHandler.Instance.ShowRewardVideo(() => daily.WatchAdForRefresh(n)));
         rerolls = Label("Count", Button("RerollBTN", slot, reroll).transform);
+        Difficulties(slot, difficulty);
         Button("StartBTN", slot, start);
         return new DailyMissionsHandler.Descriptions
         {
@@ -427,6 +454,45 @@ public static class FirstScene
             gold = Label("Gold", slot),
             Money = Label("Money", slot)
         };
+    }
+
+    // The difficulty picker "Difficulty": Normal, Hard and Veteran, each tap handed on as its level.
+    static UIToggleGroup Difficulties(Transform parent, UnityAction<int> choose)
+    {
+        var group = Add("Difficulty", parent).AddComponent<UIToggleGroup>();
+        string[] names = { "Normal", "Hard", "Veteran" };
+        group.Toggles = new UIButton[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            int level = i;
+            group.Toggles[i] = Button(names[i], group.transform, choose == null ? null : () => choose(level));
+        }
+        return group;
+    }
+
+    // A mission list: five episode pages of 29 mission buttons with the page buttons, the
+    // difficulty picker with its locks, and Start.
+    static void MissionList(GameObject menu, List<ButtonStateGroup> buttons, UnityAction start, out UIToggleGroup difficulty, out GameObject hardLocked, out GameObject veteranLocked)
+    {
+        var pages = menu.AddComponent<UISwitchMenu>();
+        pages.Menus = new GameObject[5];
+        pages.PreviousButton = Button("PreviousBTN", menu.transform);
+        pages.NextButton = Button("NextBTN", menu.transform);
+        for (int i = 1; i <= 29; i++)
+        {
+            int page = i < 4 ? 0 : i < 25 ? (i + 3) / 7 : 4;
+            pages.Menus[page] = pages.Menus[page] ?? Add("Episode" + (page + 1), menu.transform);
+            var group = Add("Mission" + i, pages.Menus[page].transform).AddComponent<ButtonStateGroup>();
+            group.ActiveButton = Button("Active", group.transform, null, true);
+            group.InActiveButton = Button("Locked", group.transform, null, true);
+            group.SelectedButton = Button("Selected", group.transform, null, true);
+            buttons.Add(group);
+        }
+        difficulty = Difficulties(menu.transform, null);
+        hardLocked = Add("HardLocked", menu.transform);
+        veteranLocked = Add("VeteranLocked", menu.transform);
+        Button("StartBTN", menu.transform, start);
+        Back(menu);
     }
 
     // A private field the inspector sets ([SerializeField]).

@@ -39,6 +39,7 @@ public class DifficultyFinished : MonoBehaviour
 		// Difficulty is capped at 2, so finishing the highest difficulty reloads that same
 		// difficulty rather than going past it.
 		EventManager.SetDifficulty(Mathf.Min(Singleton<LoadInScenes>.Instance.Difficulty + 1, 2));
+		UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync("Mission" + Singleton<LoadInScenes>.Instance.CurrentMission);
 		EventManager.SetMission(3);
 		EventManager.LoadNextMission();
 	}

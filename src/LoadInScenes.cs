@@ -394,6 +394,7 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
 				Debug.Log(PlayerPrefsManager.SelectSceneIndex);
 			}
 			StartCoroutine(ProcessSceneLoading());
+			Time.timeScale = 1;
 		});
     }
 

@@ -605,7 +605,5 @@ public class CampaignMissionTests : GameTest, IDisposable
         return asset;
     }
 
-    static bool Loaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
-
     static (int, int) Currency() => (Account.Instance.SoftCurrency, Account.Instance.HardCurrency);
 }

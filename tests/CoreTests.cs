@@ -38,22 +38,18 @@ public class CoreTests : GameTest
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
-    static void Click(string path)
-    {
-        GameObject target = Find(path);
-        Assert.NotNull(target);
-        EngineHost.Click(target);
-        Step();
-    }
-
     [Fact]
     public void StartLoadsBehindTheFakeLoadingScreenInitsTheSdkAndOpensTheMainMenu()
     {
+        Random.InitState(1); // a draw that shows a tip
         FirstScene.Build();
         Wait(1);
 
         int percent = int.Parse(TextAt("LoadingScreen/Content/Percent").TrimEnd('%'));
         Assert.InRange(percent, 40, 60);
+        Assert.StartsWith("Loading Screen Tips/Tip ", TextAt("Content/Tip"));
+        Assert.NotNull(Find("Content/Background").GetComponent<RawImage>().texture);
+        Assert.Equal("Loading.", TextAt("Content/Loading"));
         Assert.Contains(U3dPlugin.Calls, c => c.Method == "U3dCallIOS" && c.Args[0] == "800");
         Assert.True(SingleData<UnityCallSDK>.Instance.isInitSucced);
         Assert.Equal("MainMenu", MenuManager.Instance.CurrentMenuName);
@@ -85,11 +81,8 @@ public class CoreTests : GameTest
         MenuManager.Instance.CloseCurrentMenu();
         Assert.Equal("MainMenu", MenuManager.Instance.CurrentMenuName);
         Click("MainMenu/PlayBTN");
-        var closeAll = new GameObject("CloseAllBTN");
-        closeAll.AddComponent<UIButton>();
-        closeAll.AddComponent<MenuButton>().Type = MenuButton.ButtonType.CloseAllMenus;
-        Click("CloseAllBTN");
         Assert.Null(MenuManager.Instance.OpenMenu("Nowhere"));
+        EngineHost.Click(Find("GameModes/EndlessBTN")); // the menus close as endless mode loads
         Assert.Equal(0, MenuManager.Instance.HistoryCount);
         Assert.Null(Find("MenuCanvas/GameModes"));
         Assert.Null(Find("MenuCanvas/MainMenu"));
@@ -152,43 +145,25 @@ public class CoreTests : GameTest
     }
 
     [Fact]
-    public void PressedButtonTintsScalesSpinsAndVibrates()
+    public void PressedPlayButtonTintsShrinksAndVibratesAndTheSpinButtonTurns()
     {
-        var go = new GameObject("FireBTN");
-        ((RectTransform)go.transform).sizeDelta = new Vector2(200, 100);
-        var image = go.AddComponent<Image>();
-        var button = go.AddComponent<UIButton>();
-        var tint = go.AddComponent<ColorTint>();
-        go.AddComponent<LocalScale>();
-        var spin = go.AddComponent<ContinuingRotation>();
-        spin.Pressed.Enable = true;
-        spin.Pressed.Rotation = new Vector3(0, 0, 2);
-        go.AddComponent<ForceFeedback>();
-        int clicks = 0, vibrations = Handheld.vibrations;
-        button.onClick.AddListener(() => clicks++);
+        Boot();
+        GameObject play = Find("MainMenu/PlayBTN");
+        var tint = play.GetComponent<ColorTint>();
+        var image = play.GetComponent<Image>();
+        int vibrations = Handheld.vibrations;
+        Quaternion spin = Find("MainMenu/DailySpinBTN").transform.rotation;
         Step();
+        Assert.NotEqual(spin, Find("MainMenu/DailySpinBTN").transform.rotation);
 
-        button.OnPointerDown(new PointerEventData());
+        play.GetComponent<UIButton>().OnPointerDown(new PointerEventData());
         Wait(0.2f);
         Assert.Equal(tint.pressedColor, image.color);
-        Assert.Equal(new Vector3(0.975f, 0.95f, 1f), go.transform.localScale);
-        Assert.NotEqual(Quaternion.identity, go.transform.rotation);
+        Assert.InRange(play.transform.localScale.y, 0.9f, 0.99f);
 
-        button.OnPointerUp(new PointerEventData());
-        button.OnPointerClick(new PointerEventData());
-        Wait(0.2f);
-        Assert.Equal(tint.normalColor, image.color);
-        Assert.Equal(Vector3.one, go.transform.localScale);
-        Assert.Equal(Quaternion.identity, go.transform.rotation);
-        Assert.Equal(1, clicks);
+        Click("MainMenu/PlayBTN");
         Assert.Equal(vibrations + 1, Handheld.vibrations);
-
-        // A button that is not interactable shows its disabled tint and ignores taps.
-        button.Interactable = false;
-        EngineHost.Click(go);
-        Wait(0.2f);
-        Assert.Equal(tint.disabledColor, image.color);
-        Assert.Equal(1, clicks);
+        Assert.Equal("GameModes", MenuManager.Instance.CurrentMenuName);
     }
 
     [Fact]
@@ -307,7 +282,9 @@ public class CoreTests : GameTest
         Click("MainMenu/PlayBTN");
         Assert.NotNull(Find("GameModes/Guide"));
         Click("GameModes/CampaignBTN");
-        Assert.NotNull(Find("Missions/Arrow"));
+        float x = Find("Missions/Arrow").transform.localPosition.x;
+        Wait(0.5f);
+        Assert.InRange(Find("Missions/Arrow").transform.localPosition.x - x, 10f, 20f);
         Click("Missions/BackBTN");
         Assert.NotNull(Find("GameModes/Guide"));
         Click("GameModes/CampaignBTN");

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 // The host's part in every test: a fresh engine, empty prefs and the game's session flags cleared
 // (a new process would start with them), frames stepped at 1/60 s, and the scenes the game loads
@@ -56,6 +57,20 @@ public abstract class GameTest : IDisposable
     protected static void Wait(float seconds)
     {
         Step((int)Math.Ceiling(seconds / Frame));
+    }
+
+    // A tap on the active object at path (as GameObject.Find looks it up), then a frame.
+    protected static void Click(string path)
+    {
+        GameObject target = GameObject.Find(path);
+        Assert.True(target, path);
+        EngineHost.Click(target);
+        Step();
+    }
+
+    protected static bool Loaded(string scene)
+    {
+        return SceneManager.GetSceneByName(scene).isLoaded;
     }
 
     // A script as a scene holds it: added to go with its inspector fields set before it wakes.

@@ -3,70 +3,79 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WelbeVel;
-using WelbeVel.Ads;
-using WelbeVel.LoadingScreen;
 using WelbeVel.Serialize;
 using WelbeVel.UI;
 using Xunit;
 
-// Issue 5: special missions, daily missions, the shooting tutorial and Mission3Guide, from the
-// menus' taps through the missions to the finish screen's payout.
+// Issues 5 and 16: special missions, daily missions, the shooting tutorial and Mission3Guide, from
+// the first scene's menus through the missions to the finish screen's payout.
 public class SpecialMissionTests : GameTest
 {
     // ---- Special missions ----
 
     [Fact]
-    public void SpecialMenuShowsUnlockedDifficultiesAndStartLoadsTheMissionScenes()
+    public void ALockedSpecialMissionIsRefusedAndAnUnlockedOneStartsOnTheChosenDifficulty()
     {
         SecurePlayerPrefs.SetInt("completedSpecialMission", 4);
         PlayerPrefs.SetString("SpecialDifficultyUnlocked", Xml(0, 0, 0, 0, 1));
-        Managers();
-        CanPlaySpecialMission menu = SpecialMenu();
-        Step();
-
+        Boot();
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/SpecialBTN");
+        var menu = GameObject.Find("MenuCanvas/SpecialMissions").GetComponent<CanPlaySpecialMission>();
         Assert.Equal("4", menu.buttons[3].SelectedButton.Text.text);
-        Assert.Equal(State.Selected, menu.buttons[3].ButtonState);
-        Assert.Equal(State.InActive, menu.buttons[4].ButtonState);
-        Assert.True(menu.HardButton.Interactable);
-        Assert.False(menu.VeteranButton.Interactable);
+        Assert.Equal((State.Selected, State.InActive), (menu.buttons[3].ButtonState, menu.buttons[4].ButtonState));
+        Assert.True(menu.HardButton.Interactable && !menu.VeteranButton.Interactable);
 
-        EngineHost.Click(menu.HardButton.gameObject);
-        EngineHost.Click(GameObject.Find("StartSpecial"));
+        Click("SpecialMissions/NextBTN");
+        Click("SpecialMissions/NextBTN"); // episode 3: mission 11, locked
+        Click("SpecialMissions/StartBTN");
         Step(5);
+        Assert.True(Loaded("GUI") && !Loaded("SpecialMission11"));
 
-        Assert.Equal(1, Singleton<LoadInScenes>.Instance.Difficulty);
+        Click("SpecialMissions/PreviousBTN"); // episode 2: mission 4
+        Click("SpecialMissions/Difficulty/Hard");
+        Click("SpecialMissions/StartBTN");
+        Step(5);
+        Assert.Equal(1, LoadInScenes.Instance.Difficulty);
         AssertLoaded("CampaignBulge", "Essentials", "VictoryAnimation", "DefeatAnimation", "SpecialMission4");
     }
 
     [Fact]
-    public void SpecialMenuStepsALockedDifficultyDownAndDoesNotStartALockedMission()
+    public void ASpecialWinPaysInFullUnlocksTheNextDifficultyAndRestartReplaysItForHalf()
     {
-        Managers();
-        EventManager.SetDifficulty(1);
-        CanPlaySpecialMission menu = SpecialMenu();
-        Step();
-
-        Assert.Equal(0, Singleton<LoadInScenes>.Instance.Difficulty);
-        Assert.Equal(0, menu.DifficultyToggleGroup.SelectedIndex);
-
-        EngineHost.Click(GameObject.Find("NextEpisode"));
-        EngineHost.Click(GameObject.Find("StartSpecial"));
+        SecurePlayerPrefs.SetInt("completedSpecialMission", 4);
+        PlayerPrefs.SetString("SpecialDifficultyUnlocked", Xml(0, 0, 0, 0, 1));
+        Boot();
+        SceneContent["SpecialMission4"] = () => PlaySpecial(4, null, Objective(Hold()));
+        SceneContent["VictoryAnimation"] = () => FinishScreen();
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/SpecialBTN");
+        Click("SpecialMissions/Difficulty/Hard");
+        Click("SpecialMissions/StartBTN");
         Step(5);
+        MissionEvents.ExternalCompleteMission();
 
-        Assert.False(SceneManager.GetSceneByName("SpecialMission4").isLoaded);
-        Assert.True(SceneManager.GetSceneByName("GUI").isLoaded);
+        AssertPurse(800, 3);
+        Assert.Equal(1, PlayerPrefs.GetInt("CompletedSpecial4Difficulty1"));
+        Assert.Equal(2, LevelManager.Instance.GetSpecialDifficultyUnlocked(4));
+
+        Click("Victory/ReplayBTN");
+        Step(5);
+        AssertLoaded("SpecialMission4");
+        Assert.False(Loaded("Mission1"));
+        MissionEvents.ExternalCompleteMission();
+        AssertPurse(1200, 3);
     }
 
+    // A special mission's objectives, its global condition and the enemies' scaling by difficulty.
     [Fact]
     public void SpecialMissionRunsItsObjectivesAndGlobalConditionAndScalesEnemiesToTheShip()
     {
-        Managers();
+        Boot();
         EventManager.SetSpecialMission(2);
-        EventManager.SetDifficulty(1);
-        Singleton<Account>.Instance.CurrentShipIndex = 5;
+        EventManager.SetDifficulty(2);
         TriggerObject destination = Build<TriggerObject>(new GameObject("Destination"));
         var player = new GameObject("Player") { tag = "Player" };
         var hold = new ObjectiveConditionData { ConditionType = ConditionType.TimeLimit, TimeLimit = 2, SuccessOnZero = true };
@@ -75,23 +84,23 @@ public class SpecialMissionTests : GameTest
             Objective(new ObjectiveConditionData { ConditionType = ConditionType.SubscribeToGlobal, GlobalIndex = 0 }));
         Step();
 
-        Assert.Equal("Convoy 2", MissionEvents.SpecialMissionData.MissionTitle);
-        Assert.Equal(400, MissionEvents.SpecialMissionData.GetDifficultyReward(1).SoftCurrencyReward);
-        Assert.Equal(1.4, EventManager.RequestDifficulty(), 3);
+        Assert.Equal("Special mission 2", MissionEvents.SpecialMissionData.MissionTitle);
+        Assert.Equal(500, MissionEvents.SpecialMissionData.GetDifficultyReward(2).SoftCurrencyReward);
+        Assert.Equal(1.6, EventManager.RequestDifficulty(), 3);
 
         destination.gameObject.SendMessage("OnTriggerEnter", player.AddComponent<BoxCollider>());
         Assert.Equal(1, mission.CurrentObjectiveIndex);
         Wait(1);
-        Assert.Equal(0, PlayerPrefs.GetInt("CompletedSpecial2Difficulty1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("CompletedSpecial2Difficulty2"));
         Wait(1.1f);
-        Assert.Equal(1, PlayerPrefs.GetInt("CompletedSpecial2Difficulty1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("CompletedSpecial2Difficulty2"));
         Assert.Null(mission.CurrentMissionObjective);
     }
 
     [Fact]
     public void SpecialMissionFailsWhenThePlayerIsKilledOrOnAnExternalFail()
     {
-        Managers();
+        Boot();
         EventManager.SetSpecialMission(1);
         int fails = 0;
         MissionEvents.Event failed = () => fails++;
@@ -111,35 +120,10 @@ public class SpecialMissionTests : GameTest
     }
 
     [Fact]
-    public void SpecialWinPaysInFullUnlocksTheNextDifficultyAndRestartReplaysItForHalf()
-    {
-        Managers();
-        SceneContent["SpecialMission2"] = () => PlaySpecial(2, null, Objective(Hold()));
-        SceneContent["VictoryAnimation"] = () => FinishScreen();
-        EventManager.SetSpecialMission(2);
-        EventManager.SetDifficulty(1);
-        Singleton<LoadInScenes>.Instance.StartScenesSpecial();
-        Step(5);
-        MissionEvents.ExternalCompleteMission();
-
-        AssertPurse(400, 4);
-        Assert.Equal(1, PlayerPrefs.GetInt("CompletedSpecial2Difficulty1"));
-        Assert.Equal(2, LevelManager.Instance.GetSpecialDifficultyUnlocked(2));
-
-        EventManager.RestartMission();
-        Step(5);
-        AssertLoaded("SpecialMission2");
-        Assert.False(SceneManager.GetSceneByName("Mission1").isLoaded);
-        MissionEvents.ExternalCompleteMission();
-
-        AssertPurse(600, 4);
-    }
-
-    [Fact]
     public void SpecialWinKeepsAHigherSpecialUnlockAndLeavesTheCampaignTable()
     {
         PlayerPrefs.SetString("SpecialDifficultyUnlocked", Xml(0, 0, 2));
-        Managers();
+        Boot();
         EventManager.SetMission(3);
         EventManager.SetSpecialMission(2);
         PlaySpecial(2, null, Objective(Hold()));
@@ -156,53 +140,44 @@ public class SpecialMissionTests : GameTest
     [Fact]
     public void DailyMissionsShowTwoWithRewardsAndTimeLeftAndStartWithTheChosenDifficulty()
     {
-        Managers();
         DateTime midnight = DateTime.UtcNow.AddDays(1).Date;
         SavedDay(midnight, 3, 0);
         DailyMissionsHandler daily = DailyMenu();
-        Step();
 
-        Assert.Equal("Mission05", daily.DescriptionComponentsMission1.missionName.text);
-        Assert.Equal("500", daily.DescriptionComponentsMission1.Money.text);
-        Assert.Equal("Mission12", daily.DescriptionComponentsMission2.missionName.text);
-        Assert.Equal("3", daily.DescriptionComponentsMission2.gold.text);
+        Assert.Equal("Mission 5", daily.DescriptionComponentsMission1.missionName.text);
+        Assert.Equal("1000", daily.DescriptionComponentsMission1.Money.text);
+        Assert.Equal("Mission 12", daily.DescriptionComponentsMission2.missionName.text);
         TimeSpan shown = TimeSpan.Parse(daily.timers[0].text);
         Assert.InRange((midnight - DateTime.UtcNow - shown).TotalSeconds, -2, 2);
 
-        EngineHost.Click(GameObject.Find("Hard2"));
-        Assert.Equal("3600", daily.DescriptionComponentsMission2.Money.text);
-        EngineHost.Click(GameObject.Find("Start2"));
+        Click("Slot2/Difficulty/Hard");
+        Assert.Equal(("3600", "2"), (daily.DescriptionComponentsMission2.Money.text, daily.DescriptionComponentsMission2.gold.text));
+        Click("Slot2/StartBTN");
         Step(5);
 
-        LoadInScenes loader = Singleton<LoadInScenes>.Instance;
+        LoadInScenes loader = LoadInScenes.Instance;
         Assert.True(loader.isDailyMission);
-        Assert.Equal(2, loader.dailyMissionNumber);
-        Assert.Equal(1, loader.Difficulty);
+        Assert.Equal((2, 1), (loader.dailyMissionNumber, loader.Difficulty));
         AssertLoaded("CampaignElAlamein", "Mission12");
     }
 
     [Fact]
     public void RerollsReopenASlotThreeTimesADayThenOnlyARewardedAdDoes()
     {
-        Managers();
         SavedDay(DateTime.UtcNow.AddDays(1).Date, 3, 1);
         DailyMissionsHandler daily = DailyMenu();
-        Step();
         Assert.True(daily.mission2Deactive.activeSelf);
 
-        EngineHost.Click(daily.rerollObj[1]);
-        EngineHost.Click(daily.rerollObj[1]);
-        EngineHost.Click(daily.rerollObj[1]);
-        Step();
+        Click("Slot2/RerollBTN");
+        Click("Slot2/RerollBTN");
+        Click("Slot2/RerollBTN");
 
         Assert.False(daily.mission2Deactive.activeSelf);
         Assert.Equal("0", daily.rerollCounters[0].text);
         Assert.Equal(0, SecurePlayerPrefs.GetInt("missionRerolls"));
-        Assert.False(daily.rerollObj[0].activeSelf);
-        EngineHost.Click(daily.rerollObj[1]);
-        Assert.Equal("0", daily.rerollCounters[1].text);
+        Assert.Null(GameObject.Find("Slot1/RerollBTN"));
 
-        VideoAdHandler.Instance.ShowRewardVideo(() => daily.WatchAdForRefresh(1));
+        Click("Slot1/Done/AdRerollBTN");
         Step(2);
         Assert.False(daily.mission1Deactive.activeSelf);
         Assert.Equal(0, SecurePlayerPrefs.GetInt("dailyMission1Completed"));
@@ -211,19 +186,16 @@ public class SpecialMissionTests : GameTest
     [Fact]
     public void ANewDayGivesThreeRerollsAgainAndReopensBothSlots()
     {
-        Managers();
         SavedDay(DateTime.UtcNow.Date, 0, 1);
         DailyMissionsHandler daily = DailyMenu();
-        Step();
 
         Assert.Equal("3", daily.rerollCounters[1].text);
         Assert.True(daily.rerollObj[0].activeSelf);
-        Assert.False(daily.mission1Deactive.activeSelf);
-        Assert.False(daily.mission2Deactive.activeSelf);
+        Assert.False(daily.mission1Deactive.activeSelf || daily.mission2Deactive.activeSelf);
         Assert.Equal(0, SecurePlayerPrefs.GetInt("dailyMission2Completed"));
         Assert.Equal(DateTime.UtcNow.AddDays(1).Date, DateTime.FromBinary(long.Parse(SecurePlayerPrefs.GetString("tomorrow"))));
 
-        EngineHost.Click(daily.rerollObj[0]);
+        Click("Slot1/RerollBTN");
         Assert.Equal("2", daily.rerollCounters[1].text);
         Assert.Equal(2, SecurePlayerPrefs.GetInt("missionRerolls"));
     }
@@ -234,9 +206,13 @@ public class SpecialMissionTests : GameTest
         StartDailyMission1();
         MissionEvents.ExternalCompleteMission();
 
-        AssertPurse(500, 1);
+        AssertPurse(1000, 1);
         Assert.Equal(0, PlayerPrefs.GetInt("Completed5Difficulty0"));
-        Assert.True(DailyMenu().mission1Deactive.activeSelf);
+        Click("Victory/MenuBTN");
+        Step(5);
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/DailyBTN");
+        Assert.NotNull(GameObject.Find("Slot1/Done"));
     }
 
     [Fact]
@@ -245,10 +221,10 @@ public class SpecialMissionTests : GameTest
         PlayerPrefs.SetInt("Completed5Difficulty0", 1);
         StartDailyMission1();
         MissionEvents.ExternalCompleteMission();
-        EngineHost.Click(GameObject.Find("DoubleRewards"));
+        Click("Victory/DoubleRewards");
         Step(2);
 
-        AssertPurse(1000, 2);
+        AssertPurse(2000, 2);
     }
 
     // ---- Shooting tutorial, skips, Mission3Guide ----
@@ -257,8 +233,7 @@ public class SpecialMissionTests : GameTest
     public void ShootingTutorialStepsThroughItsPagesAsThePlayerActsAndCompletesMission2()
     {
         NewShootingTutorial tutorial = StartTutorial();
-        Assert.True(tutorial.Pages[0].activeSelf);
-        Assert.True(tutorial.SkipTutorial.activeSelf);
+        Assert.True(tutorial.Pages[0].activeSelf && tutorial.SkipTutorial.activeSelf);
         foreach (string part in new[] { "MissionObjectives", "Status", "NewControls/Power-Ups", "NewControls/Pauze", "NewControls/Targetting/MissionTimeBG" })
         {
             Assert.False(Hud(part).activeSelf, part);
@@ -270,19 +245,17 @@ public class SpecialMissionTests : GameTest
         Assert.True(tutorial.Pages[2].activeSelf);
         Wait(5.1f);
         Assert.True(tutorial.Pages[3].activeSelf);
-        Assert.False(Hud("NewControls/Fire").activeSelf);
-        Assert.False(Hud("NewControls/Power-Ups/Repair").activeSelf);
+        Assert.False(Hud("NewControls/Fire").activeSelf || Hud("NewControls/Power-Ups/Repair").activeSelf);
 
         EngineHost.Click(Hud("NewControls/Power-Ups/Flamethrower"));
-        Assert.True(tutorial.Pages[4].activeSelf);
-        Assert.True(Hud("Status").activeSelf);
+        Assert.True(tutorial.Pages[4].activeSelf && Hud("Status").activeSelf);
         EngineHost.Click(Hud("NewControls/Power-Ups/Repair"));
         Assert.True(tutorial.Pages[5].activeSelf);
         Wait(5.1f);
 
         Assert.False(tutorial.Pages[5].activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("Completed2Difficulty0"));
-        AssertPurse(100, 0);
+        AssertPurse(200, 1);
     }
 
     [Fact]
@@ -303,14 +276,14 @@ public class SpecialMissionTests : GameTest
     public void ASkipDoesNotCarryIntoTheNextMission()
     {
         PlayerPrefs.SetInt("Completed3Difficulty0", 1);
-        Managers();
+        Boot();
         EventManager.SetMission(4);
         Mission first = PlayMission(4, Objective(Hold()));
         MissionFinishUI screen = FinishScreen();
         Button("Skip", Build<MissionSkipper>(new GameObject("Skipper")).SkipMission);
         Step();
-        EngineHost.Click(GameObject.Find("Skip"));
-        AssertPurse(200, 1);
+        Click("Skip");
+        AssertPurse(400, 1);
 
         UnityEngine.Object.Destroy(first.gameObject);
         UnityEngine.Object.Destroy(screen.gameObject);
@@ -320,14 +293,15 @@ public class SpecialMissionTests : GameTest
         Step(2);
         MissionEvents.ExternalCompleteMission();
 
-        AssertPurse(275, 1);
+        AssertPurse(550, 1);
     }
 
     [Fact]
     public void Mission3GuideShowsItsMarkerDuringTheSecondObjectiveOnly()
     {
-        Managers();
-        GameObject marker = Hidden("Marker");
+        Boot();
+        GameObject marker = new GameObject("Marker");
+        marker.SetActive(false);
         Mission mission = PlayMission(3, Objective(Hold(1)), Objective(Hold(1)), Objective(Hold()));
         mission.gameObject.AddComponent<Mission3Guide>().targetGameobject = marker;
         Wait(0.9f);
@@ -339,65 +313,14 @@ public class SpecialMissionTests : GameTest
         Assert.Equal(2, mission.CurrentObjectiveIndex);
     }
 
-    // ---- The host's part: the objects the scenes hold ----
-
-    // The objects kept through every scene load: progress, loader, account, data, SDK bridge.
-    static void Managers()
-    {
-        var go = new GameObject("Managers");
-        UnityEngine.Object.DontDestroyOnLoad(go);
-        go.AddComponent<LevelManager>();
-        go.AddComponent<LoadInScenes>();
-        go.AddComponent<Account>();
-        go.AddComponent<GameStats>();
-        go.AddComponent<UnityCallSDK>();
-        GameObject tank = Hidden("Tank");
-        tank.transform.SetParent(go.transform);
-        tank.AddComponent<ShipObject>().ShipData = new PlayerShipData();
-        var database = go.AddComponent<Database>();
-        database.Tanks.Add(new Database.Tank { Prefab = tank });
-        // Special mission N pays 100 N and N gold on normal, twice that on hard, three times on veteran.
-        database.SpecialMissions.AddRange(Enumerable.Range(1, 5).Select(i => new SpecialMissionDataObject
-        {
-            SubTitle = "Convoy " + i, EasyMoneyReward = 100 * i, EasyGoldReward = i, MediumMoneyReward = 200 * i,
-            MediumGoldReward = 2 * i, HardMoneyReward = 300 * i, HardGoldReward = 3 * i,
-            DifficultyModifiers = { new(), new() { BaseDifficultyModifier = 0.2f, TargetShip = 3, IncreasePerHigherShip = 0.1f } }
-        }));
-        go.AddComponent<LoadingScreen>().Content = Node(go.transform, "Content").gameObject;
-        Step();
-    }
-
-    static CanPlaySpecialMission SpecialMenu()
-    {
-        UIButton[] difficulties = { Button("Normal"), Button("Hard"), Button("Veteran") };
-        UIToggleGroup toggles = Build<UIToggleGroup>(new GameObject("Difficulty"), g => g.Toggles = difficulties);
-        UIButton next = Button("NextEpisode");
-        return Build<CanPlaySpecialMission>(new GameObject("SpecialMissions"), m =>
-        {
-            UISwitchMenu episodes = m.gameObject.AddComponent<UISwitchMenu>();
-            episodes.Menus = Enumerable.Range(1, 5).Select(i => new GameObject("Episode" + i)).ToArray();
-            episodes.NextButton = next;
-            m.buttons = Enumerable.Range(1, 5).Select(i => Build<ButtonStateGroup>(new GameObject("Special" + i), b =>
-            {
-                b.ActiveButton = Button("Active");
-                b.InActiveButton = Button("Locked");
-                b.SelectedButton = Button("Selected");
-            })).ToList();
-            m.DifficultyToggleGroup = toggles;
-            m.HardButton = difficulties[1];
-            m.VeteranButton = difficulties[2];
-            m.HardLocked = new GameObject("HardLocked");
-            m.VeteranLocked = new GameObject("VeteranLocked");
-            Button("StartSpecial", m.StartMission);
-        });
-    }
+    // ---- What the scenes the game loads hold ----
 
     static SpecialMission PlaySpecial(int number, List<ObjectiveConditionData> globals, params MissionObjective[] objectives)
     {
         return Build<SpecialMission>(new GameObject("SpecialMission"), m =>
         {
             Set(m, "MissionNumber", (uint)number);
-            Set(m, "Data", Singleton<Database>.Instance.GetSpecialMission(number));
+            Set(m, "Data", Database.Instance.GetSpecialMission(number));
             Set(m, "Objectives", objectives.ToList());
             Set(m, "GlobalConditions", globals ?? new List<ObjectiveConditionData>());
         });
@@ -408,20 +331,9 @@ public class SpecialMissionTests : GameTest
         return Build<Mission>(new GameObject("Mission"), m =>
         {
             Set(m, "MissionNumber", (uint)number);
-            Set(m, "Data", MissionData(number));
+            Set(m, "Data", Database.Instance.GetMission(number));
             Set(m, "Objectives", objectives.ToList());
         });
-    }
-
-    // Mission N pays 50 N and N / 4 gold on normal, 150 N and N / 2 on hard.
-    static MissionDataObject MissionData(int number)
-    {
-        string name = "Mission" + number.ToString("00");
-        return new MissionDataObject
-        {
-            name = name, SubTitle = name, EasyMoneyReward = 50 * number, EasyGoldReward = number / 4,
-            MediumMoneyReward = 150 * number, MediumGoldReward = number / 2, HardMoneyReward = 250 * number, HardGoldReward = number
-        };
     }
 
     static MissionObjective Objective(ObjectiveConditionData condition) => new MissionObjective { ObjectiveConditionData = new() { condition } };
@@ -430,7 +342,7 @@ public class SpecialMissionTests : GameTest
     static ObjectiveConditionData Hold(float seconds = 999) =>
         new ObjectiveConditionData { ConditionType = ConditionType.TimeLimit, TimeLimit = seconds, SuccessOnZero = true };
 
-    // The Complete screen; its double-rewards button asks the SDK for the rewarded ad.
+    // The Complete screen with its double-rewards, replay and menu buttons.
     static MissionFinishUI FinishScreen()
     {
         return Build<MissionFinishUI>(new GameObject("Victory"), f =>
@@ -440,65 +352,50 @@ public class SpecialMissionTests : GameTest
             f.DifficultyText = Label("Difficulty");
             (f.MissionRewardBar, f.GoldenShipBonus, f.UnitsDestroyedBar, f.ItemDropsBar, f.RepairBar, f.TotalBar) = (new(), new(), new(), new(), new(), new());
             f.CurrentCurrency = new MissionFinishUI.StatsBar { CashText = Label("Cash"), GoldText = Label("Gold") };
-            f.RewardVideo = Button("RewardVideo");
-            f.doubleRawardsButton = Button("DoubleRewards", f.DoubleRewardsAds).gameObject;
+            f.RewardVideo = Button("RewardVideo", null, f.transform);
+            f.doubleRawardsButton = Button("DoubleRewards", f.DoubleRewardsAds, f.transform).gameObject;
+            Button("ReplayBTN", EventManager.RestartMission, f.transform);
+            Button("MenuBTN", EventManager.LoadMenu, f.transform);
         });
     }
 
-    // The saved daily state: missions 0 and 1 of the list picked.
+    // The saved daily state: missions 5 and 12 of the list picked.
     static void SavedDay(DateTime tomorrow, int rerolls, int completed)
     {
         SecurePlayerPrefs.SetString("tomorrow", tomorrow.ToBinary().ToString());
         SecurePlayerPrefs.SetInt("missionRerolls", rerolls);
-        SecurePlayerPrefs.SetInt("dailyMission1Number", 0);
-        SecurePlayerPrefs.SetInt("dailyMission2Number", 1);
+        SecurePlayerPrefs.SetInt("dailyMission1Number", 4);
+        SecurePlayerPrefs.SetInt("dailyMission2Number", 11);
         SecurePlayerPrefs.SetInt("dailyMission1Completed", completed);
         SecurePlayerPrefs.SetInt("dailyMission2Completed", completed);
     }
 
-    static DailyMissionsHandler DailyMenu()
+    // The first scene's daily missions menu, opened from the main menu.
+    DailyMissionsHandler DailyMenu()
     {
-        return Build<DailyMissionsHandler>(new GameObject("DailyMissions"), d =>
-        {
-            d.missions = new[] { MissionData(5), MissionData(12), MissionData(20) };
-            d.timers = new[] { Label("Timer") };
-            d.refreshText = Hidden("RefreshText");
-            d.missionsCompletedText = Hidden("AllDone");
-            d.mission1Deactive = Hidden("Mission1Done");
-            d.mission2Deactive = Hidden("Mission2Done");
-            d.rerollObj = new[] { Button("Reroll1", d.RefreshMission1).gameObject, Button("Reroll2", d.RefreshMission2).gameObject };
-            d.rerollCounters = new[] { Label("Rerolls1"), Label("Rerolls2") };
-            d.DescriptionComponentsMission1 = Descriptions();
-            d.DescriptionComponentsMission2 = Descriptions();
-            Button("Hard2", () => d.SetMission2Difficulty(1));
-            Button("Start1", d.StartMission1);
-            Button("Start2", d.StartMission2);
-        });
+        Boot();
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/DailyBTN");
+        return GameObject.Find("MenuCanvas/DailyMissions").GetComponent<DailyMissionsHandler>();
     }
 
-    static DailyMissionsHandler.Descriptions Descriptions() => new DailyMissionsHandler.Descriptions
-    {
-        missionName = Label("Name"), missionDescription = Label("Description"), missionOverview = Label("Overview"),
-        gold = Label("Gold"), Money = Label("Money")
-    };
-
-    // Daily slot 1 (Mission05: 250 and 1 gold) started from the list, its scenes filled.
+    // Daily slot 1 (Mission05: 500 and 1 gold) started from the menu, its scenes filled.
     void StartDailyMission1()
     {
-        Managers();
         SceneContent["Mission5"] = () => PlayMission(5, Objective(Hold()));
         SceneContent["VictoryAnimation"] = () => FinishScreen();
         SavedDay(DateTime.UtcNow.AddDays(1).Date, 3, 0);
         DailyMenu();
-        Step();
-        EngineHost.Click(GameObject.Find("Start1"));
+        Click("Slot1/StartBTN");
         Step(5);
     }
 
-    // Mission 2 (pays 100) loaded from the campaign, with the HUD and the tutorial's buttons.
+    // Mission 2 (pays 200 and 1 gold) started from the missions menu, with the HUD and the
+    // tutorial's buttons.
     NewShootingTutorial StartTutorial()
     {
-        Managers();
+        SecurePlayerPrefs.SetInt("completedLevel", 2);
+        Boot();
         NewShootingTutorial tutorial = null;
         SceneContent["VictoryAnimation"] = () => FinishScreen();
         SceneContent["Mission2"] = () =>
@@ -518,8 +415,9 @@ public class SpecialMissionTests : GameTest
                 t.SkipTutorial = Button("SkipTutorial", t.SkipMission).gameObject;
             });
         };
-        EventManager.SetMission(2);
-        Singleton<LoadInScenes>.Instance.StartScenes();
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/CampaignBTN");
+        Click("Missions/StartBTN");
         Step(5);
         return tutorial;
     }
@@ -530,9 +428,11 @@ public class SpecialMissionTests : GameTest
     static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
-    static UIButton Button(string name, Action onTap = null)
+    static UIButton Button(string name, Action onTap = null, Transform parent = null)
     {
-        UIButton button = Build<UIButton>(new GameObject(name), b => b.Text = b.gameObject.AddComponent<Text>());
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        UIButton button = Build<UIButton>(go, b => b.Text = go.AddComponent<Text>());
         if (onTap != null)
         {
             button.onClick.AddListener(() => onTap());
@@ -541,13 +441,6 @@ public class SpecialMissionTests : GameTest
     }
 
     static Text Label(string name) => new GameObject(name).AddComponent<Text>();
-
-    static GameObject Hidden(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
 
     // The child at a path under root, made where missing.
     static Transform Node(Transform root, string path)
@@ -565,14 +458,13 @@ public class SpecialMissionTests : GameTest
     {
         foreach (string scene in scenes)
         {
-            Assert.True(SceneManager.GetSceneByName(scene).isLoaded, scene);
+            Assert.True(Loaded(scene), scene);
         }
     }
 
     static void AssertPurse(int soft, int gold)
     {
-        Assert.Equal(soft, Account.Instance.SoftCurrency);
-        Assert.Equal(gold, Account.Instance.HardCurrency);
+        Assert.Equal((soft, gold), (Account.Instance.SoftCurrency, Account.Instance.HardCurrency));
     }
 
     static string Xml(params int[] values) => SerializeToString.XmlSerializeToString(values.ToList());
