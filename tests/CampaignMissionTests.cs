@@ -5,22 +5,17 @@ using System.Reflection;
 using com.obritra.sdk;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using WelbeVel.LoadingScreen;
 using WelbeVel.Serialize;
 using WelbeVel.UI;
 using Xunit;
 
-// Jobs of issue 4, campaign missions: choose a mission and difficulty, start it, play its
-// objectives, finish with pay and unlock, what follows the mission, content lookups; then the
-// rules they rest on and the four slips the issue names.
+// Issues 4, 16 and 17, campaign missions from the first scene: choose a mission and difficulty,
+// start it, play its objectives, finish with pay and unlock, what follows the mission; then the
+// rules they rest on and the slips the issues name.
 public class CampaignMissionTests : GameTest, IDisposable
 {
     int _completed, _failed;
-    Database _db;
-    GameObject _loading;
-    DialogMgr _dialog;
 
     public CampaignMissionTests()
     {
@@ -38,76 +33,71 @@ public class CampaignMissionTests : GameTest, IDisposable
     void OnComplete() => _completed++;
     void OnFail() => _failed++;
 
-    // 1. Choose a mission and difficulty, from the missions menu.
+    // 1. Choose a mission and difficulty, and start it on the SDK's loading answer.
     [Fact]
     public void ChoosingAnUnlockedMissionAndDifficultyStartsItAndALockedOneIsRefused()
     {
         SecurePlayerPrefs.SetInt("completedLevel", 5);
         PlayerPrefs.SetString("DifficultyUnlocked", SerializeToString.XmlSerializeToString(new List<int> { 0, 1, 1, 1, 1 }));
-        Managers();
-        var menu = MissionsMenu(out UIButton start);
-        var episodes = menu.GetComponent<UISwitchMenu>();
-        Step();
+        PlayerPrefs.SetInt("PlayerFirstGoGame", 1); // a returning player: missions load after the loading ad
+        Boot();
+        Wait(2.5f);
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/CampaignBTN");
+        var menu = GameObject.Find("MenuCanvas/Missions").GetComponent<CanPlayMission>();
         // The highest unlocked mission, 5, on episode 2; mission 6 locked; hard not won for 5.
-        Assert.True(episodes.Menus[1].activeSelf);
+        Assert.NotNull(GameObject.Find("Missions/Episode2"));
         Assert.Equal((State.Selected, State.InActive), (menu.buttons[4].ButtonState, menu.buttons[5].ButtonState));
         Assert.False(menu.HardButton.Interactable);
-        EngineHost.Click(episodes.NextButton.gameObject);
-        EngineHost.Click(start.gameObject);
-        Assert.Equal("无法进入关卡", _dialog.text.text);
-        Assert.False(_loading.activeSelf);
-        EngineHost.Click(episodes.PreviousButton.gameObject);
-        EngineHost.Click(menu.buttons[3].ActiveButton.gameObject);
+        Click("Missions/NextBTN");
+        Click("Missions/StartBTN");
+        Assert.Equal("无法进入关卡", Text("DialogMgr/Dialog/Text"));
+        Assert.Null(GameObject.Find("LoadingScreen/Content"));
+        Click("Missions/PreviousBTN");
+        Click("Episode2/Mission4/Active");
         Assert.True(menu.HardButton.Interactable && !menu.VeteranButton.Interactable && menu.VeteranLocked.activeSelf);
-        EngineHost.Click(menu.HardButton.gameObject);
-        EngineHost.Click(start.gameObject);
-        Assert.True(_loading.activeSelf);
-        Wait(1);
-        var scenes = LoadInScenes.Instance;
-        Assert.Equal((4, 2, 1), (scenes.CurrentMission, scenes.CurrentCampaign, scenes.Difficulty));
-        Assert.True(Loaded("CampaignBaltics") && Loaded("Mission4") && !Loaded("Mission11"));
-        Assert.False(_loading.activeSelf);
-    }
-
-    // 2. Start the mission: on the SDK's loading answer, or its five-second fallback.
-    [Fact]
-    public void StartingLoadsTheCampaignMissionAndSharedScenesOnTheSdkLoadingAnswer()
-    {
-        Managers();
-        EventManager.SetMission(2);
-        LoadInScenes.Instance.StartScenes();
-        Assert.True(_loading.activeSelf);
+        Click("Missions/Difficulty/Hard");
+        Click("Missions/StartBTN");
+        Assert.NotNull(GameObject.Find("LoadingScreen/Content"));
         Assert.Contains(U3dPlugin.Calls, c => c.Method == "U3dCallIOS" && c.Args[0] == ADsID.Loading);
         Step(3);
-        Assert.All(new[] { "CampaignBulge", "Essentials", "VictoryAnimation", "DefeatAnimation", "Mission2" }, scene => Assert.True(Loaded(scene), scene));
-        Assert.False(Loaded("GUI"));
-        Wait(2.5f);
-        Assert.False(_loading.activeSelf);
+        var scenes = LoadInScenes.Instance;
+        Assert.Equal((4, 2, 1), (scenes.CurrentMission, scenes.CurrentCampaign, scenes.Difficulty));
+        Assert.All(new[] { "CampaignBaltics", "Essentials", "VictoryAnimation", "DefeatAnimation", "Mission4" }, s => Assert.True(Loaded(s), s));
+        Assert.False(Loaded("GUI") || Loaded("Mission11"));
+        Wait(3);
+        Assert.Null(GameObject.Find("LoadingScreen/Content"));
     }
 
     [Fact]
     public void WithoutAnSdkAnswerTheScenesLoadAfterFiveSeconds()
     {
-        Managers();
-        UnityEngine.Object.FindObjectOfType<UnityCallSDK>().gameObject.SetActive(false);
-        LoadInScenes.Instance.StartScenes();
+        PlayerPrefs.SetInt("PlayerFirstGoGame", 1);
+        Boot();
+        GameObject.Find("[U3dPlugin]").SetActive(false); // the loading ad never answers
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/CampaignBTN");
+        Click("Missions/StartBTN");
         Wait(4.5f);
         Assert.False(Loaded("Mission1"));
         Wait(1);
         Assert.True(Loaded("CampaignBulge") && Loaded("Mission1"));
     }
 
-    // 3. Play the objectives.
+    // 2. Play the objectives.
     [Fact]
     public void DestroyingTheTargetsThenReachingTheDestinationCompletesTheMission()
     {
-        Managers();
-        var hud = Hud();
-        var bunkers = Targets("Bunkers", 2);
-        var destination = new GameObject("Destination").AddComponent<TriggerObject>();
-        var mission = BuildMission(Objective(Destroy(bunkers, 2)),
-            Objective(new ObjectiveConditionData { ConditionType = ConditionType.ReachDestination, Destination = destination.transform }));
-        Step();
+        MissionObjectiveUI hud = null;
+        MissionDestructibles bunkers = null;
+        TriggerObject destination = null;
+        Play(4, () =>
+        {
+            hud = Hud();
+            bunkers = Targets("Bunkers", 2);
+            destination = new GameObject("Destination").AddComponent<TriggerObject>();
+            return new[] { Objective(Destroy(bunkers, 2)), Objective(new ObjectiveConditionData { ConditionType = ConditionType.ReachDestination, Destination = destination.transform }) };
+        });
         Assert.Equal("Objectives/Objectives Text 1/2", hud.ObjectiveText.text);
         Assert.Equal(new[] { "Bunkers <color=orange>0/2</color>" }, Lines(hud));
         Kill(bunkers.DestructibleItems[0]);
@@ -115,7 +105,6 @@ public class CampaignMissionTests : GameTest, IDisposable
         Assert.Equal(new[] { "Bunkers <color=orange>1/2</color>" }, Lines(hud));
         Kill(bunkers.DestructibleItems[1]);
         Step();
-        Assert.Equal(1, mission.CurrentObjectiveIndex);
         Assert.Equal("Objectives/Objectives Text 2/2", hud.ObjectiveText.text);
         Assert.Equal(new[] { "Objectives/Reach Destination Objective" }, Lines(hud));
         Enter(destination, new GameObject("Enemy").AddComponent<BoxCollider>());
@@ -127,11 +116,14 @@ public class CampaignMissionTests : GameTest, IDisposable
     [Fact]
     public void HoldingOutUntilTheClockEndsSucceedsAndBeatingTheClockTooLateFails()
     {
-        Managers();
-        var hud = Hud();
-        var bar = TimeBar();
-        var mission = BuildMission(Objective(TimeLimit(2, true)), Objective(TimeLimit(1, false)));
-        Step();
+        MissionObjectiveUI hud = null;
+        MissionTimeSliderUI bar = null;
+        Mission mission = Play(4, () =>
+        {
+            hud = Hud();
+            bar = TimeBar();
+            return new[] { Objective(TimeLimit(2, true)), Objective(TimeLimit(1, false)) };
+        });
         Wait(0.5f);
         Assert.True(bar.TimeSlider.enabled);
         Assert.InRange(bar.TimeSlider.fillAmount, 0.6f, 0.9f);
@@ -147,10 +139,8 @@ public class CampaignMissionTests : GameTest, IDisposable
     [Fact]
     public void EscortingEveryTruckToTheWaypointSucceedsAndEachArrivalCountsOnce()
     {
-        Managers();
-        var convoy = Targets("Trucks", 2, convoy: true);
-        BuildMission(Objective(Protect(2, convoy)));
-        Step();
+        MissionDestructibles convoy = null;
+        Play(4, () => new[] { Objective(Protect(2, convoy = Targets("Trucks", 2, convoy: true))) });
         var waypoint = convoy.GetComponentInChildren<TriggerObject>();
         Enter(waypoint, convoy.DestructibleItems[0]);
         Enter(waypoint, convoy.DestructibleItems[0]);
@@ -162,80 +152,74 @@ public class CampaignMissionTests : GameTest, IDisposable
     [Fact]
     public void AnEnableObjectsObjectiveShowsItsObjectsAndAWonMissionNoLongerFails()
     {
-        Managers();
-        var hud = Hud();
+        MissionObjectiveUI hud = null;
         var radio = new GameObject("Radio");
         radio.SetActive(false);
-        BuildMission(Objective(new ObjectiveConditionData { ConditionType = ConditionType.EnableGameObjects, EnableGameObjects = new[] { radio },
-            ObjectiveDescriptionKey = "Find the radio" }));
-        Step();
+        Play(4, () =>
+        {
+            hud = Hud();
+            return new[] { Objective(new ObjectiveConditionData { ConditionType = ConditionType.EnableGameObjects, EnableGameObjects = new[] { radio }, ObjectiveDescriptionKey = "Find the radio" }) };
+        });
         Assert.True(radio.activeSelf);
         Assert.Equal(new[] { "Find the radio" }, Lines(hud));
         MissionEvents.ClearEnableGameObjectsCondition();
         Assert.Equal(1, _completed);
-        EventManager.PlayerKilled();
+        Player().GetComponentInParent<PlayerHealth>().TakeDamage(1000);
         Assert.Equal(0, _failed);
     }
 
     [Fact]
     public void AnObjectiveOnAGlobalConditionAlreadyMetCompletesAtOnce()
     {
-        Managers();
-        var bunkers = Targets("Bunkers", 1);
+        MissionDestructibles bunkers = null;
         var global = new ObjectiveConditionData { ConditionType = ConditionType.SubscribeToGlobal, GlobalIndex = 0 };
-        var mission = BuildMission(Objective(global), Objective(global));
-        Serialized(mission, "GlobalConditions", new List<ObjectiveConditionData> { Destroy(bunkers, 1) });
-        Step();
+        Mission mission = Play(4, () =>
+        {
+            bunkers = Targets("Bunkers", 1);
+            return new[] { Objective(global), Objective(global) };
+        }, m => Serialized(m, "GlobalConditions", new List<ObjectiveConditionData> { Destroy(bunkers, 1) }));
         Kill(bunkers.DestructibleItems[0]);
         Step();
         Assert.Equal((2, 1), (mission.CurrentObjectiveIndex, _completed));
     }
 
-    // 4. Finish: LevelManager records, then the screen of the outcome pays.
+    // 3. Finish: LevelManager records, then the screen of the outcome pays.
     [Fact]
-    public void WinningSavesTheCompletionUnlocksTheNextMissionAndPaysEveryTally()
+    public void WinningPaysTheRewardKillsAndPickupsLessRepairSavesAndUnlocksTheNextMission()
     {
-        Managers(soft: 1000);
-        var complete = FinishScreen(MissionFinishUI.eFailType.Complete);
-        FinishScreen(MissionFinishUI.eFailType.Failed);
-        var player = Player();
-        var bunkers = Targets("Bunkers", 1);
-        BuildMission(Objective(Destroy(bunkers, 1)));
-        Step();
-        player.TakeDamage(20);
-        EventManager.Pickup(PickupType.Cash, 30);
-        EventManager.Pickup(PickupType.Gold, 2);
+        PlayerPrefs.SetInt("SoftCurrency", 1000);
+        MissionDestructibles bunkers = null;
+        Play(4, () => new[] { Objective(Destroy(bunkers = Targets("Bunkers", 1), 1)) });
+        Player().GetComponentInParent<PlayerHealth>().TakeDamage(20);
+        Enter(Crate(PickupType.Cash, 30), Player());
+        Enter(Crate(PickupType.Gold, 2), Player());
         Kill(bunkers.DestructibleItems[0]);
         Wait(7);
-        // Reward 300 + ship bonus 150 + kill 10 + cash 30 - repair 20; gold 5 + bonus 2 + 2.
-        Assert.Equal((1470, 9), Currency());
-        Assert.Equal(("470", "+ 9"), (complete.TotalBar.CashText.text, complete.TotalBar.GoldText.text));
+        // Reward 400 + kill 10 + cash 30 - repair 20; gold 1 + 2.
+        Assert.Equal((1420, 3), Currency());
+        var complete = Screen(MissionFinishUI.eFailType.Complete);
+        Assert.Equal(("420", "+ 3"), (complete.TotalBar.CashText.text, complete.TotalBar.GoldText.text));
         Assert.True(complete.doubleRawardsButton.activeSelf);
-        Assert.Equal((1, 1), (PlayerPrefs.GetInt("Completed1Difficulty0"), PlayerPrefs.GetInt("AskToRate")));
-        Assert.Equal(2, SecurePlayerPrefs.GetInt("completedLevel", 1));
-        Assert.Contains(U3dPlugin.Calls, c => c.Args[0] == "Mission_NomCompletePlayer");
+        Assert.Equal((1, 1), (PlayerPrefs.GetInt("Completed4Difficulty0"), PlayerPrefs.GetInt("AskToRate")));
+        Assert.Equal(5, SecurePlayerPrefs.GetInt("completedLevel", 1));
         Assert.Contains(U3dPlugin.Calls, c => c.Method == "U3dCallIOS" && c.Args[0] == ADsID.Win);
     }
 
     [Fact]
     public void LosingTheShipPaysKillsAndPickupsLessRepairAndSendsNoWinInterstitial()
     {
-        Managers(soft: 1000);
-        FinishScreen(MissionFinishUI.eFailType.Complete);
-        var failed = FinishScreen(MissionFinishUI.eFailType.Failed);
-        var player = Player();
-        var bunkers = Targets("Bunkers", 2);
-        BuildMission(Objective(Destroy(bunkers, 2)));
-        Step();
-        EventManager.Pickup(PickupType.Cash, 30);
+        PlayerPrefs.SetInt("SoftCurrency", 1000);
+        MissionDestructibles bunkers = null;
+        Play(4, () => new[] { Objective(Destroy(bunkers = Targets("Bunkers", 2), 2)) });
+        Enter(Crate(PickupType.Cash, 30), Player());
         Kill(bunkers.DestructibleItems[0]);
-        player.TakeDamage(1000);
+        Player().GetComponentInParent<PlayerHealth>().TakeDamage(1000);
         Wait(3);
         // Kill 10 + cash 30 - repair 100; no reward, nothing saved as completed.
         Assert.Equal((940, 0), Currency());
         Assert.Equal(1, _failed);
-        Assert.False(failed.doubleRawardsButton.activeSelf);
-        Assert.Equal(0, PlayerPrefs.GetInt("Completed1Difficulty0"));
+        Assert.False(Screen(MissionFinishUI.eFailType.Failed).doubleRawardsButton.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("Completed4Difficulty0"));
         Assert.Contains(U3dPlugin.Calls, c => c.Args[0] == "Mission_NomFailed");
         Assert.DoesNotContain(U3dPlugin.Calls, c => c.Method == "U3dCallIOS" && c.Args[0] == ADsID.Win);
     }
@@ -243,76 +227,77 @@ public class CampaignMissionTests : GameTest, IDisposable
     [Fact]
     public void AReplayPaysHalfTheRewardAndTheDoubleRewardPaysThatAgainOnlyAfterAWatchedAd()
     {
-        PlayerPrefs.SetInt("Completed1Difficulty0", 1);
-        Managers();
-        var complete = FinishScreen(MissionFinishUI.eFailType.Complete);
-        Win();
-        // Half of 300 and no gold, + ship bonus 75.
-        Assert.Equal((225, 0), Currency());
+        PlayerPrefs.SetInt("Completed4Difficulty0", 1);
+        Win(4);
+        Assert.Equal((200, 0), Currency());
         U3dPlugin.AdsAvailable = false;
-        EngineHost.Click(complete.doubleRawardsButton);
+        Click("CompleteScreen/DoubleReward");
         Step(2);
-        Assert.Equal((225, 0), Currency());
-        Assert.Equal("暂无广告", _dialog.text.text);
+        Assert.Equal((200, 0), Currency());
+        Assert.Equal("暂无广告", Text("DialogMgr/Dialog/Text"));
         U3dPlugin.AdsAvailable = true;
-        EngineHost.Click(complete.doubleRawardsButton);
+        Click("CompleteScreen/DoubleReward");
         Step(2);
-        Assert.Equal((375, 0), Currency());
-        Assert.False(complete.doubleRawardsButton.activeSelf);
+        Assert.Equal((400, 0), Currency());
+        Assert.Null(GameObject.Find("CompleteScreen/DoubleReward"));
     }
 
-    // 5. After the mission.
+    // 4. After the mission: next, restart and menu, each with one player ship and a running clock.
     [Fact]
     public void NextRestartAndMenuLoadTheNextMissionTheSameOneAgainAndTheMenu()
     {
-        Managers();
-        LoadInScenes.Instance.StartScenes();
+        U3dPlugin.AdsAvailable = false; // no loading ad answers
+        Win(4);
+        Scenes(5, () => new[] { Objective(Hold()) });
+        Click("CompleteScreen/nextBtn");
         Wait(3);
-        Tap("nextBtn", EventManager.LoadNextMission);
+        Assert.True(Loaded("CampaignBaltics") && Loaded("Mission5") && !Loaded("Mission4"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<PlayerHealth>());
+        Click("CompleteScreen/ReplayBTN");
         Wait(3);
-        Assert.True(Loaded("CampaignBulge") && Loaded("Mission2") && !Loaded("Mission1"));
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Mission2"));
-        var enemy = new GameObject("Enemy");
-        Tap("ReplayBTN", EventManager.RestartMission);
+        Assert.True(Loaded("Mission5") && Time.timeScale == 1f);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<PlayerHealth>());
+        Click("CompleteScreen/MenuBTN");
         Wait(3);
-        Assert.True(Loaded("Mission2") && enemy == null);
-        Tap("MenuBTN", EventManager.LoadMenu);
-        Wait(3);
-        Assert.True(Loaded("GUI"));
-        Assert.False(Loaded("Mission2") || Loaded("CampaignBulge") || Loaded("Essentials"));
+        Assert.True(Loaded("GUI") && !Loaded("Mission5") && !Loaded("CampaignBaltics") && !Loaded("Essentials"));
+        Assert.NotNull(GameObject.Find("MenuCanvas/MainMenu"));
     }
 
     [Fact]
-    public void WinningACampaignsLastMissionUnlocksAndLoadsTheNextDifficulty()
+    public void WinningACampaignsLastMissionUnlocksTheNextDifficultyWhichStartsAtMissionFourAlone()
     {
-        Managers();
-        EventManager.SetMission(3);
-        var finished = DifficultyScreens();
-        Win();
+        DifficultyFinished finished = null;
+        SceneContent["VictoryAnimation"] = () => finished = DifficultyScreens();
+        Win(10);
         Assert.True(finished.GameCompletedScreen.activeSelf && finished.HigherDifficultyAvailable.activeSelf);
         Assert.False(finished.CompletedHighestDifficulty.activeSelf);
-        Assert.Equal(1, LevelManager.Instance.GetDifficultyUnlocked(2));
-        Tap("NextDifficulty", finished.LoadNewDifficulty);
+        Assert.Equal(1, LevelManager.Instance.GetDifficultyUnlocked(4));
+        Click("HigherDifficulty/NextDifficulty");
         Wait(3);
         Assert.Equal(1, LoadInScenes.Instance.Difficulty);
-        Assert.True(Loaded("Mission4"));
+        Assert.True(Loaded("CampaignBaltics") && Loaded("Mission4") && !Loaded("Mission10"));
     }
 
     [Fact]
     public void ADailyMissionHidesTheNextAndReplayButtons()
     {
-        Managers();
-        LoadInScenes.Instance.LoadDailyMission(5);
+        SecurePlayerPrefs.SetString("tomorrow", DateTime.UtcNow.AddDays(1).Date.ToBinary().ToString());
+        SecurePlayerPrefs.SetInt("dailyMission1Number", 4);
+        Scenes(5, () => new[] { Objective(Hold()) });
+        Boot();
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/DailyBTN");
+        Click("Slot1/StartBTN");
         Wait(3);
-        var replay = MakeButton(null, "ReplayBTN").gameObject;
-        var next = MakeButton(null, "nextBtn").gameObject;
-        next.AddComponent<DailyMissionCheck>();
-        Step();
         Assert.True(Loaded("Mission5"));
-        Assert.False(next.activeSelf || replay.activeSelf);
+        MissionEvents.ExternalCompleteMission();
+        Step();
+        Assert.Null(GameObject.Find("CompleteScreen/nextBtn"));
+        Assert.Null(GameObject.Find("CompleteScreen/ReplayBTN"));
     }
 
-    // 6. Content lookups.
+    // 5. Content lookups.
     [Fact]
     public void DatabaseFindsContentByIdOrTypeAndLoadsAMissingAssetFromItsPathOnce()
     {
@@ -343,12 +328,12 @@ public class CampaignMissionTests : GameTest, IDisposable
         Assert.Same(tiger, db.GetTank(0).Prefab);
     }
 
-    // The slips named in the issue (the fourth, the win interstitial on the Failed screen, is
-    // caught by LosingTheShipPaysKillsAndPickupsLessRepairAndSendsNoWinInterstitial).
+    // The slips named in issue 4 (the fourth, the win interstitial on the Failed screen, is caught
+    // by LosingTheShipPaysKillsAndPickupsLessRepairAndSendsNoWinInterstitial).
     [Fact]
     public void ReplayingACampaignsLastMissionOnALowerDifficultyKeepsTheHigherOneUnlocked()
     {
-        Managers();
+        Boot();
         EventManager.SetMission(3);
         EventManager.SetDifficulty(1);
         EventManager.MissionComplete();
@@ -361,110 +346,84 @@ public class CampaignMissionTests : GameTest, IDisposable
     [Fact]
     public void MissionOneDropsADifficultyItDoesNotOfferBackToNormal()
     {
-        Managers();
+        Boot();
         EventManager.SetDifficulty(2);
-        var menu = MissionsMenu(out _);
-        Step();
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/CampaignBTN");
+        var menu = GameObject.Find("MenuCanvas/Missions").GetComponent<CanPlayMission>();
         Assert.Equal((0, 0), (LoadInScenes.Instance.Difficulty, menu.DifficultyToggleGroup.SelectedIndex));
-        Assert.False(menu.VeteranButton.gameObject.activeSelf);
+        Assert.Null(GameObject.Find("Missions/Difficulty/Veteran"));
     }
 
     [Fact]
     public void AProtectObjectiveOverTwoGroupsShowsOneLineAndFailsWhenAnEscortIsLost()
     {
-        Managers();
-        var hud = Hud();
-        var escorts = Targets("Escorts", 1);
-        BuildMission(Objective(Protect(2, Targets("Tankers", 1), escorts)));
-        Step();
+        MissionObjectiveUI hud = null;
+        MissionDestructibles escorts = null;
+        Play(4, () =>
+        {
+            hud = Hud();
+            return new[] { Objective(Protect(2, Targets("Tankers", 1), escorts = Targets("Escorts", 1))) };
+        });
         Assert.Equal(new[] { "Tankers <color=green>2/2</color>" }, Lines(hud));
         Kill(escorts.DestructibleItems[0]);
         Assert.Equal(new[] { "Tankers <color=orange>1/2</color>" }, Lines(hud));
         Assert.Equal(1, _failed);
     }
 
-    // ---- The host's part: the objects the scenes hold, fields set as the inspector does ----
+    // ---- What the scenes the game loads hold, fields set as the inspector does ----
 
-    // The first scene's managers, kept through loads: progress, scenes, account, stats, content,
-    // loading screen, dialog, ad mask, and the SDK bridge on its own object.
-    void Managers(int soft = 0)
+    // The scenes of mission n: the mission (its objectives from content, which builds the mission
+    // scene's other objects), the player's spawner, the objectives HUD and the two finish screens.
+    void Scenes(int n, Func<MissionObjective[]> content, Action<Mission> inspector = null)
     {
-        PlayerPrefs.SetInt("SoftCurrency", soft);
-        var go = new GameObject("Managers");
-        go.AddComponent<DontDestroyOnLoad>();
-        go.AddComponent<LevelManager>();
-        go.AddComponent<LoadInScenes>();
-        go.AddComponent<Account>();
-        go.AddComponent<GameStats>();
-        _loading = Child(go, "LoadingContent", active: false);
-        go.AddComponent<LoadingScreen>().Content = _loading;
-        _dialog = go.AddComponent<DialogMgr>();
-        _dialog.dialog = Child(go, "Dialog", active: false);
-        _dialog.text = _dialog.dialog.AddComponent<Text>();
-        go.AddComponent<MaskMgr>().mask = Child(go, "AdMask");
-        new GameObject("UnityCallSDK").AddComponent<DontDestroyOnLoad>().gameObject.AddComponent<UnityCallSDK>();
-        _db = go.AddComponent<Database>();
-        var data = new MissionDataObject { EasyMoneyReward = 300, EasyGoldReward = 5, MediumMoneyReward = 400, MediumGoldReward = 6, HardMoneyReward = 500, HardGoldReward = 8 };
-        _db.Missions.AddRange(Enumerable.Repeat(data, 10));
-        var tank = Child(go, "T34");
-        tank.AddComponent<ShipObject>().ShipData = new PlayerShipData { RewardMultiplier = 1.5f };
-        _db.Tanks.Add(new Database.Tank { ID = "T34", Prefab = tank });
-        Step();
-    }
-
-    // The missions menu: five episode pages with page buttons, a button group per mission on its
-    // episode's page, the difficulty toggles and Start.
-    static CanPlayMission MissionsMenu(out UIButton start)
-    {
-        var go = new GameObject("MissionsMenu");
-        go.SetActive(false);
-        var pages = go.AddComponent<UISwitchMenu>();
-        pages.Menus = Enumerable.Range(1, 5).Select(i => Child(go, "Episode" + i)).ToArray();
-        pages.NextButton = MakeButton(go.transform, "NextEpisode");
-        pages.PreviousButton = MakeButton(go.transform, "PreviousEpisode");
-        var menu = go.AddComponent<CanPlayMission>();
-        for (int i = 1; i <= 10; i++)
+        SceneContent["Mission" + n] = () =>
         {
-            var group = Child(pages.Menus[i < 4 ? 0 : 1], "Mission" + i).AddComponent<ButtonStateGroup>();
-            group.OnClick = new UnityEvent();
-            (group.ActiveButton, group.InActiveButton, group.SelectedButton) =
-                (MakeButton(group.transform, "Active"), MakeButton(group.transform, "Locked"), MakeButton(group.transform, "Selected"));
-            menu.buttons.Add(group);
-        }
-        var toggles = Child(go, "Difficulty").AddComponent<UIToggleGroup>();
-        toggles.Toggles = new[] { "Normal", "Hard", "Veteran" }.Select(n => MakeButton(toggles.transform, n)).ToArray();
-        menu.DifficultyToggleGroup = toggles;
-        (menu.HardButton, menu.VeteranButton) = (toggles.Toggles[1], toggles.Toggles[2]);
-        (menu.HardLocked, menu.VeteranLocked) = (Child(go, "HardLocked"), Child(go, "VeteranLocked"));
-        start = MakeButton(go.transform, "Start");
-        start.onClick.AddListener(menu.StartMission);
-        go.SetActive(true);
-        return menu;
+            new GameObject("PlayerSpawner").AddComponent<PlayerSpawner>();
+            MissionObjective[] objectives = content();
+            Build<Mission>(new GameObject("Mission"), m =>
+            {
+                Serialized(m, "MissionNumber", (uint)n);
+                Serialized(m, "Data", Database.Instance.GetMission(n));
+                Serialized(m, "Objectives", objectives.ToList());
+                if (inspector != null)
+                {
+                    inspector(m);
+                }
+            });
+        };
+        SceneContent["VictoryAnimation"] = SceneContent.GetValueOrDefault("VictoryAnimation", () => FinishScreen(MissionFinishUI.eFailType.Complete));
+        SceneContent["DefeatAnimation"] = () => FinishScreen(MissionFinishUI.eFailType.Failed);
     }
 
-    // A mission scene's Mission; its objective lists are serialized fields.
-    Mission BuildMission(params MissionObjective[] objectives)
+    // Mission n unlocked and started from the first scene's missions menu, its scenes filled.
+    Mission Play(int n, Func<MissionObjective[]> content, Action<Mission> inspector = null)
     {
-        var mission = new GameObject("Mission").AddComponent<Mission>();
-        Serialized(mission, "Data", _db.Missions[0]);
-        Serialized(mission, "Objectives", objectives.ToList());
-        return mission;
+        SecurePlayerPrefs.SetInt("completedLevel", n);
+        Scenes(n, content, inspector);
+        Boot();
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/CampaignBTN");
+        Click("Missions/StartBTN");
+        Step(2);
+        return UnityEngine.Object.FindObjectOfType<Mission>();
+    }
+
+    // Mission n won through its one objective, whose objects are all found at once.
+    void Win(int n)
+    {
+        Play(n, () => new[] { Objective(new ObjectiveConditionData { ConditionType = ConditionType.EnableGameObjects, EnableGameObjects = new GameObject[0] }) });
+        MissionEvents.ClearEnableGameObjectsCondition();
+        Step();
     }
 
     static void Serialized(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
-    // A mission won through its one objective, whose objects are all found at once.
-    void Win()
-    {
-        BuildMission(Objective(new ObjectiveConditionData { ConditionType = ConditionType.EnableGameObjects, EnableGameObjects = new GameObject[0] }));
-        Step();
-        MissionEvents.ClearEnableGameObjectsCondition();
-        Step();
-    }
-
     static MissionObjective Objective(params ObjectiveConditionData[] conditions) =>
         new MissionObjective { ObjectiveConditionData = conditions.ToList() };
+
+    static ObjectiveConditionData Hold() => TimeLimit(999, true);
 
     static ObjectiveConditionData Destroy(MissionDestructibles group, uint required) =>
         new ObjectiveConditionData { ConditionType = ConditionType.DestroyTargets, Destructibles = new[] { group }, RequiredTargets = required };
@@ -497,19 +456,21 @@ public class CampaignMissionTests : GameTest, IDisposable
         return targets;
     }
 
+    // A crate of the mission scene, with its box.
+    static Pickup Crate(PickupType type, float value)
+    {
+        var crate = new GameObject(type + "Crate").AddComponent<Pickup>();
+        (crate.Type, crate.Value) = (type, value);
+        Child(crate.gameObject, "Box");
+        return crate;
+    }
+
     static void Kill(Transform target) => target.GetComponent<Health>().TakeDamage(1000);
 
     static void Enter(Component trigger, Component other) => trigger.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
 
-    // The player's ship, tagged "Player" and registered as PlayerSpawner does.
-    static PlayerHealth Player()
-    {
-        var ship = new GameObject("PlayerShip") { tag = "Player" };
-        ship.AddComponent<BoxCollider>();
-        var health = ship.AddComponent<PlayerHealth>();
-        EventManager.RegisterPlayer(ship.transform);
-        return health;
-    }
+    // The spawned player's collider.
+    static Collider Player() => UnityEngine.Object.FindObjectOfType<PlayerHealth>().GetComponentInChildren<Collider>();
 
     // The objectives HUD: the counter, and lines made from a prefab under it.
     static MissionObjectiveUI Hud()
@@ -523,22 +484,21 @@ public class CampaignMissionTests : GameTest, IDisposable
 
     static string[] Lines(MissionObjectiveUI hud) => hud.GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
 
-    // The time bar: background, fill and text, set before it wakes.
+    // The time bar: background, fill and text.
     static MissionTimeSliderUI TimeBar()
     {
         var go = new GameObject("TimeBar");
-        go.SetActive(false);
         go.AddComponent<Image>();
-        var bar = go.AddComponent<MissionTimeSliderUI>();
-        bar.TimeSlider = Child(go, "Fill").AddComponent<Image>();
-        bar.ObjectiveDescriptionText = Child(go, "Text").AddComponent<Text>();
-        go.SetActive(true);
-        return bar;
+        return Build<MissionTimeSliderUI>(go, bar =>
+        {
+            bar.TimeSlider = Child(go, "Fill").AddComponent<Image>();
+            bar.ObjectiveDescriptionText = Child(go, "Text").AddComponent<Text>();
+        });
     }
 
-    // A result screen: difficulty, tallies, the player's currency, the old video button (hidden)
-    // and the double-reward button, wired to the SDK's rewarded ad.
-    static MissionFinishUI FinishScreen(MissionFinishUI.eFailType type)
+    // A result screen: difficulty, tallies, the player's currency, the old video button (hidden),
+    // the double-reward button wired to the SDK's rewarded ad, and next, replay and menu.
+    static void FinishScreen(MissionFinishUI.eFailType type)
     {
         var go = new GameObject(type + "Screen");
         go.SetActive(false);
@@ -549,14 +509,16 @@ public class CampaignMissionTests : GameTest, IDisposable
         screen.MissionRewardBar = screen.GoldenShipBonus = screen.UnitsDestroyedBar = screen.ItemDropsBar = screen.RepairBar = new MissionFinishUI.StatsBar();
         screen.TotalBar = Bar(go, "Total");
         screen.CurrentCurrency = Bar(go, "Currency");
-        screen.RewardVideo = MakeButton(go.transform, "RewardVideo");
+        screen.RewardVideo = MakeButton(go.transform, "RewardVideo", null);
         screen.RewardVideo.gameObject.SetActive(false);
-        var doubleReward = MakeButton(go.transform, "DoubleReward");
-        doubleReward.onClick.AddListener(screen.DoubleRewardsAds);
-        screen.doubleRawardsButton = doubleReward.gameObject;
+        screen.doubleRawardsButton = MakeButton(go.transform, "DoubleReward", screen.DoubleRewardsAds).gameObject;
+        MakeButton(go.transform, "nextBtn", EventManager.LoadNextMission).gameObject.AddComponent<DailyMissionCheck>();
+        MakeButton(go.transform, "ReplayBTN", EventManager.RestartMission);
+        MakeButton(go.transform, "MenuBTN", EventManager.LoadMenu);
         go.SetActive(true);
-        return screen;
     }
+
+    static MissionFinishUI Screen(MissionFinishUI.eFailType type) => GameObject.Find(type + "Screen").GetComponent<MissionFinishUI>();
 
     static MissionFinishUI.StatsBar Bar(GameObject screen, string name) => new MissionFinishUI.StatsBar
     {
@@ -570,24 +532,21 @@ public class CampaignMissionTests : GameTest, IDisposable
         GameObject Hidden(string name) => Child(finished.gameObject, name, active: false);
         (finished.GameCompletedScreen, finished.SpecialCompletedScreen, finished.DailyCompleteScreen) = (Hidden("Completed"), Hidden("Special"), Hidden("Daily"));
         (finished.HigherDifficultyAvailable, finished.CompletedHighestDifficulty) = (Hidden("HigherDifficulty"), Hidden("HighestDifficulty"));
+        MakeButton(finished.HigherDifficultyAvailable.transform, "NextDifficulty", finished.LoadNewDifficulty);
         return finished;
     }
 
-    static UIButton MakeButton(Transform parent, string name)
+    static UIButton MakeButton(Transform parent, string name, UnityAction onClick)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent);
         var button = go.AddComponent<UIButton>();
         button.Text = go.AddComponent<Text>();
+        if (onClick != null)
+        {
+            button.onClick.AddListener(onClick);
+        }
         return button;
-    }
-
-    // A result-screen button, wired as in the scene, tapped.
-    static void Tap(string name, UnityAction onClick)
-    {
-        var button = MakeButton(null, name);
-        button.onClick.AddListener(onClick);
-        EngineHost.Click(button.gameObject);
     }
 
     static GameObject Child(GameObject parent, string name, bool active = true)
@@ -604,6 +563,8 @@ public class CampaignMissionTests : GameTest, IDisposable
         Resources.Register(path, asset);
         return asset;
     }
+
+    static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 
     static (int, int) Currency() => (Account.Instance.SoftCurrency, Account.Instance.HardCurrency);
 }
