@@ -4,11 +4,17 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using WelbeVel;
+using WelbeVel.GamerServices.DailyReward;
+using WelbeVel.GamerServices.DailyReward.Model;
 using WelbeVel.Garage;
+using WelbeVel.IAP.Products;
+using WelbeVel.IAP.SpecialOffers;
+using WelbeVel.IAP.SpecialOffers.UI;
 using WelbeVel.IAP.Store;
 using WelbeVel.IAP.UI;
 using WelbeVel.LoadingScreen;
 using WelbeVel.SpinTheWheel;
+using WelbeVel.TimeHelper;
 using WelbeVel.UI;
 
 // The first scene, "GUI", as Unity would load it: the managers kept through scene loads, then the
@@ -30,7 +36,25 @@ public static class FirstScene
         Content(managers.AddComponent<Database>());
         managers.AddComponent<LevelManager>();
         managers.AddComponent<LoadInScenes>();
-        managers.AddComponent<UnityCallSDK>();
+        managers.AddComponent<UnityCallSDK>().index = 0;
+
+        // The store, where every caller finds it, and its purchase messages: the catalogue (each
+        // product by its SDK id, the gem and starter packs bought again and again) and two offers
+        // of four hours every day, gem packs in turn and one of two at random.
+        var store = Add("IAPStore", managers.transform, false).AddComponent<IAPStore>();
+        var products = new[]
+        {
+            ("Hardcurrency1", "51", false), ("Hardcurrency2", "5", false), ("Hardcurrency3", "7", true), ("Hardcurrency4", "8", true), ("Hardcurrency5", "9", true),
+            ("Hardcurrency6", "10", true), ("StarterPack1", "57", true), ("StarterPack2", "58", true), ("StarterPack3", "59", true), ("German_Tiger", "60", false)
+        };
+        foreach ((string id, string sdkId, bool consumable) in products)
+        {
+            store.IAPInfo.Products.Add(new SDKProduct { ID = id, ProductGroup = "", GlobalPlatformId = sdkId, Consumable = consumable });
+        }
+        store.IAPInfo.SpecialOffers.Add(Offer("DailyOffer", ProductOrder.InOrder, "Hardcurrency2", "Hardcurrency3", "Hardcurrency4"));
+        store.IAPInfo.SpecialOffers.Add(Offer("RandomOffer", ProductOrder.Random, "Hardcurrency5", "Hardcurrency6"));
+        store.gameObject.AddComponent<IAPMessage>();
+        store.gameObject.SetActive(true);
 
         var dialog = Add("DialogMgr").AddComponent<DialogMgr>();
         dialog.dialog = Add("Dialog", dialog.transform, false);
@@ -95,6 +119,7 @@ public static class FirstScene
         Garage(menus, canvas);
         Wheels(menus, canvas, main.transform.Find("DailySpinBTN").GetComponent<SpinWheelNotification>());
         DailyMissions(menus, canvas);
+        DailyReward(menus, canvas, main);
         Rate(canvas, main);
 
         manager.Menus = menus.ToArray();
@@ -116,6 +141,7 @@ public static class FirstScene
         Open(main, "CommandersBTN", "Commanders");
         var spinBadge = Open(main, "DailySpinBTN", "DailySpin").AddComponent<SpinWheelNotification>();
         spinBadge.NotificationText = Label("Badge", spinBadge.transform);
+        spinBadge.gameObject.AddComponent<DailySpinGlow>().Glow = Add("Glow", spinBadge.transform);
         Open(main, "StoreBTN", "IAP");
         var owned = Add("OwnedInfo_OverlayMainMenu (1)", main.transform);
         owned.AddComponent<OwnedShipPanel>().Arrow = Add("Arrow", owned.transform, false);
@@ -199,22 +225,33 @@ public static class FirstScene
         Back(missions);
     }
 
-    // 6: the store: the once-only gift, VIP, gems, free gems by an ad, the starter packs' texts.
+    // 6: the store: the once-only gift, VIP and gems (owned ones greyed, an offer's product
+    // marked), free gems by an ad, the starter packs by ads with their texts, the fully-upgraded
+    // garage tank by an ad, and the two offers.
     static void Store(List<MenuInfo> menus, GameObject canvas, MenuManager manager)
     {
         var store = Menu(menus, "IAP", canvas);
-        store.AddComponent<IAPStore>();
         foreach (string id in new[] { "HardCurrency1", "Hardcurrency2", "Hardcurrency3" })
         {
-            var frame = Add("IAP_frame", Add(id, store.transform).transform);
-            frame.AddComponent<UIButton>();
-            frame.AddComponent<IAPButtonDefault>().ProductId = id.Replace("HardCurrency", "Hardcurrency");
-            Add("BTN_frame", frame.transform);
+            var gems = StoreButton<IAPButtonSpecialOffer>(store, id, id.Replace("HardCurrency", "Hardcurrency"));
+            gems.ProductPurchaseState = IAPButton.ButtonState.DisableInteractable;
+            gems.TimerObject = (gems.TimerText = Label("Timer", gems.transform)).gameObject;
+            gems.DiscountGameObject = Add("Discount", gems.transform);
+            gems.DefaultPriceGameObject = Add("DefaultPrice", gems.transform);
+            Add("BTN_frame", gems.transform);
         }
         Button("FreeGemsBTN", store.transform, () => SingleData<UnityCallSDK>.Instance.Diamon_Free());
-        manager.startpakage1 = Label("StarterPack1", store.transform);
-        manager.startpackage2 = Label("StarterPack2", store.transform);
-        manager.startpakage3 = Label("StarterPack3", store.transform);
+        manager.startpakage1 = Label("Text", StoreButton<IAPButtonDefault>(store, "StarterPack1", "StarterPack1").transform);
+        manager.startpackage2 = Label("Text", StoreButton<IAPButtonDefault>(store, "StarterPack2", "StarterPack2").transform);
+        manager.startpakage3 = Label("Text", StoreButton<IAPButtonDefault>(store, "StarterPack3", "StarterPack3").transform);
+        StoreButton<IAPButtonDefault>(store, "FullyUpgraded", "FULLYUPGRADED");
+        IAPButtonCurrentSpecialOffer[] offers = { StoreButton<IAPButtonCurrentSpecialOffer>(store, "DailyOffer", "DailyOffer"), StoreButton<IAPButtonRandomSpecialOffer>(store, "RandomOffer", "RandomOffer") };
+        foreach (IAPButtonCurrentSpecialOffer offer in offers)
+        {
+            offer.TimerText = Label("Timer", offer.transform);
+            offer.DiscountGameObject = Add("Discount", offer.transform);
+            offer.SpecialOfferGameObject = offer.transform.parent.gameObject;
+        }
         Back(store);
     }
 
@@ -283,6 +320,8 @@ public static class FirstScene
         Set(nudge, "inMenu", true);
         Set(nudge, "garageMenu", garage);
         Set(nudge, "useSoftCurreny", true);
+        // The locked tank's unlock by ads, its text the count of ads still to watch.
+        canvas.GetComponent<MenuManager>().BuyTank = Label("Text", StoreButton<IAPButtonDefault>(upgrades, "TigerUnlock", "German_Tiger").transform);
         Back(upgrades);
     }
 
@@ -317,6 +356,25 @@ public static class FirstScene
         daily.rerollObj = new[] { rerolls1.transform.parent.gameObject, rerolls2.transform.parent.gameObject };
         daily.rerollCounters = new[] { rerolls1, rerolls2 };
         Back(daily.gameObject);
+    }
+
+    // 11: the daily reward, opened from the main menu: a card a day for a week (its claimed,
+    // today's and locked faces, the claim button on today's face, its text); claiming today's card
+    // closes the menu once every day so far is claimed.
+    static void DailyReward(List<MenuInfo> menus, GameObject canvas, GameObject main)
+    {
+        var daily = Menu(menus, "DailyReward", canvas);
+        var cards = new DailyCard[7];
+        for (int i = 0; i < cards.Length; i++)
+        {
+            var card = cards[i] = Add("Day" + (i + 1), daily.transform).AddComponent<DailyCard>();
+            (card.Titel, card.CardNumber, card.Ammount, card.CloseMenu) = ("Gold", i + 1, 10 * (i + 1), "DailyReward");
+            (card.UnlockedCard, card.CurrentCard, card.LockedCard) = (Add("Claimed", card.transform), Add("Current", card.transform), Add("Locked", card.transform));
+            card.CurrentButton = Button("ClaimBTN", card.CurrentCard.transform);
+            card.CardExpression = new[] { new PageExpressionInfo { PageExpression = "{Localise} {CardNumber}: {Ammount} {Titel}", PageText = Label("Text", card.transform) } };
+        }
+        daily.AddComponent<DailyRewardModel>().Cards = cards;
+        Open(main, "DailyRewardBTN", "DailyReward");
     }
 
     // The rate prompt over every menu, and the main menu's button that brings it back.
@@ -393,8 +451,8 @@ public static class FirstScene
         return rect;
     }
 
-    // A wheel with its spin button under "Wheel", a cash and a gold slot, the spin effect and the
-    // prize popup.
+    // A wheel with its spin button under "Wheel", a slot of each prize kind (cash, gold, free spins,
+    // gems as from the store, the locked tank), the spin effect and the prize popup.
     static T Wheel<T>(GameObject menu, string name, string spinButton) where T : DailySpin
     {
         var wheel = Add(name, menu.transform).AddComponent<T>();
@@ -404,7 +462,13 @@ public static class FirstScene
         cash.Amount = 500;
         var gold = Add("GoldSlot", wheel.Wheel).AddComponent<HardCurrencyWheelItem>();
         gold.Amount = 5;
-        wheel.WheelItems = new WheelItemBase[] { cash, gold };
+        var spins = Add("SpinsSlot", wheel.Wheel).AddComponent<FreeSpinWheelItem>();
+        spins.SpinTheWheelObject = wheel;
+        var gems = Add("GemsSlot", wheel.Wheel).AddComponent<IAPCurrencyWheelItem>();
+        gems.Amount = 10;
+        var tank = Add("TankSlot", wheel.Wheel).AddComponent<IAPObjectWheelItem>();
+        tank.ProductId = "German_Tiger";
+        wheel.WheelItems = new WheelItemBase[] { cash, gold, spins, gems, tank };
         wheel.SpinEffect = Add("SpinEffect", wheel.transform, false);
         wheel.TextShakeEffect = Add("Prize", wheel.transform).AddComponent<TextShakeEffect>();
         wheel.TextShakeEffect.Text = wheel.TextShakeEffect.gameObject.AddComponent<Text>();
@@ -433,5 +497,26 @@ public static class FirstScene
     static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    // A store button "<holder>/IAP_frame" (a UIButton and the store script) for a product or an offer.
+    static T StoreButton<T>(GameObject parent, string holder, string productId) where T : IAPButtonDefault
+    {
+        var frame = Add("IAP_frame", Add(holder, parent.transform).transform);
+        frame.AddComponent<UIButton>();
+        T button = frame.AddComponent<T>();
+        button.ProductId = productId;
+        return button;
+    }
+
+    // An offer of four hours, again as soon as it ends, every day of the week.
+    static DailyOffer Offer(string id, ProductOrder order, params string[] productIds)
+    {
+        var offer = new DailyOffer { ID = id };
+        for (int day = 0; day < 7; day++)
+        {
+            offer.Offers.Add(new DailyOfferInfo { Week = (System.DayOfWeek)day, CustomTime = true, CountDownTime = new TimeInfo { Hours = 4 }, NextOfferDelay = new TimeInfo(), ProductOrder = order, ProductIds = new List<string>(productIds) });
+        }
+        return offer;
     }
 }

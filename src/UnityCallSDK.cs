@@ -1509,6 +1509,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
                     WelbeVel.Singleton<Account>.Instance.HardCurrency += 1300;
                     GameObject.Find("Header/GoldBG/Value").GetComponent<UnityEngine.UI.Text>().text = Singleton<Account>.Instance.HardCurrency.ToString();
                     break;
+                case "11":
                 case "68":
                     if (AddSpinOne != null)
                     {
@@ -1522,6 +1523,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
                         GameObject.Find("DailySpinDouble/Wheel/SpinButtonActive").GetComponent<UIButton>().Interactable = true;
                     }
                     break;
+                case "12":
                 case "69":
                     if (AddSpinThree != null)
                     {
@@ -1534,6 +1536,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
                         GameObject.Find("DailySpinDouble/Wheel/DailySpinsSign/SpinsLeft").GetComponent<UnityEngine.UI.Text>().text = temp1.ToString();
                     }
                     break;
+                case "13":
                 case "70":
                     if (AddSpinFive != null)
                     {

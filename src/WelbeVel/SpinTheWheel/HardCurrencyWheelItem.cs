@@ -43,6 +43,7 @@ namespace WelbeVel.SpinTheWheel
             Debug.Log("Singleton<Account>.Instance.HardCurrency = " + Singleton<Account>.Instance.HardCurrency);
 
             Singleton<Account>.Instance.HardCurrency += Amount;
+            Singleton<Account>.Instance.AccountChanged();
         }
 
         /// <summary>

@@ -43,6 +43,7 @@ namespace WelbeVel.SpinTheWheel
         public override void GetReward()
         {
             Singleton<Account>.Instance.HardCurrency += Amount;
+            Singleton<Account>.Instance.AccountChanged();
         }
 
         /// <summary>

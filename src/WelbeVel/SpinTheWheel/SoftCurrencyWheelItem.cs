@@ -46,11 +46,12 @@ namespace WelbeVel.SpinTheWheel
         }
 
         /// <summary>
-        /// The amount is added only; saving is left to the account.
+        /// The amount is added and shown; saving is left to the account.
         /// </summary>
         public override void GetReward()
         {
             Singleton<Account>.Instance.SoftCurrency += Amount;
+            Singleton<Account>.Instance.AccountChanged();
         }
     }
 }

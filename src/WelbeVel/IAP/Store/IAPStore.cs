@@ -9,20 +9,20 @@ namespace WelbeVel.IAP.Store
     /// <summary>
     /// The store of the scene: holds the catalogue, starts its special offers and runs them every
     /// frame, and passes the billing service's answer for a catalogue product to the product, its
-    /// buttons and the OnPurchaseProduct/OnFailPurchaseProduct listeners.
+    /// buttons and the OnPurchaseProduct listeners.
     /// </summary>
     public class IAPStore : Singleton<IAPStore>
     {
         public IAPInfo IAPInfo = new IAPInfo();
 
         public event Action<IAPProduct> OnPurchaseProduct;
-        public event Action<string, IAPProduct> OnFailPurchaseProduct;
 
         /// <summary>
-        /// In Start, so that the catalogue is filled before the offers load.
+        /// In Awake, so that the offers have the catalogue before any offer button reads them.
         /// </summary>
-        protected void Start()
+        protected override void Awake()
         {
+            base.Awake();
             foreach (SpecialOfferBase offer in IAPInfo.SpecialOffers)
             {
                 offer.IAPInfo = IAPInfo;
@@ -69,16 +69,6 @@ namespace WelbeVel.IAP.Store
             if (OnPurchaseProduct != null)
             {
                 OnPurchaseProduct(product);
-            }
-        }
-
-        public void ProductPurchaseFailed(string productId, string errorMessage)
-        {
-            IAPProduct product = IAPInfo.GetIAPProduct(productId);
-            product.OnFailPurchaseProductEvent(errorMessage);
-            if (OnFailPurchaseProduct != null)
-            {
-                OnFailPurchaseProduct(errorMessage, product);
             }
         }
     }

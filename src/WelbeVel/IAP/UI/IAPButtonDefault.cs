@@ -149,7 +149,8 @@ namespace WelbeVel.IAP.UI
 
         public void MyOnClick()
         {
-            string productId = ProductId;
+            // An offer button names its offer and buys the offer's product.
+            string productId = IAPProduct != null ? IAPProduct.ID : ProductId;
             switch (productId)
             {
                 case "Hardcurrency1":
@@ -392,12 +393,6 @@ namespace WelbeVel.IAP.UI
             if (IAPProduct != null)
             {
                 SetButtonState(!IAPProduct.IsPurchased);
-            }
-
-            // The once-only gift (SDK answer 51) stays taken in later sessions.
-            if (ProductId == "Hardcurrency1" && PlayerPrefs.GetInt("Once") == 1)
-            {
-                button.Interactable = false;
             }
         }
 
