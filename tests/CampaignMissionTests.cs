@@ -51,7 +51,7 @@ public class CampaignMissionTests : GameTest, IDisposable
         Assert.False(menu.HardButton.Interactable);
         Click("Missions/NextBTN");
         Click("Missions/StartBTN");
-        Assert.Equal("无法进入关卡", Text("DialogMgr/Dialog/Text"));
+        Assert.Equal("无法进入关卡", TextAt("DialogMgr/Dialog/Text"));
         Assert.Null(GameObject.Find("LoadingScreen/Content"));
         Click("Missions/PreviousBTN");
         Click("Episode2/Mission4/Active");
@@ -234,7 +234,7 @@ public class CampaignMissionTests : GameTest, IDisposable
         Click("CompleteScreen/DoubleReward");
         Step(2);
         Assert.Equal((200, 0), Currency());
-        Assert.Equal("暂无广告", Text("DialogMgr/Dialog/Text"));
+        Assert.Equal("暂无广告", TextAt("DialogMgr/Dialog/Text"));
         U3dPlugin.AdsAvailable = true;
         Click("CompleteScreen/DoubleReward");
         Step(2);
@@ -563,8 +563,6 @@ public class CampaignMissionTests : GameTest, IDisposable
         Resources.Register(path, asset);
         return asset;
     }
-
-    static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 
     static (int, int) Currency() => (Account.Instance.SoftCurrency, Account.Instance.HardCurrency);
 }

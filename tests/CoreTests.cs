@@ -14,23 +14,6 @@ using Xunit;
 // the example's own FirstScene.
 public class CoreTests : GameTest
 {
-    // The next start of the game: the prefs are kept.
-    void Restart()
-    {
-        EngineHost.Reset();
-        Boot();
-    }
-
-    static GameObject Find(string path)
-    {
-        return GameObject.Find(path);
-    }
-
-    static string TextAt(string path)
-    {
-        return Find(path).GetComponent<Text>().text;
-    }
-
     static T Child<T>(string name, Component parent) where T : Component
     {
         var go = new GameObject(name);

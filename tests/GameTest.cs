@@ -62,10 +62,27 @@ public abstract class GameTest : IDisposable
     // A tap on the active object at path (as GameObject.Find looks it up), then a frame.
     protected static void Click(string path)
     {
-        GameObject target = GameObject.Find(path);
+        GameObject target = Find(path);
         Assert.True(target, path);
         EngineHost.Click(target);
         Step();
+    }
+
+    protected static GameObject Find(string path)
+    {
+        return GameObject.Find(path);
+    }
+
+    protected static string TextAt(string path)
+    {
+        return Find(path).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    // The next start of the game: the prefs are kept.
+    protected void Restart()
+    {
+        EngineHost.Reset();
+        Boot();
     }
 
     protected static bool Loaded(string scene)

@@ -16,8 +16,6 @@ public class GarageTests : GameTest
 {
     const string T34 = "Russian_T34_76";
 
-    static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
-
     static UIButton UpgradeButton() => GameObject.Find("Armor/UpgradeBTN").GetComponent<UIButton>();
 
     static GarageMenu Garage() => GameObject.Find("Upgrades/Garage").GetComponent<GarageMenu>();
@@ -33,13 +31,13 @@ public class GarageTests : GameTest
     public void UpgradePaysThePriceRaisesTheLevelAndSavesItButIsRefusedWhenShort()
     {
         OpenGarage(250);
-        Assert.Equal("100", Text("UpgradeBTN/Text"));
+        Assert.Equal("100", TextAt("UpgradeBTN/Text"));
 
         Click("Armor/UpgradeBTN");
         Assert.Equal(150, Account.Instance.SoftCurrency);
         Assert.Equal(1, SavedLevel(T34));
-        Assert.Equal("200", Text("UpgradeBTN/Text"));
-        Assert.Equal("30", Text("ShipStats/Value")); // the preview of level 2 of 10..60
+        Assert.Equal("200", TextAt("UpgradeBTN/Text"));
+        Assert.Equal("30", TextAt("ShipStats/Value")); // the preview of level 2 of 10..60
         Assert.Contains(U3dPlugin.Calls, c => c.Args.SequenceEqual(new[] { "Upgrades", T34 + "_SoftCurrency1", "", "", "" }));
 
         Click("Armor/UpgradeBTN"); // 200 asked, 150 left
@@ -71,7 +69,7 @@ public class GarageTests : GameTest
         Step(2);
 
         Assert.Equal(4, SavedLevel(T34));
-        Assert.Equal("暂无广告", Text("DialogMgr/Dialog/Text"));
+        Assert.Equal("暂无广告", TextAt("DialogMgr/Dialog/Text"));
         Assert.DoesNotContain(U3dPlugin.Calls, c => c.Method == "U3dCallIOS" && c.Args[0] == ADsID.Upgrade);
     }
 
@@ -81,18 +79,18 @@ public class GarageTests : GameTest
         PlayerPrefs.SetInt("CurrentShipIndex", 1);
         SaveLevel("German_Tiger", 0); // owned
         OpenGarage(0);
-        Assert.Equal("German_Tiger", Text("CurrentShip/Name"));
+        Assert.Equal("German_Tiger", TextAt("CurrentShip/Name"));
 
         Click("Garage/NextBTN");
-        Assert.Equal((T34, 0), (Text("CurrentShip/Name"), Account.Instance.CurrentShipIndex));
+        Assert.Equal((T34, 0), (TextAt("CurrentShip/Name"), Account.Instance.CurrentShipIndex));
         Click("Garage/NextBTN");
         Assert.Equal(1, Account.Instance.CurrentShipIndex);
 
         SecurePlayerPrefs.SetString("German_Tiger_Stats", ""); // the next start, the Tiger not owned
         PlayerPrefs.SetInt("CurrentShipIndex", 0);
-        Restart();
+        Reopen();
         Click("Garage/NextBTN");
-        Assert.Equal(("German_Tiger", 0), (Text("CurrentShip/Name"), Account.Instance.CurrentShipIndex));
+        Assert.Equal(("German_Tiger", 0), (TextAt("CurrentShip/Name"), Account.Instance.CurrentShipIndex));
     }
 
     [Fact]
@@ -102,7 +100,7 @@ public class GarageTests : GameTest
         for (int visit = 2; visit <= 5; visit++)
         {
             Assert.False(GameObject.Find("UnlockMessage/Tab"));
-            Restart();
+            Reopen();
         }
         Step(2);
         Click("Tab/CheckoutBTN");
@@ -155,7 +153,7 @@ public class GarageTests : GameTest
         PlayerPrefs.SetInt("HardCurrency", 25);
         Boot();
         Click("MainMenu/CommandersBTN");
-        Assert.Equal("Ace", Text("CurrentCommander/Name"));
+        Assert.Equal("Ace", TextAt("CurrentCommander/Name"));
 
         Click("Commander1/CashBTN"); // 1000 asked
         Click("Commander1/SelectBTN"); // not owned
@@ -168,7 +166,7 @@ public class GarageTests : GameTest
         Click("Commander1/SelectBTN");
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentCommandorIndex"));
         Assert.NotNull(GameObject.Find("Commander1/Selected"));
-        Assert.Equal("Bishop", Text("CurrentCommander/Name"));
+        Assert.Equal("Bishop", TextAt("CurrentCommander/Name"));
     }
 
     // The nudge's message, hidden until shown.
@@ -191,10 +189,9 @@ public class GarageTests : GameTest
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 
     // The next start of the game, prefs kept, back in the garage.
-    void Restart()
+    void Reopen()
     {
-        EngineHost.Reset();
-        Boot();
+        Restart();
         Click("MainMenu/GarageBTN");
     }
 

@@ -18,25 +18,9 @@ using Xunit;
 // frame after its call.
 public abstract class FirstSceneTest : GameTest
 {
-    protected static GameObject Find(string path) => GameObject.Find(path);
-    protected static string TextAt(string path) => Find(path).GetComponent<Text>().text;
     protected static bool Interactable(string path) => Find(path).GetComponent<UIButton>().Interactable;
     protected static int Called(string id) => U3dPlugin.Calls.Count(c => c.Method == "U3dCallIOS" && c.Args[0] == id);
     protected static bool Owned(string ship) => SecurePlayerPrefs.GetString(ship + "_Stats").Contains("<Unlocked>true</Unlocked>");
-
-    protected static void Click(string path)
-    {
-        Assert.NotNull(Find(path));
-        EngineHost.Click(Find(path));
-        Step(2);
-    }
-
-    // The next start of the game: the prefs are kept.
-    protected void Restart()
-    {
-        EngineHost.Reset();
-        Boot();
-    }
 }
 
 // Jobs of the store (issues 11 and 15), from the first scene: the catalogue and its purchases, the
