@@ -59,6 +59,7 @@ public static class FirstScene
         }
         db.Commanders.Add(new CommanderDataObject { Name = "Ace", Rank = 1, PrimaryGun = 0.2f });
         db.Commanders.Add(new CommanderDataObject { Name = "Bishop", Rank = 3, Armor = 0.4f, Locked = true, SoftCurrency = 1000, HardCurrency = 20 });
+        GameObject shell = Shell("Shell", prefabs.transform), torpedo = Shell("Torpedo", prefabs.transform);
         foreach ((string id, int price) in new[] { ("Russian_T34_76", 0), ("German_Tiger", 5000) })
         {
             var prices = new List<PlayerShipData.UpgradeCurrency>();
@@ -67,7 +68,7 @@ public static class FirstScene
                 prices.Add(new PlayerShipData.UpgradeCurrency { Currency = level < 5 ? 100 * level : 10, CurrencyType = level < 5 ? CurrencyType.SoftCurrency : CurrencyType.HardCurrency });
             }
             var armor = new PlayerShipData.UpgradeInfo { UpgradeSlot = UpgradeSlotType.Armor, BaseValue = 10, MaxValue = 60, UpgradeCurrencys = prices.ToArray() };
-            var tank = Add(id, prefabs.transform).AddComponent<ShipObject>();
+            var tank = Tank(prefabs.transform, shell, torpedo).AddComponent<ShipObject>();
             tank.ShipData = new PlayerShipData { name = id, UIFriendlyName = id, SoftCurrency = price, UpgradeItems = new[] { armor } };
             db.Tanks.Add(new Database.Tank { ID = id, Prefab = tank.gameObject, ShopItem = true });
         }
@@ -433,5 +434,42 @@ public static class FirstScene
     static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    // A player's tank as the game looks it up: tagged "Player", its collider on the hull, the
+    // player's scripts, its guns and the special weapon's launcher (the flamethrower fires the
+    // torpedo fan), and the death fire. Every tank is named so that it spawns as
+    // "TankPlayer(Clone)".
+    static GameObject Tank(Transform prefabs, GameObject shell, GameObject torpedo)
+    {
+        var tank = Add("TankPlayer", prefabs);
+        tank.tag = "Player";
+        Add("Hull", tank.transform).AddComponent<BoxCollider>().gameObject.tag = "Player";
+        tank.AddComponent<Rigidbody>();
+        tank.AddComponent<Player>();
+        tank.AddComponent<PlayerHealth>();
+        tank.AddComponent<Targetting>();
+        var guns = tank.AddComponent<PlayerFireable>();
+        guns.shell = shell;
+        guns.Guns = new[] { Add("Gun", tank.transform).AddComponent<Gun>() };
+        var special = tank.AddComponent<SpecialFireable>();
+        special.SpecialPowerType = SpecialType.Flamethrower;
+        special.shell = torpedo;
+        special.Guns = new[] { Add("Launcher", tank.transform).AddComponent<Gun>() };
+        var death = Add("DeathFX", tank.transform).AddComponent<PlayDeathFX>();
+        death.fire = new[] { Add("Fire", death.transform).AddComponent<ParticleSystem>() };
+        return tank;
+    }
+
+    // A shell that flies straight, with its hit and miss effects and sounds.
+    static GameObject Shell(string name, Transform prefabs)
+    {
+        var shell = Add(name, prefabs).AddComponent<Projectile>();
+        shell.gameObject.AddComponent<MoveInDirection>();
+        shell.HitFX = Add(name + "Hit", prefabs);
+        shell.DestroyFX = Add(name + "Miss", prefabs);
+        shell.HitClip = new AudioClip();
+        shell.DestroyClip = new AudioClip();
+        return shell.gameObject;
     }
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The player's camera rig. Each frame the rig turns by CurrentMovementRotation, its yaw kept
 /// within the yaw limits, and its camera sits height up and ZoomDistance forward of where it
-/// started. CameraZoom sets these values, the field of view and the look speeds per zoom level.
+/// started. A drag on the HUD's TouchPanel turns it sideways by HoriontalSpeed. CameraZoom sets
+/// these values, the field of view and the look speeds per zoom level.
 /// </summary>
 public class GameCamera : MonoBehaviour
 {
@@ -15,12 +16,14 @@ public class GameCamera : MonoBehaviour
     public float ZoomDistance;
     public float height = 5f;
     public Targetting targetting;
+    public CameraTouchPanel TouchPanel;
 
     public float FieldOfView { get; set; }
     public Vector3 CurrentMovementRotation { get; set; }
 
     Transform cameraTransform;
     Vector3 cameraStart;
+    float lookYaw;
 
     void Awake()
     {
@@ -32,6 +35,13 @@ public class GameCamera : MonoBehaviour
     void LateUpdate()
     {
         Vector3 rotation = CurrentMovementRotation;
+        if (TouchPanel)
+        {
+            // The panel turns only sideways: its turn since the last frame, at the look speed.
+            float yaw = TouchPanel.GetRotation().eulerAngles.y;
+            rotation.y += Mathf.DeltaAngle(lookYaw, yaw) * HoriontalSpeed;
+            lookYaw = yaw;
+        }
         rotation.y = Mathf.Clamp(rotation.y, MinYawAngle, MaxYawAngle);
         CurrentMovementRotation = rotation;
 

@@ -1,14 +1,24 @@
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 using WelbeVel;
+using WelbeVel.UI;
 
 /// <summary>
-/// The player's guns: every salvo shakes the camera through EventManager.GunsFired. It also serves
+/// The player's guns: a press of the HUD's Fire button fires them at what the ship's Targetting
+/// aims at, and every salvo shakes the camera through EventManager.GunsFired. It also serves
 /// the special power buttons: a click uses the power from the account's stock, when there is
 /// enough, and reports it through EventManager.SpecialUsed.
 /// </summary>
 public class PlayerFireable : Fireable
 {
     public float ShakeIntensity = 1f;
+
+    private Targetting _targetting;
+
+    private void Awake()
+    {
+        _targetting = GetComponent<Targetting>();
+    }
 
     private void OnEnable()
     {
@@ -18,6 +28,14 @@ public class PlayerFireable : Fireable
     private void OnDisable()
     {
         EventManager.OnSpecialClick -= EventManager_OnSpecialClick;
+    }
+
+    private void Update()
+    {
+        if (CrossPlatformInputManager.GetButtonDown(ButtonInputs.Fire.ToString()))
+        {
+            OnFireCommand(_targetting.AimPoint(), _targetting.Target(), true);
+        }
     }
 
     protected override void OnFired(int shells)

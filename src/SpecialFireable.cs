@@ -51,6 +51,8 @@ public class SpecialFireable : Fireable
     {
         switch (SpecialPowerType)
         {
+            // The flamethrower shares the torpedoes' stock and fires their fan.
+            case SpecialType.Flamethrower:
             case SpecialType.Torpedo:
                 // Torpedoes fire as a fan of three, aimed 750 units along the camera's horizontal
                 // forward, at 50 units left, centre and right of that point.

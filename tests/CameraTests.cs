@@ -2,15 +2,14 @@ using System;
 using System.Collections.Generic;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using PathologicalGames;
 using TelveVan.BoundsBox;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 7: camera zoom, shake and look, the aircraft AI tasks, the vehicle and scene helpers.
+// Issue 7: camera zoom, the aircraft AI tasks, the vehicle and scene helpers (shake and look are
+// played in CombatTests).
 public class CameraTests : GameTest
 {
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
@@ -22,7 +21,7 @@ public class CameraTests : GameTest
     static GameObject Make(string name, Vector3 position = default, Vector3 euler = default, GameObject parent = null)
     {
         var go = new GameObject(name);
-        go.transform.SetParent(parent?.transform);
+        go.transform.SetParent(parent == null ? null : parent.transform);
         go.transform.position = position;
         go.transform.rotation = Quaternion.Euler(euler);
         return go;
@@ -102,44 +101,6 @@ public class CameraTests : GameTest
         EngineHost.Click(button);
         Wait(0.4f);
         Assert.Equal(40f, cam.FieldOfView, 2);
-    }
-
-    [Fact]
-    public void FiringThePlayersGunsShakesTheCamera()
-    {
-        var shake = new GameObject("Main Camera").AddComponent<CameraShake>();
-        var shell = Child("Shell", Prefabs());
-        shell.AddComponent<Projectile>();
-        new GameObject("SpawnManager").AddComponent<SpawnManager>();
-        Build<SpawnPool>(new GameObject("Projectiles"), p => p.poolName = "Projectiles");
-        var ship = new GameObject("PlayerShip");
-        var guns = Build<PlayerFireable>(ship, f => { f.shell = shell; f.Guns = new[] { Child("Gun", ship).AddComponent<Gun>() }; });
-        Step();
-
-        guns.OnFireCommand(new Vector3(0, 0, 100), null, false);
-        Step(3);
-        Assert.InRange(shake.transform.localPosition.magnitude, 0.01f, shake.Intensity * guns.ShakeIntensity);
-        Wait(0.6f);
-        Near(Vector3.zero, shake.transform.localPosition);
-    }
-
-    [Fact]
-    public void DraggingTheTouchPanelTurnsWithDecayingMomentum()
-    {
-        var panel = new GameObject("TouchPanel").AddComponent<CameraTouchPanel>();
-        Step();
-        panel.OnDrag(new PointerEventData { delta = new Vector2(60, 0) });
-
-        var yaws = new List<float>();
-        for (int i = 0; i < 30; i++)
-        {
-            Step();
-            yaws.Add(panel.GetRotation().eulerAngles.y);
-        }
-
-        Assert.Equal(10f / 6f, yaws[0], 3);
-        Assert.True(yaws[1] - yaws[0] < yaws[0]);
-        Assert.Equal(2f, yaws[29], 3);
     }
 
     [Fact]

@@ -9,6 +9,8 @@ using DG.Tweening;
 using I2.Loc;
 using PathologicalGames;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WelbeVel.Effects.Impl;
 using WelbeVel.Pool.Impl;
@@ -17,18 +19,26 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Jobs of combat (issue 6): fire and hit, death, crates, special powers (used, had by ad, bought),
-// the attack boost ad, pooled effects and the PoolManager sample scripts.
+// Jobs of combat (issues 6 and 14), played in a campaign mission started from the first scene: the
+// Fire button, auto-aim, enemies firing back, the special weapon, looking around, the attack boost,
+// one player ship per mission; then hits, death, crates, special powers by stock and by ad, pooled
+// effects and the PoolManager sample scripts.
 public class CombatTests : GameTest, IDisposable
 {
+    // The HUD's controls.
+    const string Fire = "HUD/NewControls/Fire", Boost = "GameUIPanel/AirPenetrator";
+    const string Repair = "Power-Ups/Repair", Flamethrower = "Power-Ups/Flamethrower";
+
     readonly List<string> _events = new List<string>();
     readonly GameObject _assets;
 
     public CombatTests()
     {
-        // Prefabs are assets, not scene objects: they sit under an inactive root, so only their copies wake.
+        // Prefabs are assets, not scene objects: they sit under an inactive root that scene loads
+        // keep, so only their copies wake.
         _assets = new GameObject("Assets");
         _assets.SetActive(false);
+        Object.DontDestroyOnLoad(_assets);
         Listen(true);
     }
 
@@ -56,54 +66,197 @@ public class CombatTests : GameTest, IDisposable
     void OnPickup(PickupType type, float amount) => _events.Add("Pickup " + type + " " + amount);
     void OnSpecialUsed(SpecialType type, int amount) => _events.Add("SpecialUsed " + type + " " + amount);
 
+    // 1. Fire.
     [Fact]
-    public void FiredShellFliesFromThePoolAndDamagesWhatItHitsAndWhatIsAround()
+    public void FireButtonFiresEachLoadedGunWhereTheCameraLooksAndTheShellDamagesWhatItHits()
     {
-        var pool = Projectiles();
-        var shell = Shell<Projectile>("Shell", moves: true);
-        shell.DamageRadius = 50;
-        var guns = Ship(shell.gameObject, damage: 30);
-        var target = Target("Target", new Vector3(0, 0, 100));
-        var (near, far) = (Target("Near", new Vector3(20, 0, 100)), Target("Far", new Vector3(0, 0, 300)));
+        Health target = null, far = null;
+        Play(() => (target, far) = (Target("Target", Strike), Target("Far", new Vector3(0, 0, 300))));
+        var shake = Object.FindObjectOfType<CameraShake>().transform;
+        Click(Fire);
         Step();
-        guns.OnFireCommand(Vector3.zero, target.transform, true);
-        var flying = pool.GetComponentInChildren<Projectile>();
-        Step(20);
-        Assert.InRange(flying.transform.position.z, 50f, 100f);
-        flying.gameObject.SendMessage("OnCollisionEnter", new Collision(target.gameObject, new ContactPoint(flying.transform.position)));
-        Assert.Equal(new[] { 70f, 70f, 100f }, new[] { target.CurrentHealth, near.CurrentHealth, far.CurrentHealth });
-        Assert.Same(guns.transform, target.lastAttacker);
+        Click(Fire); // still reloading
+        Step(3);
+        Assert.InRange(shake.localPosition.magnitude, 0.01f, shake.GetComponent<CameraShake>().Intensity);
+        Step(17);
+        var shell = Shells().Single();
+        AssertNear(Strike, shell.transform.position);
+        shell.SendMessage("OnCollisionEnter", new Collision(target.gameObject, new ContactPoint(Strike)));
+        Assert.Equal((90f, 100f), (target.CurrentHealth, far.CurrentHealth));
+        Assert.Same(Ship().transform, target.lastAttacker);
         Assert.Equal(new[] { "GunsFired 1" }, _events);
-        Assert.Equal(flying.transform.position, GameObject.Find("ShellHit(Clone)").transform.position);
+        Assert.Equal(shell.transform.position, GameObject.Find("ShellHit(Clone)").transform.position);
         Assert.Same(shell.HitClip, AudioSource.Played.Single());
-        Assert.False(pool.IsSpawned(flying.transform) || flying.gameObject.activeSelf);
+        Assert.False(shell.gameObject.activeSelf);
+        Wait(0.6f);
+        AssertNear(Vector3.zero, shake.localPosition);
+    }
+
+    // 2. Auto-aim.
+    [Fact]
+    public void AutoAimFromTheSettingsAimsTheFireButtonAtTheNearestLiveEnemyInFront()
+    {
+        Play(() =>
+        {
+            Target("Behind", new Vector3(0, 0, -20));
+            Target("Wreck", new Vector3(5, 0, 20)).MaxHealth = 0;
+            Target("Left", new Vector3(-50, 0, 60));
+            Target("Right", new Vector3(100, 0, 200));
+        }, 5, "MainMenu/SettingsBTN", "Settings/AutoAimBTN", "Settings/BackBTN");
+        Click(Fire);
+        Step();
+        AssertNear(new Vector3(-50, 0, 60).normalized, Shells().Single().GetComponent<MoveInDirection>().Direction.normalized);
+        Assert.Equal(1, PlayerPrefs.GetInt("AutoAim"));
+    }
+
+    // 3. Enemies fire back; the death is reported once and a repair from the HUD undoes it.
+    [Fact]
+    public void EnemiesFireAtTheSpawnedPlayerWhenLoadedUntilItDiesAndTheRepairButtonRestoresIt()
+    {
+        PlayerPrefs.SetInt("Special_Repair", 2);
+        var shown = new List<string>();
+        Play(() =>
+        {
+            EnemyTank<EnemyTankAI>("Panzer", new Vector3(0, 0, 100), Asset<Projectile>("Shell")).damage = 60;
+            var powerUps = Build<PowerUpsEvent>(Make("PowerUps"), e => (e.OnClick, e.OnUse) = (new PowerUpsEvent.SpecialUnityEvent(), new PowerUpsEvent.SpecialUnityEvent()));
+            powerUps.OnClick.AddListener(t => shown.Add("clicked " + t));
+            powerUps.OnUse.AddListener(t => shown.Add("used " + t));
+            Build<SpecialPowerNotification>(Make("Notification"), n => n.NotificationText = n.gameObject.AddComponent<Text>());
+        });
+        var health = Ship().GetComponent<PlayerHealth>();
+        var fire = Ship().transform.Find("DeathFX/Fire").gameObject;
+        var hull = new Collision(Ship().transform.Find("Hull").gameObject, new ContactPoint(Vector3.zero));
+        for (int shot = 0; shot < 3; shot++)
+        {
+            Shells().Single().SendMessage("OnCollisionEnter", hull);
+            Assert.Equal(Math.Max(40f - 60 * shot, 0f), health.CurrentHealth);
+            Wait(2.1f);
+        }
+        Assert.Equal(new[] { "PlayerKilled" }, _events);
+        Assert.True(fire.activeSelf);
+        Click(Repair);
+        Assert.Equal((100f, false), (health.CurrentHealth, fire.activeSelf));
+        Assert.Equal(new[] { "clicked Repair", "used Repair" }, shown);
+        Assert.Equal(("1", "1"), (Label(Repair), GameObject.Find("Notification").GetComponent<Text>().text));
+    }
+
+    // 3, in endless mode: a wave's enemy comes after the player was registered.
+    [Fact]
+    public void AnEndlessWavesEnemyFiresAtThePlayerSpawnedBeforeIt()
+    {
+        SceneContent["Essentials"] = Essentials;
+        SceneContent["Endless"] = () =>
+        {
+            Make("PlayerSpawner").AddComponent<PlayerSpawner>();
+            var spawns = Make("Spawns");
+            Make("Spawn", spawns.transform, new Vector3(0, 0, 200));
+            var raider = EnemyTank<EndlessAI>("Raider", Vector3.zero, Asset<Projectile>("Shell"), _assets.transform).gameObject;
+            Build<EndlessManager>(Make("EndlessManager"), m =>
+                (m.Enemies, m.StartWeight, m.SpawnsParent, m.EnemyPrefab) = (new[] { new EndlessManager.EndlessEnemy() }, 1, spawns.transform, raider));
+        };
+        Boot();
+        Click("MainMenu/PlayBTN");
+        Step();
+        Click("GameModes/EndlessBTN");
+        Wait(6);
+        Shells().Single().SendMessage("OnCollisionEnter", new Collision(GameObject.Find("TankPlayer(Clone)/Hull"), new ContactPoint(Vector3.zero)));
+        Assert.Equal(90f, Object.FindObjectOfType<PlayerHealth>().CurrentHealth);
+    }
+
+    // 4. The special weapon.
+    [Fact]
+    public void SpecialButtonFiresTheShipsTorpedoFanFromItsStockThenOffersTheAd()
+    {
+        PlayerPrefs.SetInt("Special_Flamethrower", 1);
+        Play();
+        Click(Flamethrower);
+        Step(30);
+        var shells = Shells();
+        Assert.Equal(new[] { 1, 0, -1 }, shells.Select(s => Math.Sign(s.transform.position.x)));
+        Assert.All(shells, s => Assert.Equal((100f, true, LayerMask.NameToLayer("SpecialPower")), (s.damage, s.UseDamageRadius, s.gameObject.layer)));
+        Assert.Equal((0, "0"), (Account.Instance.SpecialPowerAmounts[SpecialType.Flamethrower], Label(Flamethrower)));
+        Assert.Equal(new[] { "SpecialUsed Flamethrower 1" }, _events);
+        Click(Flamethrower);
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    // 5. Look around.
+    [Fact]
+    public void DraggingTheTouchPanelTurnsTheRigByItsLookSpeedWithinItsYawLimitsAndTheGunsFireThatWay()
+    {
+        Play();
+        var rig = Object.FindObjectOfType<GameCamera>();
+        var panel = Object.FindObjectOfType<CameraTouchPanel>();
+        panel.OnDrag(new PointerEventData { delta = new Vector2(60, 0) });
+        Wait(1);
+        Assert.Equal(4f, rig.transform.eulerAngles.y, 3); // the panel turns 2 degrees, at speed 2
+        panel.OnDrag(new PointerEventData { delta = new Vector2(600, 0) });
+        Wait(1);
+        Assert.Equal(30f, rig.transform.eulerAngles.y, 3);
+        Click(Fire);
+        Step();
+        Vector3 flight = Shells().Single().GetComponent<MoveInDirection>().Direction;
+        Assert.Equal(30f, Vector3.Angle(Vector3.forward, new Vector3(flight.x, 0, flight.z)), 1);
+    }
+
+    // 6. Attack boost by ad.
+    [Fact]
+    public void AttackBoostAdRaisesTheSpawnedPlayersDamageByHalfForTheLevel()
+    {
+        Play();
+        Assert.True(GameObject.Find(Boost).activeSelf);
+        Click(Boost);
+        Assert.Equal(0f, Time.timeScale);
+        Step(2);
+        Assert.Equal(15f, Ship().damage);
+        Assert.Null(GameObject.Find(Boost));
+        Assert.Equal((1f, false, "攻击力+50%激活成功，本关有效"), (Time.timeScale, PlayerPrefsManager.isPause, DialogMgr.Instance.text.text));
+    }
+
+    // 7. One player ship per mission.
+    [Fact]
+    public void RestartAndNextLeaveOnePlayerShipInTheCampaign()
+    {
+        SceneContent["VictoryAnimation"] = () =>
+        {
+            Make("NextBTN").AddComponent<UIButton>().onClick.AddListener(EventManager.LoadNextMission);
+            Make("RestartBTN").AddComponent<UIButton>().onClick.AddListener(EventManager.RestartMission);
+        };
+        Play();
+        foreach (string button in new[] { "RestartBTN", "NextBTN", "NextBTN" })
+        {
+            Click(button);
+            Wait(1);
+            Assert.Single(Object.FindObjectsOfType<Player>());
+        }
+        Assert.True(SceneManager.GetSceneByName("Mission7").isLoaded && SceneManager.GetSceneByName("CampaignBaltics").isLoaded);
     }
 
     [Fact]
-    public void PathShellAndTrajectoryShellArcOntoTheirTargets()
+    public void EnemyPathShellAndTrajectoryShellArcOntoThePlayer()
     {
-        var pool = Projectiles();
-        var path = Shell<PathShell>("PathShell");
-        path.Path = path.gameObject.AddComponent<DOTweenPath>();
-        path.Path.wps = new List<Vector3> { Vector3.zero, new Vector3(50, 20, 0), new Vector3(100, 0, 0) };
-        (path.baseDistance, path.baseDuration) = (100, 1);
-        var guns = Ship(path.gameObject);
-        guns.Guns[0].ReloadTime = 0;
-        Step();
-        guns.OnFireCommand(new Vector3(0, 0, 200), null, false); // twice the authored range: twice as high and long
-        var pathShell = pool.GetComponentInChildren<PathShell>().transform;
-        Wait(1f);
-        Assert.InRange(pathShell.position.y, 30f, 41f);
-        Wait(1.1f);
-        AssertNear(new Vector3(0, 0, 200), pathShell.position);
-        guns.shell = Shell<TrajectoryShell>("ArcShell").gameObject;
-        guns.OnFireCommand(new Vector3(0, 0, 100), null, false);
-        var arc = pool.GetComponentInChildren<TrajectoryShell>().transform;
+        PathShell path = null;
+        Play(() =>
+        {
+            path = Asset<PathShell>("PathShell");
+            path.Path = path.gameObject.AddComponent<DOTweenPath>();
+            path.Path.wps = new List<Vector3> { Vector3.zero, new Vector3(50, 20, 0), new Vector3(100, 0, 0) };
+            (path.baseDistance, path.baseDuration) = (100, 1);
+            // Twice the authored range away: the path is twice as high and long.
+            EnemyTank<EnemyTankAI>("Mortar", new Vector3(0, 0, 200), path);
+            EnemyTank<EnemyTankAI>("Howitzer", new Vector3(100, 0, 0), Asset<TrajectoryShell>("ArcShell"));
+        });
+        var pool = PoolManager.Pools["Projectiles"];
+        var (pathShell, arc) = (pool.GetComponentInChildren<PathShell>().transform, pool.GetComponentInChildren<TrajectoryShell>().transform);
         Wait(0.2f);
         Assert.True(arc.position.y > 5f);
         Wait(0.2f);
-        AssertNear(new Vector3(0, arc.position.y, 100), arc.position);
+        AssertNear(new Vector3(0, arc.position.y, 0), arc.position);
         Assert.False(pool.IsSpawned(arc));
+        Wait(0.6f);
+        Assert.InRange(pathShell.position.y, 30f, 41f);
+        Wait(1.1f);
+        AssertNear(Vector3.zero, pathShell.position);
     }
 
     [Fact]
@@ -132,11 +285,11 @@ public class CombatTests : GameTest, IDisposable
     [Fact]
     public void DrivingIntoCratesStocksAPowerOrReportsCashShowsTheMessageAndTheCrateFliesToTheShip()
     {
-        var message = PickupText();
-        var hull = Make("Hull", Make("TankPlayer(Clone)", null, new Vector3(10, 0, 0)).transform).AddComponent<BoxCollider>();
-        var crate = Crate(PickupType.Torpedo);
+        Text message = null;
+        Pickup crate = null, cash = null;
+        Play(() => (message, crate, cash) = (PickupText(), Crate(PickupType.Torpedo), Crate(PickupType.Cash)));
+        var hull = Ship().transform.Find("Hull").GetComponent<Collider>();
         float restY = message.transform.localPosition.y;
-        Step();
         crate.gameObject.SendMessage("OnTriggerEnter", hull);
         crate.gameObject.SendMessage("OnTriggerEnter", hull);
         Assert.Equal(1, Account.Instance.SpecialPowerAmounts[SpecialType.Torpedo]);
@@ -152,69 +305,26 @@ public class CombatTests : GameTest, IDisposable
         Assert.Equal((false, restY), (message.gameObject.activeSelf, message.transform.localPosition.y));
         ScriptLocalization.Terms["Daily Spins/Cash Reward"] = "Cash";
         var stats = GameStats.Instance;
-        Crate(PickupType.Cash).gameObject.SendMessage("OnTriggerEnter", hull); // reported, not stocked
+        cash.gameObject.SendMessage("OnTriggerEnter", hull); // reported, not stocked
         Assert.Equal((200f, "+200 Cash", 1), (stats.TotalPickedUpCash, message.text, Account.Instance.SpecialPowerAmounts.Values.Sum()));
-    }
-
-    [Fact]
-    public void SpecialButtonUsesOneFromTheStockAndRepairsTheShip()
-    {
-        PlayerPrefsManager.SelectSceneIndex = 1;
-        Account.Instance.SpecialPowerAmounts[SpecialType.Repair] = 2;
-        var shown = new List<string>();
-        var powerUps = Build<PowerUpsEvent>(Make("PowerUps"), e => (e.OnClick, e.OnUse) = (new PowerUpsEvent.SpecialUnityEvent(), new PowerUpsEvent.SpecialUnityEvent()));
-        powerUps.OnClick.AddListener(t => shown.Add("clicked " + t));
-        powerUps.OnUse.AddListener(t => shown.Add("used " + t));
-        var health = Ship(null).gameObject.AddComponent<PlayerHealth>();
-        var notification = Build<SpecialPowerNotification>(Make("Notification"), n => n.NotificationText = n.gameObject.AddComponent<Text>());
-        var powers = Buttons();
-        health.TakeDamage(60);
-        EngineHost.Click(powers.Specials[0].Button.gameObject);
-        Assert.Equal((100f, 1), (health.CurrentHealth, Account.Instance.SpecialPowerAmounts[SpecialType.Repair]));
-        Assert.Equal(new[] { "clicked Repair", "used Repair" }, shown);
-        Assert.Equal(("1", "1"), (powers.Specials[0].Label.text, notification.NotificationText.text));
-    }
-
-    [Fact]
-    public void TorpedoSpecialFiresAFanOfThreeShellsForEachStockedTorpedo()
-    {
-        var pool = Projectiles();
-        Make("Main Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
-        var ship = Ship(null);
-        var fan = ship.gameObject.AddComponent<SpecialFireable>();
-        (fan.SpecialPowerType, fan.shell, fan.Guns) = (SpecialType.Torpedo, Shell<Projectile>("Torpedo", moves: true).gameObject, ship.Guns);
-        fan.InitializeSpecial(40);
-        Account.Instance.SpecialPowerAmounts[SpecialType.Torpedo] = 1;
-        Step();
-        EventManager.SpecialClicked(SpecialType.Torpedo, 1);
-        EventManager.SpecialClicked(SpecialType.Torpedo, 1); // none left
-        Step(30);
-        var shells = pool.GetComponentsInChildren<Projectile>();
-        Assert.Equal(new[] { 1, 0, -1 }, shells.Select(s => Math.Sign(s.transform.position.x)));
-        Assert.All(shells, s => Assert.Equal((60f, true, LayerMask.NameToLayer("SpecialPower")), (s.damage, s.UseDamageRadius, s.gameObject.layer)));
-        Assert.Equal(0, Account.Instance.SpecialPowerAmounts[SpecialType.Torpedo]);
-        Assert.Equal(new[] { "SpecialUsed Torpedo 1" }, _events);
     }
 
     [Fact]
     public void EmptyRepairAndFlamethrowerAreHadByARewardedAdAndTheGameResumes()
     {
-        PlayerPrefsManager.SelectSceneIndex = 5;
-        var dialog = Dialog();
-        Ship(null);
-        var powers = Buttons();
-        Assert.True(powers.RepairAdImage.activeSelf && powers.TorpedoAdImage.activeSelf);
-        EngineHost.Click(powers.Specials[0].Button.gameObject);
+        Play();
+        Assert.True(GameObject.Find("Power-Ups/RepairAd").activeSelf && GameObject.Find("Power-Ups/TorpedoAd").activeSelf);
+        Click(Repair);
         Assert.Equal((0f, true), (Time.timeScale, PlayerPrefsManager.isPause));
         Step(2);
         Assert.Equal((1, 1), (Account.Instance.SpecialPowerAmounts[SpecialType.Repair], PlayerPrefs.GetInt("Special_Repair")));
-        Assert.Equal((1f, false, "获得修理道具*1"), (Time.timeScale, PlayerPrefsManager.isPause, dialog.text));
-        EngineHost.Click(powers.Specials[1].Button.gameObject);
+        Assert.Equal((1f, false, "获得修理道具*1"), (Time.timeScale, PlayerPrefsManager.isPause, DialogMgr.Instance.text.text));
+        Click(Flamethrower);
         Step(2);
         Assert.Equal((1, 1), (Account.Instance.SpecialPowerAmounts[SpecialType.Flamethrower], PlayerPrefs.GetInt("Special_Flamethrower")));
-        Assert.Equal("获得喷火器弹药*1", dialog.text);
-        Assert.False(powers.RepairAdImage.activeSelf || powers.TorpedoAdImage.activeSelf);
-        EngineHost.Click(powers.Specials[0].Button.gameObject); // now used from the stock
+        Assert.Equal("获得喷火器弹药*1", DialogMgr.Instance.text.text);
+        Assert.Null(GameObject.Find("Power-Ups/RepairAd") ?? GameObject.Find("Power-Ups/TorpedoAd"));
+        Click(Repair); // now used from the stock
         Assert.Equal(0, Account.Instance.SpecialPowerAmounts[SpecialType.Repair]);
         Assert.Equal(new[] { "SpecialUsed Repair 1" }, _events);
     }
@@ -231,21 +341,6 @@ public class CombatTests : GameTest, IDisposable
         Assert.Equal(100, Account.Instance.SoftCurrency);
         Assert.Equal((2, 2), (Account.Instance.SpecialPowerAmounts[SpecialType.Repair], PlayerPrefs.GetInt("Special_Repair")));
         Assert.Equal(new[] { "BuyRepairMoney", "BuyRepairMoneyPlayer", "BuyRepairMoney" }, Progress());
-    }
-
-    [Fact]
-    public void AttackBoostAdRaisesThePlayersDamageByHalfForTheLevel()
-    {
-        PlayerPrefsManager.SelectSceneIndex = 5;
-        var dialog = Dialog();
-        var guns = Ship(null, damage: 40);
-        var panel = BoostPanel();
-        Assert.True(panel.airPenetrator.activeSelf);
-        EngineHost.Click(panel.airPenetrator);
-        Assert.Equal(0f, Time.timeScale);
-        Step(2);
-        Assert.Equal((60f, false), (guns.damage, panel.airPenetrator.activeSelf));
-        Assert.Equal((1f, false, "攻击力+50%激活成功，本关有效"), (Time.timeScale, PlayerPrefsManager.isPause, dialog.text));
     }
 
     [Fact]
@@ -332,64 +427,45 @@ public class CombatTests : GameTest, IDisposable
     // Rules, branches and error paths.
 
     [Fact]
-    public void ShellOnSceneryPlaysItsMissEffectSparesWhatIsAroundAndTheGunWaitsForItsReload()
+    public void ShellOnSceneryPlaysItsMissEffectStillHurtsWhatIsAroundAndIsReusedFromThePool()
     {
-        var pool = Projectiles();
-        var shell = Shell<Projectile>("Shell");
-        (shell.DamageRadius, shell.selfDestructTime) = (50, 1);
-        var guns = Ship(shell.gameObject);
-        var bystander = Target("Bystander", new Vector3(0, 0, 10));
-        var rock = Make("Rock", null, new Vector3(0, 0, 5));
-        rock.AddComponent<BoxCollider>();
-        Step();
-        guns.OnFireCommand(rock.transform.position, null, false);
-        guns.OnFireCommand(rock.transform.position, null, false); // still reloading
-        var flying = pool.GetComponentsInChildren<Projectile>().Single();
-        flying.gameObject.SendMessage("OnCollisionEnter", new Collision(rock, new ContactPoint(rock.transform.position)));
-        flying.DoSelfDestruct(); // a second despawn is ignored
-        Assert.Equal(100f, bystander.CurrentHealth);
+        Health bystander = null, far = null;
+        GameObject rock = null;
+        Play(() =>
+        {
+            rock = Make("Rock", null, Strike);
+            rock.AddComponent<BoxCollider>();
+            (bystander, far) = (Target("Bystander", Strike + new Vector3(3, 0, 0)), Target("Far", Strike + new Vector3(10, 0, 0)));
+        });
+        Click(Fire);
+        Step(21);
+        var shell = Shells().Single();
+        shell.SendMessage("OnCollisionEnter", new Collision(rock, new ContactPoint(Strike)));
+        shell.DoSelfDestruct(); // a second despawn is ignored
+        Assert.Equal((90f, 100f), (bystander.CurrentHealth, far.CurrentHealth));
         Assert.NotNull(GameObject.Find("ShellMiss(Clone)"));
         Assert.Same(shell.DestroyClip, AudioSource.Played.Single());
-        Assert.False(pool.IsSpawned(flying.transform));
-        Wait(2.1f);
-        guns.OnFireCommand(new Vector3(0, 0, 100), null, false); // the same shell again, which hits nothing
-        Assert.Same(flying, pool.GetComponentsInChildren<Projectile>().Single());
-        Wait(1.1f);
-        Assert.False(flying.gameObject.activeSelf);
-        Assert.Equal(new[] { "GunsFired 1", "GunsFired 1" }, _events);
-    }
-
-    [Fact]
-    public void PlayerDeathIsReportedOnceAndARepairRestoresTheShipAndPutsOutItsFire()
-    {
-        var ship = Make("TankPlayer(Clone)");
-        var health = ship.AddComponent<PlayerHealth>();
-        var fire = Make("Fire", ship.transform).AddComponent<ParticleSystem>();
-        Make("FX", ship.transform).AddComponent<PlayDeathFX>().fire = new[] { fire };
+        Assert.False(PoolManager.Pools["Projectiles"].IsSpawned(shell.transform));
+        Wait(2f);
+        Click(Fire); // the same shell again, which hits nothing
         Step();
-        health.TakeDamage(150);
-        health.TakeDamage(10);
-        Assert.Equal(new[] { "PlayerKilled" }, _events);
-        Assert.True(fire.gameObject.activeSelf);
-        EventManager.SpecialUsed(SpecialType.Repair, 1);
-        Assert.Equal(100f, health.CurrentHealth);
-        Assert.False(fire.gameObject.activeSelf || fire.IsAlive(false));
+        Assert.Same(shell, Shells().Single());
+        Wait(10.1f);
+        Assert.False(shell.gameObject.activeSelf);
+        Assert.Equal(new[] { "GunsFired 1", "GunsFired 1" }, _events);
     }
 
     [Fact]
     public void InTheFirstScenesPowersComeOnlyFromStockAndFlamethrowerSharesTheTorpedoes()
     {
-        PlayerPrefsManager.SelectSceneIndex = 2;
-        Account.Instance.SpecialPowerAmounts[SpecialType.Torpedo] = 1;
-        Ship(null);
-        var powers = Buttons();
-        var panel = BoostPanel();
-        Assert.Equal(("0", "1"), (powers.Specials[0].Label.text, powers.Specials[1].Label.text));
-        Assert.Equal(powers.EmptyColor, powers.Specials[0].Label.color);
-        EngineHost.Click(powers.Specials[0].Button.gameObject);
-        EngineHost.Click(powers.Specials[1].Button.gameObject);
+        PlayerPrefs.SetInt("Special_Torpedo", 1);
+        Play(null, 2);
+        Assert.Equal(("0", "1"), (Label(Repair), Label(Flamethrower)));
+        Assert.Equal(Color.red, GameObject.Find(Repair + "/Label").GetComponent<Text>().color);
+        Click(Repair);
+        Click(Flamethrower);
         Step(2);
-        Assert.False(powers.RepairAdImage.activeSelf || powers.TorpedoAdImage.activeSelf || panel.airPenetrator.activeSelf);
+        Assert.Null(GameObject.Find("Power-Ups/RepairAd") ?? GameObject.Find("Power-Ups/TorpedoAd") ?? GameObject.Find(Boost));
         Assert.Equal(new[] { "SpecialUsed Flamethrower 1" }, _events);
         Assert.Equal((0, 1f), (Account.Instance.SpecialPowerAmounts[SpecialType.Torpedo], Time.timeScale));
         Assert.DoesNotContain(U3dPlugin.Calls, c => c.Args[0] == ADsID.Repair);
@@ -398,20 +474,90 @@ public class CombatTests : GameTest, IDisposable
     [Fact]
     public void WithNoAdReadyNothingIsGrantedAndTheGameGoesOn()
     {
-        PlayerPrefsManager.SelectSceneIndex = 5;
         U3dPlugin.AdsAvailable = false;
-        var dialog = Dialog();
-        var guns = Ship(null);
-        var powers = Buttons();
-        var panel = BoostPanel();
-        EngineHost.Click(powers.Specials[0].Button.gameObject);
-        EngineHost.Click(panel.airPenetrator);
+        Play();
+        Click(Repair);
+        Click(Boost);
         Step(2);
-        Assert.Equal((0, 10f), (Account.Instance.SpecialPowerAmounts[SpecialType.Repair], guns.damage));
-        Assert.Equal((1f, false, "暂无广告"), (Time.timeScale, PlayerPrefsManager.isPause, dialog.text));
+        Assert.Equal((0, 10f), (Account.Instance.SpecialPowerAmounts[SpecialType.Repair], Ship().damage));
+        Assert.Equal((1f, false, "暂无广告"), (Time.timeScale, PlayerPrefsManager.isPause, DialogMgr.Instance.text.text));
     }
 
-    // The scene's part.
+    // The scenes' part.
+
+    // Where the first shell of the Fire button is 20 frames after the frame it is fired.
+    static readonly Vector3 Strike = new Vector3(0, -16.1f, 84.5f);
+
+    // The start: the first scene, the clicks given there, then the campaign's highest unlocked
+    // mission (5, in the Baltics, unless said) from its menus, stepped to the frame after the
+    // player's ship spawns. Each mission scene holds the player's spawner and what content puts in.
+    void Play(Action content = null, int unlocked = 5, params string[] clicks)
+    {
+        SecurePlayerPrefs.SetInt("completedLevel", unlocked);
+        SceneContent["Essentials"] = Essentials;
+        for (int mission = 1; mission <= 29; mission++)
+        {
+            SceneContent["Mission" + mission] = () =>
+            {
+                Make("PlayerSpawner").AddComponent<PlayerSpawner>();
+                if (content != null)
+                {
+                    content();
+                }
+            };
+        }
+        Boot();
+        foreach (string button in clicks.Concat(new[] { "MainMenu/PlayBTN", "GameModes/CampaignBTN", "Missions/StartBTN" }))
+        {
+            Click(button);
+            Step();
+        }
+        while (!SceneManager.GetSceneByName("Mission" + unlocked).isLoaded)
+        {
+            Step();
+        }
+        Step(2);
+    }
+
+    // What Essentials holds: the pools and their spawner, the camera rig, and the HUD with the Fire
+    // button, the touch panel, the special powers (Repair, then Flamethrower) and the attack boost
+    // offer, whose button asks for the ad.
+    void Essentials()
+    {
+        Pool("Ships");
+        Pool("Projectiles");
+        Make("SpawnManager").AddComponent<SpawnManager>();
+        var controls = Make("NewControls", Make("HUD").transform);
+        Build<CrossPlatformButton>(Make("Fire", controls.transform), b => b.buttonInput = ButtonInputs.Fire);
+        var touch = Make("TouchPanel", controls.transform).AddComponent<CameraTouchPanel>();
+        Build<SpecialPowers>(Make("Power-Ups", controls.transform), p =>
+        {
+            foreach (SpecialType type in new[] { SpecialType.Repair, SpecialType.Flamethrower })
+            {
+                var button = Make(type.ToString(), p.transform);
+                p.Specials.Add(new SpecialPowers.Power { Type = type, Button = button.AddComponent<UIButton>(),
+                    Label = Make("Label", button.transform).AddComponent<Text>(), Infinity = Make("Infinity", button.transform) });
+            }
+            (p.RepairAdImage, p.TorpedoAdImage) = (Make("RepairAd", p.transform), Make("TorpedoAd", p.transform));
+        });
+        Build<GameUIPanel>(Make("GameUIPanel", controls.transform.parent), p =>
+        {
+            p.airPenetrator = Make("AirPenetrator", p.transform);
+            p.airPenetrator.AddComponent<UIButton>().onClick.AddListener(p.AirPenetratorAds);
+        });
+        var rig = Make("CameraRig");
+        var shake = Make("Shake", rig.transform).AddComponent<CameraShake>();
+        Make("Main Camera", shake.transform).AddComponent<Camera>().gameObject.tag = "MainCamera";
+        Build<GameCamera>(rig, c => (c.TouchPanel, c.HoriontalSpeed, c.MinYawAngle, c.MaxYawAngle) = (touch, 2, -30, 30));
+    }
+
+    static void Click(string path) => EngineHost.Click(GameObject.Find(path));
+
+    static PlayerFireable Ship() => GameObject.Find("TankPlayer(Clone)").GetComponent<PlayerFireable>();
+
+    static Projectile[] Shells() => PoolManager.Pools["Projectiles"].GetComponentsInChildren<Projectile>();
+
+    static string Label(string power) => GameObject.Find(power + "/Label").GetComponent<Text>().text;
 
     class TreeBehavior : Behavior
     {
@@ -433,39 +579,35 @@ public class CombatTests : GameTest, IDisposable
 
     static SpawnPool Pool(string name) => Build<SpawnPool>(Make(name + "Pool"), p => p.poolName = name);
 
-    // The level's pools and the spawner that answers the projectile requests.
-    static SpawnPool Projectiles()
-    {
-        Pool("Ships");
-        Make("SpawnManager").AddComponent<SpawnManager>();
-        return Pool("Projectiles");
-    }
-
-    T Shell<T>(string name, bool moves = false) where T : Projectile
+    // A shell asset of the mission, with its hit and miss effects and sounds.
+    T Asset<T>(string name) where T : Projectile
     {
         var shell = Prefab(name).AddComponent<T>();
         (shell.HitFX, shell.DestroyFX) = (Prefab(name + "Hit"), Prefab(name + "Miss"));
         (shell.HitClip, shell.DestroyClip) = (new AudioClip(), new AudioClip());
-        if (moves)
-        {
-            shell.gameObject.AddComponent<MoveInDirection>();
-        }
         return shell;
     }
 
-    static PlayerFireable Ship(GameObject shell, float damage = 10f)
-    {
-        var ship = Make("TankPlayer(Clone)");
-        var guns = ship.AddComponent<PlayerFireable>();
-        (guns.Guns, guns.shell, guns.damage) = (new[] { Make("Gun", ship.transform).AddComponent<Gun>() }, shell, damage);
-        return guns;
-    }
-
+    // Something of the enemy's that can be hit: its hit points and collider.
     static Health Target(string name, Vector3 position)
     {
         var go = Make(name, null, position);
+        go.tag = "Enemy";
         go.AddComponent<SphereCollider>();
         return go.AddComponent<Health>();
+    }
+
+    // An enemy tank with its AI and its gun, which aims true, and its shell.
+    static EnemyFireable EnemyTank<T>(string name, Vector3 position, Projectile shell, Transform parent = null) where T : EnemyTankAI
+    {
+        var tank = Make(name, parent, position);
+        tank.tag = "Enemy";
+        tank.AddComponent<Health>();
+        tank.AddComponent<T>();
+        var guns = tank.AddComponent<EnemyFireable>();
+        (guns.shell, guns.Difficulty, guns.Guns) = (shell.gameObject, DifficultyType.Veteran, new[] { Make("Gun", tank.transform, position).AddComponent<Gun>() });
+        guns.Guns[0].ReloadTime = 2;
+        return guns;
     }
 
     static Health Enemy(Vector3 position, out ParticleSystem fire)
@@ -501,38 +643,14 @@ public class CombatTests : GameTest, IDisposable
 
     static Pickup Crate(PickupType type)
     {
-        var crate = Make("Crate").AddComponent<Pickup>();
+        var crate = Make("Crate", null, new Vector3(10, 0, 0)).AddComponent<Pickup>();
         (crate.Type, crate.PickupSound) = (type, new AudioClip());
-        Make("Box", crate.transform);
+        Make("Box", crate.transform, crate.transform.position);
         return crate;
     }
 
     static Text PickupText() =>
         Build<PickupMessage>(Make("PickupMessage"), m => m.Message = Make("Message", m.transform).AddComponent<Text>()).Message;
-
-    static Text Dialog() => Build<DialogMgr>(Make("DialogMgr"), d =>
-    {
-        d.dialog = Make("Dialog", d.transform);
-        d.text = Make("Text", d.dialog.transform).AddComponent<Text>();
-    }).text;
-
-    // The level's special power buttons: Repair, then Flamethrower.
-    static SpecialPowers Buttons()
-    {
-        Database.Instance.Tanks.Add(new Database.Tank { ID = "Tank" });
-        var powers = Build<SpecialPowers>(Make("SpecialPowers"), p =>
-        {
-            foreach (SpecialType type in new[] { SpecialType.Repair, SpecialType.Flamethrower })
-            {
-                var button = Make(type + "Button", p.transform);
-                p.Specials.Add(new SpecialPowers.Power { Type = type, Button = button.AddComponent<UIButton>(),
-                    Label = Make("Label", button.transform).AddComponent<Text>(), Infinity = Make("Infinity", button.transform) });
-            }
-            (p.RepairAdImage, p.TorpedoAdImage) = (Make("RepairAd", p.transform), Make("TorpedoAd", p.transform));
-        });
-        Step();
-        return powers;
-    }
 
     static PurchaseSpecialPower Purchase(SpecialType type, CurrencyType currency, int price) =>
         Build<UIButton>(Make("Buy" + type), button =>
@@ -541,13 +659,6 @@ public class CombatTests : GameTest, IDisposable
             (buy.SpecialType, buy.currencyType, buy.Price) = (type, currency, price);
             buy.PriceText = Make("Price", button.transform).AddComponent<Text>();
         }).GetComponent<PurchaseSpecialPower>();
-
-    // The level's panel with the attack boost offer, whose button asks for the ad.
-    static GameUIPanel BoostPanel() => Build<GameUIPanel>(Make("GameUIPanel"), p =>
-    {
-        p.airPenetrator = Make("AirPenetrator", p.transform);
-        p.airPenetrator.AddComponent<UIButton>().onClick.AddListener(p.AirPenetratorAds);
-    });
 
     PoolableEffectHandler Effect(Component owner, string name, float duration)
     {

@@ -38,9 +38,16 @@ namespace UnityStandardAssets.CrossPlatformInput
             buttons[name].Pressed();
         }
 
+        // True in the frame after the named button was pressed, as in Unity.
+        public static bool GetButtonDown(string name)
+        {
+            return ButtonExists(name) && buttons[name].pressedFrame == EngineHost.frame - 1;
+        }
+
         public class VirtualButton
         {
             bool pressed;
+            internal int pressedFrame = int.MinValue;
 
             public VirtualButton(string name)
             {
@@ -58,6 +65,7 @@ namespace UnityStandardAssets.CrossPlatformInput
             public void Pressed()
             {
                 pressed = true;
+                pressedFrame = EngineHost.frame;
             }
 
             public void Released()

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
-        internal SceneRecord scene; // the scene of a root object; children go with their root
+        internal SceneRecord sceneRecord; // the scene of a root object; children go with their root
 
         public GameObject() : this("New Game Object")
         {
@@ -20,7 +20,7 @@ namespace UnityEngine
             transform = new RectTransform();
             Attach(transform);
             EngineHost.objects.Add(this);
-            scene = SceneManager.current;
+            sceneRecord = SceneManager.current;
         }
 
         public Transform transform { get; }
@@ -28,6 +28,11 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return this; }
+        }
+
+        public Scene scene
+        {
+            get { return new Scene { record = transform.root.gameObject.sceneRecord }; }
         }
 
         public int layer { get; set; }

@@ -18,6 +18,13 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+
+        // The shortest turn from current to target, in -180..180 degrees.
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = ((target - current) % 360f + 360f) % 360f;
+            return delta > 180f ? delta - 360f : delta;
+        }
     }
 
     public static class Random

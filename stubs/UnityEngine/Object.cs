@@ -71,7 +71,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            go.transform.root.gameObject.scene = SceneManagement.SceneManager.dontDestroyScene;
+            go.transform.root.gameObject.sceneRecord = SceneManagement.SceneManager.dontDestroyScene;
         }
 
         public static T FindObjectOfType<T>() where T : Object

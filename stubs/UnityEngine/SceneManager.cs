@@ -115,6 +115,12 @@ namespace UnityEngine.SceneManagement
             });
         }
 
+        // A root object goes to the scene, and goes when that scene is unloaded.
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            go.sceneRecord = scene.record;
+        }
+
         static AsyncOperation Later(System.Action finish)
         {
             var op = new AsyncOperation { frame = EngineHost.frame, finish = finish };
@@ -163,7 +169,7 @@ namespace UnityEngine.SceneManagement
         {
             foreach (GameObject go in EngineHost.objects.ToArray())
             {
-                if (go.transform.parent is null && go.scene == scene)
+                if (go.transform.parent is null && go.sceneRecord == scene)
                 {
                     EngineHost.DestroyNow(go);
                 }

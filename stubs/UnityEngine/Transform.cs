@@ -104,7 +104,7 @@ namespace UnityEngine
         {
             if (parentTransform is not null)
             {
-                gameObject.scene = root.gameObject.scene;
+                gameObject.sceneRecord = root.gameObject.sceneRecord;
                 parentTransform.children.Remove(this);
             }
             parentTransform = p;

@@ -23,10 +23,12 @@ namespace WelbeVel.UI
     }
 
     /// <summary>
-    /// Name of the virtual input button a CrossPlatformButton presses.
+    /// Name of the virtual input button a CrossPlatformButton presses: Fire is the HUD's fire
+    /// button, which the player's guns read.
     /// </summary>
     public enum ButtonInputs
     {
         None,
+        Fire,
     }
 }
