@@ -191,14 +191,14 @@ public class CampaignMissionTests : GameTest, IDisposable
         MissionDestructibles bunkers = null;
         Play(4, () => new[] { Objective(Destroy(bunkers = Targets("Bunkers", 1), 1)) });
         Player().GetComponentInParent<PlayerHealth>().TakeDamage(20);
-        Enter(Crate(PickupType.Cash, 30), Player());
-        Enter(Crate(PickupType.Gold, 2), Player());
+        Enter(Crate(PickupType.Cash), Player());
+        Enter(Crate(PickupType.Gold), Player());
         Kill(bunkers.DestructibleItems[0]);
         Wait(7);
-        // Reward 400 + kill 10 + cash 30 - repair 20; gold 1 + 2.
-        Assert.Equal((1420, 3), Currency());
+        // Reward 400 + kill 10 + a cash crate's 200 - repair 20; gold 1 + a gold crate's 5.
+        Assert.Equal((1590, 6), Currency());
         var complete = Screen(MissionFinishUI.eFailType.Complete);
-        Assert.Equal(("420", "+ 3"), (complete.TotalBar.CashText.text, complete.TotalBar.GoldText.text));
+        Assert.Equal(("590", "+ 6"), (complete.TotalBar.CashText.text, complete.TotalBar.GoldText.text));
         Assert.True(complete.doubleRawardsButton.activeSelf);
         Assert.Equal((1, 1), (PlayerPrefs.GetInt("Completed4Difficulty0"), PlayerPrefs.GetInt("AskToRate")));
         Assert.Equal(5, SecurePlayerPrefs.GetInt("completedLevel", 1));
@@ -211,12 +211,12 @@ public class CampaignMissionTests : GameTest, IDisposable
         PlayerPrefs.SetInt("SoftCurrency", 1000);
         MissionDestructibles bunkers = null;
         Play(4, () => new[] { Objective(Destroy(bunkers = Targets("Bunkers", 2), 2)) });
-        Enter(Crate(PickupType.Cash, 30), Player());
+        Enter(Crate(PickupType.Cash), Player());
         Kill(bunkers.DestructibleItems[0]);
         Player().GetComponentInParent<PlayerHealth>().TakeDamage(1000);
         Wait(3);
-        // Kill 10 + cash 30 - repair 100; no reward, nothing saved as completed.
-        Assert.Equal((940, 0), Currency());
+        // Kill 10 + cash 200 - repair 100; no reward, nothing saved as completed.
+        Assert.Equal((1110, 0), Currency());
         Assert.Equal(1, _failed);
         Assert.False(Screen(MissionFinishUI.eFailType.Failed).doubleRawardsButton.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("Completed4Difficulty0"));
@@ -457,10 +457,10 @@ public class CampaignMissionTests : GameTest, IDisposable
     }
 
     // A crate of the mission scene, with its box.
-    static Pickup Crate(PickupType type, float value)
+    static Pickup Crate(PickupType type)
     {
         var crate = new GameObject(type + "Crate").AddComponent<Pickup>();
-        (crate.Type, crate.Value) = (type, value);
+        crate.Type = type;
         Child(crate.gameObject, "Box");
         return crate;
     }
