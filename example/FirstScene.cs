@@ -85,8 +85,8 @@ public static class FirstScene
     }
 
     // The game's content, assets in Unity: 29 missions and 29 special missions, two commanders,
-    // two tanks with their armour upgrades, and the garage's item; the prefabs wait inactive under
-    // the Database.
+    // two tanks with their armour upgrades, the garage's item and a crate of each pickup; the
+    // prefabs wait inactive under the Database.
     static void Content(Database db)
     {
         var prefabs = Add("Prefabs", db.transform, false);
@@ -115,6 +115,13 @@ public static class FirstScene
             db.Tanks.Add(new Database.Tank { ID = id, Prefab = tank.gameObject, ShopItem = true });
         }
         Add("ShopItem", prefabs.transform).AddComponent<GaragePlayer>();
+        foreach (PickupType type in System.Enum.GetValues(typeof(PickupType)))
+        {
+            var crate = Add("Crate", prefabs.transform).AddComponent<Pickup>();
+            crate.Type = type;
+            Add("Box", crate.transform);
+            db.Pickups.Add(new Database.Pickup { Type = type, Prefab = crate.gameObject });
+        }
     }
 
     // The menu canvas; built again each time the GUI scene loads. The order of the menus counts:

@@ -197,8 +197,7 @@ public class CameraTests : GameTest
     [Fact]
     public void WaterFollowsTheSpawnedPlayerAndTakesTheLightDirection()
     {
-        var shipPrefab = Child("Ship", Prefabs());
-        Build<Database>(new GameObject("Database"), d => d.Tanks.Add(new Database.Tank { ID = "Ship", Prefab = shipPrefab }));
+        Boot();
         var sun = Make("Sun", euler: new Vector3(90, 0, 0));
         var material = new Material(null);
         var water = new GameObject("Water");
@@ -206,7 +205,7 @@ public class CameraTests : GameTest
         Build<WaterLichtSource>(water, w => { w.LichtSource = sun.transform; w.WaterMaterial = material; });
         Make("PlayerSpawner", new Vector3(10, 5, 3)).AddComponent<PlayerSpawner>();
         Step();
-        Assert.Equal("Ship(Clone)", follow.Target.name);
+        Assert.Equal("TankPlayer(Clone)", follow.Target.name);
         Near(new Vector3(10, 0, 3), water.transform.position);
         follow.Target.position = new Vector3(20, 7, -4);
         Step();

@@ -262,6 +262,7 @@ public class CombatTests : GameTest, IDisposable
     [Fact]
     public void EnemyDeathPlaysItsFireTellsTheTreesAndDropsACrateWhereItDiedByChance()
     {
+        Boot();
         var tree = Make("EnemyTree").AddComponent<TreeBehavior>();
         Make("BehaviorManager").AddComponent<BehaviorManager>().BehaviorTrees.Add(new BehaviorManager.BehaviorTree { behavior = tree });
         Crates();
@@ -622,13 +623,9 @@ public class CombatTests : GameTest, IDisposable
         return health;
     }
 
-    void Crates()
+    static void Crates()
     {
         Make("PickupManager").AddComponent<PickupManager>();
-        foreach (PickupType type in Enum.GetValues(typeof(PickupType)))
-        {
-            Database.Instance.Pickups.Add(new Database.Pickup { Type = type, Prefab = Prefab("Crate") });
-        }
     }
 
     // Seeds the draws so that the next drop chance (24 in 100) hits or misses.

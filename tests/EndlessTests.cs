@@ -17,7 +17,7 @@ public class EndlessTests : GameTest
     class Endless
     {
         public EndlessManager Manager;
-        public EndlessEventsHandler Events;
+        public EndlessEventsHandler Events, FailEvents;
         public GameObject Objectives, ClearAnimation, FailAnimation, RepairMenu, Repair, Close;
         public EndlessFinishUI Complete, End;
         public GameObject DoubleReward, Continue;
@@ -30,20 +30,10 @@ public class EndlessTests : GameTest
         AnalyticsManager.Events.Clear();
     }
 
-    // The loading screen of the first scene, kept through scene loads.
-    static GameObject LoadingScreenContent()
-    {
-        var loading = new GameObject("LoadingScreen");
-        loading.AddComponent<DontDestroyOnLoad>();
-        var content = Child("Content", loading, false);
-        Build<LoadingScreen>(loading, l => l.Content = content);
-        return content;
-    }
-
     static GameObject Child(string name, GameObject parent, bool active = true)
     {
         var go = new GameObject(name);
-        go.transform.SetParent(parent?.transform);
+        go.transform.SetParent(parent.transform);
         go.SetActive(active);
         return go;
     }
@@ -83,69 +73,76 @@ public class EndlessTests : GameTest
         return new MenuInfo { Id = rect.name, Name = rect.name, MenuRect = (RectTransform)rect.transform, MenuOpen = none, MenuDisable = none, MenuClosed = none };
     }
 
-    // The player's ship in the Database, the spawner, spawn points, the manager with a small and a
-    // boss enemy, the objective line, the result animations and the endless menus.
-    static Endless BuildEndless(int startWeight = 2, int bossInterval = 0)
+    // Endless mode started from the first scene's game modes, its scenes filled as loaded: in
+    // "Endless" the player's spawner, the spawn points, the manager with a small and a boss enemy
+    // and the endless menus; in Essentials the objectives; each result animation with its handler.
+    Endless StartEndless(int startWeight = 2, int bossInterval = 0)
     {
         var s = new Endless();
-        LoadingScreenContent();
-        var prefabs = Child("Prefabs", null, false);
-        var ship = Child("PlayerShip", prefabs);
-        ship.AddComponent<Rigidbody>();
-        ship.AddComponent<Player>();
-        ship.AddComponent<PlayerHealth>();
-        ship.AddComponent<ShipObject>().ShipData = new PlayerShipData();
-        var enemy = Child("Enemy", prefabs);
-        enemy.tag = "Enemy";
-        enemy.AddComponent<Health>();
-        enemy.AddComponent<EndlessAI>();
-        var line = Child("ObjectiveLine", prefabs);
-        line.AddComponent<Text>();
-        Build<Database>(new GameObject("Database"), d => d.Tanks.Add(new Database.Tank { ID = "Ship", Prefab = ship }));
-
-        new GameObject("GameStats").AddComponent<GameStats>();
-        new GameObject("PlayerSpawner").AddComponent<PlayerSpawner>();
-        var spawns = new GameObject("Spawns");
-        Child("Spawn1", spawns).transform.position = new Vector3(200, 0, 0);
-        Child("Spawn2", spawns).transform.position = new Vector3(0, 0, 300);
-        s.Manager = Build<EndlessManager>(new GameObject("EndlessManager"), m =>
+        SceneContent["Endless"] = () =>
         {
-            m.Enemies = new[]
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var enemy = Child("Enemy", prefabs);
+            enemy.tag = "Enemy";
+            enemy.AddComponent<Health>();
+            enemy.AddComponent<EndlessAI>();
+            new GameObject("PlayerSpawner").AddComponent<PlayerSpawner>();
+            var spawns = new GameObject("Spawns");
+            Child("Spawn1", spawns).transform.position = new Vector3(200, 0, 0);
+            Child("Spawn2", spawns).transform.position = new Vector3(0, 0, 300);
+            s.Manager = Build<EndlessManager>(new GameObject("EndlessManager"), m =>
             {
-                new EndlessManager.EndlessEnemy { Type = (TankType)0, StartLevel = 1, Weight = 1 },
-                new EndlessManager.EndlessEnemy { Type = (TankType)1, StartLevel = 5, Weight = 5 }
-            };
-            m.StartWeight = startWeight;
-            m.WeightIncreasePerLevel = 1;
-            m.StatsIncreasePerLevel = 10;
-            m.BossSpawnInterval = bossInterval;
-            m.SpawnsParent = spawns.transform;
-            m.EnemyPrefab = enemy;
-        });
-        s.Objectives = new GameObject("Objectives");
-        Build<MissionObjectiveUI>(s.Objectives, o => o.ObjectiveTextPrefab = line);
-
-        s.ClearAnimation = Child("EndlessClearAnimation", null, false);
-        s.FailAnimation = Child("EndlessFailAnimation", null, false);
-        s.Events = Build<EndlessEventsHandler>(new GameObject("EndlessEvents"), e =>
+                m.Enemies = new[]
+                {
+                    new EndlessManager.EndlessEnemy { Type = (TankType)0, StartLevel = 1, Weight = 1 },
+                    new EndlessManager.EndlessEnemy { Type = (TankType)1, StartLevel = 5, Weight = 5 }
+                };
+                m.StartWeight = startWeight;
+                m.WeightIncreasePerLevel = 1;
+                m.StatsIncreasePerLevel = 10;
+                m.BossSpawnInterval = bossInterval;
+                m.SpawnsParent = spawns.transform;
+                m.EnemyPrefab = enemy;
+            });
+            var canvas = new GameObject("Canvas");
+            var hud = Child("HUD", canvas);
+            s.RepairMenu = Child("EmergencyRepair", canvas);
+            var repair = s.RepairMenu.AddComponent<EmergencyRepair>();
+            s.Repair = Button("Repair", s.RepairMenu, repair.WatchAd);
+            s.Close = Button("Close", s.RepairMenu, repair.Close);
+            s.Complete = FinishScreen("WaveComplete", canvas, MissionFinishUI.eFailType.Complete);
+            s.End = FinishScreen("EndofEndless", canvas, MissionFinishUI.eFailType.End);
+            s.DoubleReward = Button("DoubleReward", s.Complete.gameObject, s.Complete.DoubleRewardsAds);
+            s.Continue = Button("Continue", s.Complete.gameObject, s.Manager.LoadNextWave);
+            Build<MenuButton>(s.Continue, b => { b.Type = MenuButton.ButtonType.CloseMenu; b.MenuId = "WaveComplete"; });
+            Build<MenuManager>(new GameObject("MenuManager"), m => m.Menus = new[] { Menu(hud), Menu(s.RepairMenu), Menu(s.Complete.gameObject), Menu(s.End.gameObject) });
+        };
+        SceneContent["Essentials"] = () =>
         {
-            e.EnableOnWaveEnd = e.DisableOnWaveClearAnimationFinished = new[] { s.ClearAnimation };
-            e.EnableOnWaveFailed = e.DisableOnWaveFailedAnimationFinished = new[] { s.FailAnimation };
-        });
-
-        var canvas = new GameObject("Canvas");
-        var hud = Child("HUD", canvas);
-        s.RepairMenu = Child("EmergencyRepair", canvas);
-        var repair = s.RepairMenu.AddComponent<EmergencyRepair>();
-        s.Repair = Button("Repair", s.RepairMenu, repair.WatchAd);
-        s.Close = Button("Close", s.RepairMenu, repair.Close);
-        s.Complete = FinishScreen("WaveComplete", canvas, MissionFinishUI.eFailType.Complete);
-        s.End = FinishScreen("EndofEndless", canvas, MissionFinishUI.eFailType.End);
-        s.DoubleReward = Button("DoubleReward", s.Complete.gameObject, s.Complete.DoubleRewardsAds);
-        s.Continue = Button("Continue", s.Complete.gameObject, s.Manager.LoadNextWave);
-        Build<MenuButton>(s.Continue, b => { b.Type = MenuButton.ButtonType.CloseMenu; b.MenuId = "WaveComplete"; });
-        Build<MenuManager>(new GameObject("MenuManager"), m => m.Menus = new[] { Menu(hud), Menu(s.RepairMenu), Menu(s.Complete.gameObject), Menu(s.End.gameObject) });
-        Step(2);
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var line = Child("ObjectiveLine", prefabs);
+            line.AddComponent<Text>();
+            s.Objectives = new GameObject("Objectives");
+            Build<MissionObjectiveUI>(s.Objectives, o => o.ObjectiveTextPrefab = line);
+        };
+        SceneContent["EndlessClearAnimation"] = () =>
+        {
+            s.ClearAnimation = new GameObject("EndlessClearAnimation");
+            s.ClearAnimation.SetActive(false);
+            s.Events = Build<EndlessEventsHandler>(new GameObject("ClearEvents"), e => e.EnableOnWaveEnd = e.DisableOnWaveClearAnimationFinished = new[] { s.ClearAnimation });
+        };
+        SceneContent["EndlessFailAnimation"] = () =>
+        {
+            s.FailAnimation = new GameObject("EndlessFailAnimation");
+            s.FailAnimation.SetActive(false);
+            s.FailEvents = Build<EndlessEventsHandler>(new GameObject("FailEvents"), e => e.EnableOnWaveFailed = e.DisableOnWaveFailedAnimationFinished = new[] { s.FailAnimation });
+        };
+        Boot();
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/EndlessBTN");
+        Step(4);
         return s;
     }
 
@@ -171,42 +168,36 @@ public class EndlessTests : GameTest
     [Fact]
     public void PlayEndlessReportsProgressAndLoadsTheEndlessScenesBehindTheLoadingScreen()
     {
-        GameObject content = LoadingScreenContent();
-        var button = new GameObject("PlayEndless");
-        button.AddComponent<UIButton>();
-        button.AddComponent<PlayEndless>();
-        Step();
-
-        EngineHost.Click(button);
-        Assert.True(content.activeSelf);
+        Boot();
+        Wait(2.5f); // the start's loading screen is gone
+        Click("MainMenu/PlayBTN");
+        U3dPlugin.Calls.Clear();
+        EngineHost.Click(Find("GameModes/EndlessBTN"));
+        Assert.NotNull(Find("LoadingScreen/Content"));
         Assert.Contains(new KeyValuePair<string, string>("GameModes", "Endless"), AnalyticsManager.Events);
         Assert.Equal(new[] { "Endless", "EndlessPlayer" }, Progress());
 
         Wait(1f);
         foreach (string scene in new[] { "CampaignBulge", "Essentials", "EndlessClearAnimation", "EndlessFailAnimation", "Endless" })
         {
-            Assert.True(SceneManager.GetSceneByName(scene).isLoaded, scene);
+            Assert.True(Loaded(scene), scene);
         }
-        Assert.True(button == null);
+        Assert.False(Loaded("GUI"));
         Wait(3f);
-        Assert.False(content.activeSelf);
+        Assert.Null(Find("LoadingScreen/Content"));
 
         // Later entries on this device report "Endless" only.
+        Restart();
         U3dPlugin.Calls.Clear();
-        var again = new GameObject("PlayEndless");
-        again.AddComponent<UIButton>();
-        again.AddComponent<PlayEndless>();
-        Step();
-        EngineHost.Click(again);
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/EndlessBTN");
         Assert.Equal(new[] { "Endless" }, Progress());
-        Wait(1f);
-        Assert.True(again == null);
     }
 
     [Fact]
     public void AWaveSpawnsItsEnemiesAndClearingItOpensWaveComplete()
     {
-        Endless s = BuildEndless();
+        Endless s = StartEndless();
         Assert.Equal("Objectives/Endless Objective 1", s.Objective);
         Wait(6);
         Assert.Single(Alive());
@@ -224,7 +215,7 @@ public class EndlessTests : GameTest
     [Fact]
     public void WavesKeepFiveAliveAndGrowWithABossAndStrongerEnemies()
     {
-        Endless s = BuildEndless(6, 2);
+        Endless s = StartEndless(6, 2);
         Wait(41);
         Assert.Equal(5, Alive().Length);
         Alive()[0].GetComponent<Health>().TakeDamage(1e6f);
@@ -250,7 +241,7 @@ public class EndlessTests : GameTest
     [Fact]
     public void TheFirstDeathOffersARepairThatRestartsTheWaveAndTheSecondEndsTheRun()
     {
-        Endless s = BuildEndless();
+        Endless s = StartEndless();
         Wait(6);
         s.Player.transform.position = new Vector3(50, 0, 50);
         s.Player.TakeDamage(1000);
@@ -268,7 +259,7 @@ public class EndlessTests : GameTest
         s.Player.TakeDamage(1000);
         Assert.False(s.RepairMenu.activeSelf);
         Assert.True(s.FailAnimation.activeSelf);
-        s.Events.WaveFailedAnimationFinished();
+        s.FailEvents.WaveFailedAnimationFinished();
         Assert.False(s.FailAnimation.activeSelf);
         Assert.True(s.End.gameObject.activeSelf);
     }
@@ -276,7 +267,7 @@ public class EndlessTests : GameTest
     [Fact]
     public void ClosingTheRepairOfferEndsTheRun()
     {
-        Endless s = BuildEndless();
+        Endless s = StartEndless();
         s.Player.TakeDamage(1000);
         EngineHost.Click(s.Close);
 
@@ -287,7 +278,7 @@ public class EndlessTests : GameTest
     [Fact]
     public void WaveCompletePaysTheWaveAndKillRewardsDoublesOnTheAdRepairsAndContinues()
     {
-        Endless s = BuildEndless();
+        Endless s = StartEndless();
         ClearWave(s);
         var account = Singleton<Account>.Instance;
         Assert.Equal((120, 1), (account.SoftCurrency, account.HardCurrency));
@@ -315,7 +306,7 @@ public class EndlessTests : GameTest
     [Fact]
     public void RepairVideoAsksForOneAdPerClickAfterManyWaves()
     {
-        Endless s = BuildEndless();
+        Endless s = StartEndless();
         ClearWave(s);
         EngineHost.Click(s.Continue);
         ClearWave(s, 16);
@@ -328,14 +319,14 @@ public class EndlessTests : GameTest
     [Fact]
     public void TheEndScreenShowsTheRunsTotalsWithTheKillRewardOnce()
     {
-        Endless s = BuildEndless();
+        Endless s = StartEndless();
         ClearWave(s);
         EngineHost.Click(s.Continue);
         Wait(6);
         Alive()[0].GetComponent<Health>().TakeDamage(1e6f);
         s.Player.TakeDamage(1000);
         EngineHost.Click(s.Close);
-        s.Events.WaveFailedAnimationFinished();
+        s.FailEvents.WaveFailedAnimationFinished();
         Wait(7);
 
         // Wave rewards 100 + 125 and 1 + 1, kills 3 x 10, repair of the sunk ship 100.
