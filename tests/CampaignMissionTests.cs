@@ -438,22 +438,22 @@ public class CampaignMissionTests : GameTest, IDisposable
     static MissionDestructibles Targets(string name, int count, bool convoy = false)
     {
         var group = new GameObject(name);
-        group.SetActive(false);
-        var targets = convoy ? group.AddComponent<ConvoyObjective>() : group.AddComponent<MissionDestructibles>();
-        targets.Description = name;
-        targets.DestructibleItems = Enumerable.Range(0, count).Select(i =>
-        {
-            var item = new GameObject(name + i);
-            item.AddComponent<BoxCollider>();
-            item.AddComponent<DestructiblePropHealth>().MaxHealth = 50;
-            return item.transform;
-        }).ToArray();
         if (convoy)
         {
             Child(group, "Waypoint").AddComponent<TriggerObject>();
         }
-        group.SetActive(true);
-        return targets;
+        Action<MissionDestructibles> inspector = targets =>
+        {
+            targets.Description = name;
+            targets.DestructibleItems = Enumerable.Range(0, count).Select(i =>
+            {
+                var item = new GameObject(name + i);
+                item.AddComponent<BoxCollider>();
+                item.AddComponent<DestructiblePropHealth>().MaxHealth = 50;
+                return item.transform;
+            }).ToArray();
+        };
+        return convoy ? Build<ConvoyObjective>(group, inspector) : Build(group, inspector);
     }
 
     // A crate of the mission scene, with its box.
@@ -501,21 +501,21 @@ public class CampaignMissionTests : GameTest, IDisposable
     static void FinishScreen(MissionFinishUI.eFailType type)
     {
         var go = new GameObject(type + "Screen");
-        go.SetActive(false);
-        var screen = go.AddComponent<MissionFinishUI>();
-        screen.FailType = type;
-        screen.Difficultys = new[] { "Normal", "Hard", "Veteran" }.Select(d => new MissionFinishUI.DifficultyInfo { Difficulty = d }).ToArray();
-        screen.DifficultyText = Child(go, "Difficulty").AddComponent<Text>();
-        screen.MissionRewardBar = screen.GoldenShipBonus = screen.UnitsDestroyedBar = screen.ItemDropsBar = screen.RepairBar = new MissionFinishUI.StatsBar();
-        screen.TotalBar = Bar(go, "Total");
-        screen.CurrentCurrency = Bar(go, "Currency");
-        screen.RewardVideo = MakeButton(go.transform, "RewardVideo", null);
-        screen.RewardVideo.gameObject.SetActive(false);
-        screen.doubleRawardsButton = MakeButton(go.transform, "DoubleReward", screen.DoubleRewardsAds).gameObject;
-        MakeButton(go.transform, "nextBtn", EventManager.LoadNextMission).gameObject.AddComponent<DailyMissionCheck>();
-        MakeButton(go.transform, "ReplayBTN", EventManager.RestartMission);
-        MakeButton(go.transform, "MenuBTN", EventManager.LoadMenu);
-        go.SetActive(true);
+        Build<MissionFinishUI>(go, screen =>
+        {
+            screen.FailType = type;
+            screen.Difficultys = new[] { "Normal", "Hard", "Veteran" }.Select(d => new MissionFinishUI.DifficultyInfo { Difficulty = d }).ToArray();
+            screen.DifficultyText = Child(go, "Difficulty").AddComponent<Text>();
+            screen.MissionRewardBar = screen.GoldenShipBonus = screen.UnitsDestroyedBar = screen.ItemDropsBar = screen.RepairBar = new MissionFinishUI.StatsBar();
+            screen.TotalBar = Bar(go, "Total");
+            screen.CurrentCurrency = Bar(go, "Currency");
+            screen.RewardVideo = MakeButton(go.transform, "RewardVideo", null);
+            screen.RewardVideo.gameObject.SetActive(false);
+            screen.doubleRawardsButton = MakeButton(go.transform, "DoubleReward", screen.DoubleRewardsAds).gameObject;
+            MakeButton(go.transform, "nextBtn", EventManager.LoadNextMission).gameObject.AddComponent<DailyMissionCheck>();
+            MakeButton(go.transform, "ReplayBTN", EventManager.RestartMission);
+            MakeButton(go.transform, "MenuBTN", EventManager.LoadMenu);
+        });
     }
 
     static MissionFinishUI Screen(MissionFinishUI.eFailType type) => GameObject.Find(type + "Screen").GetComponent<MissionFinishUI>();
