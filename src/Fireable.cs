@@ -21,7 +21,7 @@ public class Fireable : MonoBehaviour
     /// </summary>
     public void OnFireCommand(Vector3 target, Transform targetTransform, bool useDamageRadius)
     {
-        if (targetTransform != null)
+        if (targetTransform)
         {
             target = targetTransform.position;
         }

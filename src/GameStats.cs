@@ -22,7 +22,7 @@ public class GameStats : Singleton<GameStats>
     {
         get
         {
-            if (_player == null)
+            if (!_player)
             {
                 return 0;
             }

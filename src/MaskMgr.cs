@@ -13,7 +13,7 @@ public class MaskMgr : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        if (_Instance == null)
+        if (!_Instance)
         {
             _Instance = this;
             DontDestroyOnLoad(gameObject);

@@ -17,7 +17,7 @@ public class MissionDestructibles : MonoBehaviour
         for (int i = 0; i < DestructibleItems.Length; i++)
         {
             Health health = DestructibleItems[i].GetComponent<Health>();
-            if (health != null)
+            if (health)
             {
                 health.OnDeath += OnItemDeath;
             }
@@ -35,7 +35,7 @@ public class MissionDestructibles : MonoBehaviour
             }
 
             Health health = DestructibleItems[i].GetComponent<Health>();
-            if (health != null)
+            if (health)
             {
                 health.OnDeath -= OnItemDeath;
             }

@@ -16,7 +16,7 @@ public class Player : MonoBehaviour
     void Awake()
     {
         body = GetComponent<Rigidbody>();
-        if (Flag != null)
+        if (Flag)
         {
             flagPosition = Flag.localPosition;
             flagRotation = Flag.localRotation;
@@ -30,7 +30,7 @@ public class Player : MonoBehaviour
 
     public void ResetFlag()
     {
-        if (Flag != null)
+        if (Flag)
         {
             Flag.localPosition = flagPosition;
             Flag.localRotation = flagRotation;

@@ -14,11 +14,11 @@ namespace WelbeVel
         {
             get
             {
-                if (_instance == null)
+                if (!_instance)
                 {
                     _instance = FindObjectOfType<T>();
                 }
-                if (_instance == null)
+                if (!_instance)
                 {
                     GameObject go = new GameObject(typeof(T).Name);
                     DontDestroyOnLoad(go);
@@ -33,7 +33,7 @@ namespace WelbeVel
         /// </summary>
         protected virtual void Awake()
         {
-            if (_instance == null)
+            if (!_instance)
             {
                 _instance = this as T;
             }

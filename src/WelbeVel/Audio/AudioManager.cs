@@ -15,7 +15,7 @@ namespace WelbeVel.Audio
         /// </summary>
         public void PlayOneShot(AudioClip clip, float volume, SoundType type, float pitch = 1f)
         {
-            if (clip == null)
+            if (!clip)
             {
                 return;
             }

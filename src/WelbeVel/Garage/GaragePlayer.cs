@@ -78,7 +78,7 @@ namespace WelbeVel.Garage
         public void CreateNewSet(UpgradeSlotType slot, int level, bool preview)
         {
             Transform parts = _ship.transform.Find(slot.ToString());
-            if (parts == null)
+            if (!parts)
             {
                 return;
             }

@@ -56,11 +56,11 @@ namespace WelbeVel.Garage
         protected virtual void Awake()
         {
             _instances[Name] = this;
-            if (NextButton != null)
+            if (NextButton)
             {
                 NextButton.onClick.AddListener(() => CurrentItemIndex = (_currentItemIndex + 1) % Items.Count);
             }
-            if (PreviousButton != null)
+            if (PreviousButton)
             {
                 PreviousButton.onClick.AddListener(() => CurrentItemIndex = (_currentItemIndex + Items.Count - 1) % Items.Count);
             }

@@ -21,15 +21,15 @@ namespace WelbeVel.Garage
         public void SetUpgradeLevel(int baseValue, int maxValue, int level)
         {
             bool show = baseValue != 0 || maxValue != 0 || level != 0;
-            if (PreviewObject != null)
+            if (PreviewObject)
             {
                 PreviewObject.SetActive(show);
             }
-            if (ValueText != null)
+            if (ValueText)
             {
                 ValueText.text = show ? Mathf.RoundToInt(baseValue + (maxValue - baseValue) * level / (float)MaxLevel).ToString() : string.Empty;
             }
-            if (ValueBar != null)
+            if (ValueBar)
             {
                 ValueBar.fillAmount = level / (float)MaxLevel;
             }

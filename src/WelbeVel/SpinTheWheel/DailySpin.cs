@@ -44,7 +44,7 @@ namespace WelbeVel.SpinTheWheel
 
         protected override void Awake()
         {
-            if (SpinButton != null)
+            if (SpinButton)
             {
                 SpinButton.onClick.AddListener(SpinWheel);
             }
@@ -83,7 +83,7 @@ namespace WelbeVel.SpinTheWheel
             }
             _spinning = true;
             _lastGenerateItem = CurrentItem;
-            if (SpinEffect != null)
+            if (SpinEffect)
             {
                 SpinEffect.SetActive(true);
             }
@@ -96,7 +96,7 @@ namespace WelbeVel.SpinTheWheel
         protected virtual void OnSpinWheelComplete()
         {
             _spinning = false;
-            if (SpinEffect != null)
+            if (SpinEffect)
             {
                 SpinEffect.SetActive(false);
             }
@@ -105,7 +105,7 @@ namespace WelbeVel.SpinTheWheel
             wheelItem.PlayWinningEffect();
             wheelItem.GetReward();
 
-            if (TextShakeEffect != null)
+            if (TextShakeEffect)
             {
                 TextShakeEffect.gameObject.SetActive(true);
                 TextShakeEffect.SetTextValue(wheelItem.PopupMessage);
@@ -162,7 +162,7 @@ namespace WelbeVel.SpinTheWheel
 
         protected void UpdateSpinButton()
         {
-            if (SpinButton != null)
+            if (SpinButton)
             {
                 SpinButton.Interactable = !_spinning && SpinCount > 0;
             }

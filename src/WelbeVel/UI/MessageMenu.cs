@@ -54,7 +54,7 @@ namespace WelbeVel.UI
         protected virtual void Start()
         {
             ConformButton.onClick.AddListener(() => Close(_onConformClick));
-            if (CancelButton != null)
+            if (CancelButton)
             {
                 CancelButton.onClick.AddListener(() => Close(_onCancelClick));
             }

@@ -18,11 +18,11 @@ namespace WelbeVel.UI
 
         protected virtual void Start()
         {
-            if (NextButton != null)
+            if (NextButton)
             {
                 NextButton.onClick.AddListener(() => SetSelection(Mathf.Min(_index + 1, Menus.Length - 1)));
             }
-            if (PreviousButton != null)
+            if (PreviousButton)
             {
                 PreviousButton.onClick.AddListener(() => SetSelection(Mathf.Max(_index - 1, 0)));
             }
@@ -38,11 +38,11 @@ namespace WelbeVel.UI
             {
                 Menus[i].SetActive(i == index);
             }
-            if (NextButton != null)
+            if (NextButton)
             {
                 NextButton.Interactable = index < Menus.Length - 1;
             }
-            if (PreviousButton != null)
+            if (PreviousButton)
             {
                 PreviousButton.Interactable = index > 0;
             }

@@ -44,7 +44,7 @@ namespace WelbeVel.Effects.Impl
         public void Play(int id)
         {
             EffectHandlerBase handler = Get(id);
-            if (handler != null)
+            if (handler)
             {
                 handler.Play();
             }
@@ -53,7 +53,7 @@ namespace WelbeVel.Effects.Impl
         public void Play(int id, Vector3 position)
         {
             EffectHandlerBase handler = Get(id);
-            if (handler != null)
+            if (handler)
             {
                 handler.Play(position);
             }
@@ -62,7 +62,7 @@ namespace WelbeVel.Effects.Impl
         public void Play(int id, Vector3 position, Quaternion rotation)
         {
             EffectHandlerBase handler = Get(id);
-            if (handler != null)
+            if (handler)
             {
                 handler.Play(position, rotation);
             }
@@ -71,7 +71,7 @@ namespace WelbeVel.Effects.Impl
         public void Pause(int id)
         {
             EffectHandlerBase handler = Get(id);
-            if (handler != null)
+            if (handler)
             {
                 handler.Pause();
             }
@@ -80,7 +80,7 @@ namespace WelbeVel.Effects.Impl
         public void Stop(int id)
         {
             EffectHandlerBase handler = Get(id);
-            if (handler != null)
+            if (handler)
             {
                 handler.Stop();
             }

@@ -46,8 +46,8 @@ namespace WelbeVel.IAP.Store
         public static void PlatformProductPurchased(string platformId)
         {
             IAPStore store = FindObjectOfType<IAPStore>();
-            IAPProduct product = store != null ? store.IAPInfo.Products.Find(p => p != null && p.GlobalPlatformId == platformId) : null;
-            if (product != null)
+            IAPProduct product = store ? store.IAPInfo.Products.Find(p => p && p.GlobalPlatformId == platformId) : null;
+            if (product)
             {
                 store.ProductPurchased(product.ID);
             }

@@ -98,7 +98,7 @@ namespace WelbeVel.IAP.UI
         /// </summary>
         public virtual void ProductPurchase()
         {
-            if (IAPProduct != null)
+            if (IAPProduct)
             {
                 SetButtonState(!IAPProduct.IsPurchased);
             }
