@@ -73,9 +73,9 @@ public class CombatTests : GameTest, IDisposable
         Health target = null, far = null;
         Play(() => (target, far) = (Target("Target", Strike), Target("Far", new Vector3(0, 0, 300))));
         var shake = Object.FindObjectOfType<CameraShake>().transform;
-        Click(Fire);
+        Tap(Fire);
         Step();
-        Click(Fire); // still reloading
+        Tap(Fire); // still reloading
         Step(3);
         Assert.InRange(shake.localPosition.magnitude, 0.01f, shake.GetComponent<CameraShake>().Intensity);
         Step(17);
@@ -103,7 +103,7 @@ public class CombatTests : GameTest, IDisposable
             Target("Left", new Vector3(-50, 0, 60));
             Target("Right", new Vector3(100, 0, 200));
         }, 5, "MainMenu/SettingsBTN", "Settings/AutoAimBTN", "Settings/BackBTN");
-        Click(Fire);
+        Tap(Fire);
         Step();
         AssertNear(new Vector3(-50, 0, 60).normalized, Shells().Single().GetComponent<MoveInDirection>().Direction.normalized);
         Assert.Equal(1, PlayerPrefs.GetInt("AutoAim"));
@@ -134,7 +134,7 @@ public class CombatTests : GameTest, IDisposable
         }
         Assert.Equal(new[] { "PlayerKilled" }, _events);
         Assert.True(fire.activeSelf);
-        Click(Repair);
+        Tap(Repair);
         Assert.Equal((100f, false), (health.CurrentHealth, fire.activeSelf));
         Assert.Equal(new[] { "clicked Repair", "used Repair" }, shown);
         Assert.Equal(("1", "1"), (Label(Repair), GameObject.Find("Notification").GetComponent<Text>().text));
@@ -155,9 +155,9 @@ public class CombatTests : GameTest, IDisposable
                 (m.Enemies, m.StartWeight, m.SpawnsParent, m.EnemyPrefab) = (new[] { new EndlessManager.EndlessEnemy() }, 1, spawns.transform, raider));
         };
         Boot();
-        Click("MainMenu/PlayBTN");
+        Tap("MainMenu/PlayBTN");
         Step();
-        Click("GameModes/EndlessBTN");
+        Tap("GameModes/EndlessBTN");
         Wait(6);
         Shells().Single().SendMessage("OnCollisionEnter", new Collision(GameObject.Find("TankPlayer(Clone)/Hull"), new ContactPoint(Vector3.zero)));
         Assert.Equal(90f, Object.FindObjectOfType<PlayerHealth>().CurrentHealth);
@@ -169,14 +169,14 @@ public class CombatTests : GameTest, IDisposable
     {
         PlayerPrefs.SetInt("Special_Flamethrower", 1);
         Play();
-        Click(Flamethrower);
+        Tap(Flamethrower);
         Step(30);
         var shells = Shells();
         Assert.Equal(new[] { 1, 0, -1 }, shells.Select(s => Math.Sign(s.transform.position.x)));
         Assert.All(shells, s => Assert.Equal((100f, true, LayerMask.NameToLayer("SpecialPower")), (s.damage, s.UseDamageRadius, s.gameObject.layer)));
         Assert.Equal((0, "0"), (Account.Instance.SpecialPowerAmounts[SpecialType.Flamethrower], Label(Flamethrower)));
         Assert.Equal(new[] { "SpecialUsed Flamethrower 1" }, _events);
-        Click(Flamethrower);
+        Tap(Flamethrower);
         Assert.Equal(0f, Time.timeScale);
     }
 
@@ -193,7 +193,7 @@ public class CombatTests : GameTest, IDisposable
         panel.OnDrag(new PointerEventData { delta = new Vector2(600, 0) });
         Wait(1);
         Assert.Equal(30f, rig.transform.eulerAngles.y, 3);
-        Click(Fire);
+        Tap(Fire);
         Step();
         Vector3 flight = Shells().Single().GetComponent<MoveInDirection>().Direction;
         Assert.Equal(30f, Vector3.Angle(Vector3.forward, new Vector3(flight.x, 0, flight.z)), 1);
@@ -205,7 +205,7 @@ public class CombatTests : GameTest, IDisposable
     {
         Play();
         Assert.True(GameObject.Find(Boost).activeSelf);
-        Click(Boost);
+        Tap(Boost);
         Assert.Equal(0f, Time.timeScale);
         Step(2);
         Assert.Equal(15f, Ship().damage);
@@ -225,7 +225,7 @@ public class CombatTests : GameTest, IDisposable
         Play();
         foreach (string button in new[] { "RestartBTN", "NextBTN", "NextBTN" })
         {
-            Click(button);
+            Tap(button);
             Wait(1);
             Assert.Single(Object.FindObjectsOfType<Player>());
         }
@@ -315,17 +315,17 @@ public class CombatTests : GameTest, IDisposable
     {
         Play();
         Assert.True(GameObject.Find("Power-Ups/RepairAd").activeSelf && GameObject.Find("Power-Ups/TorpedoAd").activeSelf);
-        Click(Repair);
+        Tap(Repair);
         Assert.Equal((0f, true), (Time.timeScale, PlayerPrefsManager.isPause));
         Step(2);
         Assert.Equal((1, 1), (Account.Instance.SpecialPowerAmounts[SpecialType.Repair], PlayerPrefs.GetInt("Special_Repair")));
         Assert.Equal((1f, false, "获得修理道具*1"), (Time.timeScale, PlayerPrefsManager.isPause, DialogMgr.Instance.text.text));
-        Click(Flamethrower);
+        Tap(Flamethrower);
         Step(2);
         Assert.Equal((1, 1), (Account.Instance.SpecialPowerAmounts[SpecialType.Flamethrower], PlayerPrefs.GetInt("Special_Flamethrower")));
         Assert.Equal("获得喷火器弹药*1", DialogMgr.Instance.text.text);
         Assert.Null(GameObject.Find("Power-Ups/RepairAd") ?? GameObject.Find("Power-Ups/TorpedoAd"));
-        Click(Repair); // now used from the stock
+        Tap(Repair); // now used from the stock
         Assert.Equal(0, Account.Instance.SpecialPowerAmounts[SpecialType.Repair]);
         Assert.Equal(new[] { "SpecialUsed Repair 1" }, _events);
     }
@@ -438,7 +438,7 @@ public class CombatTests : GameTest, IDisposable
             rock.AddComponent<BoxCollider>();
             (bystander, far) = (Target("Bystander", Strike + new Vector3(3, 0, 0)), Target("Far", Strike + new Vector3(10, 0, 0)));
         });
-        Click(Fire);
+        Tap(Fire);
         Step(21);
         var shell = Shells().Single();
         shell.SendMessage("OnCollisionEnter", new Collision(rock, new ContactPoint(Strike)));
@@ -448,7 +448,7 @@ public class CombatTests : GameTest, IDisposable
         Assert.Same(shell.DestroyClip, AudioSource.Played.Single());
         Assert.False(PoolManager.Pools["Projectiles"].IsSpawned(shell.transform));
         Wait(2f);
-        Click(Fire); // the same shell again, which hits nothing
+        Tap(Fire); // the same shell again, which hits nothing
         Step();
         Assert.Same(shell, Shells().Single());
         Wait(10.1f);
@@ -463,8 +463,8 @@ public class CombatTests : GameTest, IDisposable
         Play(null, 2);
         Assert.Equal(("0", "1"), (Label(Repair), Label(Flamethrower)));
         Assert.Equal(Color.red, GameObject.Find(Repair + "/Label").GetComponent<Text>().color);
-        Click(Repair);
-        Click(Flamethrower);
+        Tap(Repair);
+        Tap(Flamethrower);
         Step(2);
         Assert.Null(GameObject.Find("Power-Ups/RepairAd") ?? GameObject.Find("Power-Ups/TorpedoAd") ?? GameObject.Find(Boost));
         Assert.Equal(new[] { "SpecialUsed Flamethrower 1" }, _events);
@@ -477,8 +477,8 @@ public class CombatTests : GameTest, IDisposable
     {
         U3dPlugin.AdsAvailable = false;
         Play();
-        Click(Repair);
-        Click(Boost);
+        Tap(Repair);
+        Tap(Boost);
         Step(2);
         Assert.Equal((0, 10f), (Account.Instance.SpecialPowerAmounts[SpecialType.Repair], Ship().damage));
         Assert.Equal((1f, false, "暂无广告"), (Time.timeScale, PlayerPrefsManager.isPause, DialogMgr.Instance.text.text));
@@ -510,7 +510,7 @@ public class CombatTests : GameTest, IDisposable
         Boot();
         foreach (string button in clicks.Concat(new[] { "MainMenu/PlayBTN", "GameModes/CampaignBTN", "Missions/StartBTN" }))
         {
-            Click(button);
+            Tap(button);
             Step();
         }
         while (!SceneManager.GetSceneByName("Mission" + unlocked).isLoaded)
@@ -552,7 +552,8 @@ public class CombatTests : GameTest, IDisposable
         Build<GameCamera>(rig, c => (c.TouchPanel, c.HoriontalSpeed, c.MinYawAngle, c.MaxYawAngle) = (touch, 2, -30, 30));
     }
 
-    static void Click(string path) => EngineHost.Click(GameObject.Find(path));
+    // A tap within the frame, before the game's next update.
+    static void Tap(string path) => EngineHost.Click(GameObject.Find(path));
 
     static PlayerFireable Ship() => GameObject.Find("TankPlayer(Clone)").GetComponent<PlayerFireable>();
 
