@@ -150,7 +150,7 @@ namespace WelbeVel.IAP.UI
         public void MyOnClick()
         {
             // An offer button names its offer and buys the offer's product.
-            string productId = IAPProduct != null ? IAPProduct.ID : ProductId;
+            string productId = IAPProduct ? IAPProduct.ID : ProductId;
             switch (productId)
             {
                 case "Hardcurrency1":
