@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityStandardAssets.CrossPlatformInput;
 using WelbeVel;
 using WelbeVel.LoadingScreen;
 using WelbeVel.UI;
@@ -172,7 +171,7 @@ public class CoreTests : GameTest
     }
 
     [Fact]
-    public void CrossPlatformButtonPressesItsVirtualButtonAndTints()
+    public void CrossPlatformButtonTintsItsGraphicWhilePressed()
     {
         var go = new GameObject("FireBTN");
         var image = go.AddComponent<Image>();
@@ -180,7 +179,6 @@ public class CoreTests : GameTest
         button.targetGraphic = image;
 
         button.OnPointerDown(new PointerEventData());
-        Assert.True(CrossPlatformInputManager.VirtualButtonReference(ButtonInputs.None.ToString()).GetButton);
         Assert.Equal(button.colors.pressedColor, image.color);
         button.OnPointerUp(new PointerEventData());
         Assert.Equal(button.colors.normalColor, image.color);

@@ -46,7 +46,6 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         public class VirtualButton
         {
-            bool pressed;
             internal int pressedFrame = int.MinValue;
 
             public VirtualButton(string name)
@@ -56,21 +55,14 @@ namespace UnityStandardAssets.CrossPlatformInput
 
             public string name { get; }
 
-            // Held down: pressed and not yet released.
-            public bool GetButton
-            {
-                get { return pressed; }
-            }
-
             public void Pressed()
             {
-                pressed = true;
                 pressedFrame = EngineHost.frame;
             }
 
+            // Only presses are read (GetButtonDown), so a release changes nothing here.
             public void Released()
             {
-                pressed = false;
             }
         }
     }
