@@ -284,6 +284,7 @@ public class CanPlayMission : MonoBehaviour
         {
 
 			Singleton<Account>.Instance.SaveShipIndex();
+			EventManager.SetMission(selectedLevel);
 			Singleton<LoadInScenes>.Instance.ShowAdvertisement = false;
 			Singleton<LoadInScenes>.Instance.StartScenes();
         }

@@ -235,6 +235,7 @@ public class CanPlaySpecialMission : MonoBehaviour
 		{
 
 			Singleton<Account>.Instance.SaveShipIndex();
+			EventManager.SetSpecialMission(selectedLevel);
 			Singleton<LoadInScenes>.Instance.ShowAdvertisement = false;
 			Singleton<LoadInScenes>.Instance.StartScenesSpecial();
 		}

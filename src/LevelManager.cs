@@ -239,7 +239,7 @@ public class LevelManager : MonoBehaviour
         }
 
         // current Mission corresponds to highest unlocked level
-        if (LoadInScenes.Instance.CurrentSpecialMission == unlockedSpecialMissions && unlockedSpecialMissions < lastSpecialMissionCompleted)
+        if (LoadInScenes.Instance.CurrentSpecialMission == unlockedSpecialMissions && unlockedSpecialMissions < 29)
         {
             unlockedSpecialMissions++;
             if (!LoadInScenes.Instance.isDailyMission)

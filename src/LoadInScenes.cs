@@ -714,13 +714,17 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
 		UnloadBaseScenes();
 		UnloadEndless();
 		// Mission scenes are unloaded after the shared scenes here, the reverse of the
-		// next-mission order. Unloading clears isSpecialMission, so it is kept for the reload.
+		// next-mission order. Unloading clears the special and daily flags, so they are kept for the
+		// reload.
 		bool special = isSpecialMission;
+		bool daily = isDailyMission;
 		UnloadMissionScenes(CurrentMission, CurrentCampaign);
 
 		isSpecialMission = special;
 		if (special)
 			LoadScenesSpecial();
+		else if (daily)
+			LoadDailyMission(dmNumber);
 		else
 			LoadScenes();
 	}
@@ -746,6 +750,8 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
 		UnloadEndless();
 
 		asyncOperators.Clear();
+		// A finish screen stops the clock; the menus and what they start run at full speed.
+		Time.timeScale = 1;
 
 		// Loads GUI in Single mode, which also closes any scene the unloads above left open.
 		asyncOperators.Add(SceneManager.LoadSceneAsync("GUI"));

@@ -10,7 +10,7 @@ using WelbeVel.Serialize;
 using WelbeVel.UI;
 using Xunit;
 
-// Issues 4, 16 and 17, campaign missions from the first scene: choose a mission and difficulty,
+// Issues 4, 16, 17 and 20, campaign missions from the first scene: choose a mission and difficulty,
 // start it, play its objectives, finish with pay and unlock, what follows the mission; then the
 // rules they rest on and the slips the issues name.
 public class CampaignMissionTests : GameTest, IDisposable
@@ -262,6 +262,22 @@ public class CampaignMissionTests : GameTest, IDisposable
         Wait(3);
         Assert.True(Loaded("GUI") && !Loaded("Mission5") && !Loaded("CampaignBaltics") && !Loaded("Essentials"));
         Assert.NotNull(GameObject.Find("MenuCanvas/MainMenu"));
+    }
+
+    [Fact]
+    public void AMissionStartedFromTheMenusAfterAFinishScreensMenuRunsAtFullSpeed()
+    {
+        U3dPlugin.AdsAvailable = false;
+        Win(4);
+        Assert.Equal(0f, Time.timeScale);
+        Click("CompleteScreen/MenuBTN");
+        Wait(3);
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/CampaignBTN");
+        Click("Missions/StartBTN");
+        Wait(3);
+        Assert.True(Loaded("Mission5"));
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

@@ -28,6 +28,7 @@ public class EndlessTests : GameTest
     public EndlessTests()
     {
         AnalyticsManager.Events.Clear();
+        AnalyticsManager.Screens.Clear();
     }
 
     static GameObject Child(string name, GameObject parent, bool active = true)
@@ -116,7 +117,11 @@ public class EndlessTests : GameTest
             s.DoubleReward = Button("DoubleReward", s.Complete.gameObject, s.Complete.DoubleRewardsAds);
             s.Continue = Button("Continue", s.Complete.gameObject, s.Manager.LoadNextWave);
             Build<MenuButton>(s.Continue, b => { b.Type = MenuButton.ButtonType.CloseMenu; b.MenuId = "WaveComplete"; });
-            Build<MenuManager>(new GameObject("MenuManager"), m => m.Menus = new[] { Menu(hud), Menu(s.RepairMenu), Menu(s.Complete.gameObject), Menu(s.End.gameObject) });
+            Build<MenuManager>(new GameObject("MenuManager"), m =>
+            {
+                m.Menus = new[] { Menu(hud), Menu(s.RepairMenu), Menu(s.Complete.gameObject), Menu(s.End.gameObject) };
+                m.StartupMenu = "HUD";
+            });
         };
         SceneContent["Essentials"] = () =>
         {
@@ -199,6 +204,7 @@ public class EndlessTests : GameTest
     {
         Endless s = StartEndless();
         Assert.Equal("Objectives/Endless Objective 1", s.Objective);
+        Assert.Contains("Menu name:HUD", AnalyticsManager.Screens); // the HUD, menu 0, opened
         Wait(6);
         Assert.Single(Alive());
         Wait(5);

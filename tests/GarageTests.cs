@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WelbeVel;
+using WelbeVel.Analytics;
 using WelbeVel.Garage;
 using WelbeVel.Serialize;
 using WelbeVel.UI;
@@ -42,6 +43,25 @@ public class GarageTests : GameTest
 
         Click("Armor/UpgradeBTN"); // 200 asked, 150 left
         Assert.Equal((150, 1), (Account.Instance.SoftCurrency, SavedLevel(T34)));
+    }
+
+    [Fact]
+    public void TheGarageReopenedAfterAPurchaseMessageOverItOpensWithItsInfoButton()
+    {
+        OpenGarage(0);
+        Click("Upgrades/BackBTN");
+        Click("MainMenu/StoreBTN");
+        Click("IAP/Hardcurrency3/IAP_frame");
+        Click("IAP/BackBTN");
+        Click("MainMenu/GarageBTN");
+        U3dPlugin.CompletePurchase("7");
+        Step();
+        Click("MessageOkay/OkBTN");
+        Click("Upgrades/BackBTN");
+        AnalyticsManager.Screens.Clear();
+        Click("MainMenu/GarageBTN");
+        Assert.NotNull(GameObject.Find("Upgrades/InfoBTN"));
+        Assert.Equal(new[] { "Menu name:Upgrades" }, AnalyticsManager.Screens);
     }
 
     [Fact]

@@ -9,7 +9,7 @@ using WelbeVel.Serialize;
 using WelbeVel.UI;
 using Xunit;
 
-// Issues 5 and 16: special missions, daily missions, the shooting tutorial and Mission3Guide, from
+// Issues 5, 16 and 20: special missions, daily missions, the shooting tutorial and Mission3Guide, from
 // the first scene's menus through the missions to the finish screen's payout.
 public class SpecialMissionTests : GameTest
 {
@@ -43,7 +43,7 @@ public class SpecialMissionTests : GameTest
     }
 
     [Fact]
-    public void ASpecialWinPaysInFullUnlocksTheNextDifficultyAndRestartReplaysItForHalf()
+    public void ASpecialWinPaysInFullUnlocksTheNextMissionAndDifficultyAndRestartReplaysItForHalf()
     {
         SecurePlayerPrefs.SetInt("completedSpecialMission", 4);
         PlayerPrefs.SetString("SpecialDifficultyUnlocked", Xml(0, 0, 0, 0, 1));
@@ -60,6 +60,7 @@ public class SpecialMissionTests : GameTest
         AssertPurse(800, 3);
         Assert.Equal(1, PlayerPrefs.GetInt("CompletedSpecial4Difficulty1"));
         Assert.Equal(2, LevelManager.Instance.GetSpecialDifficultyUnlocked(4));
+        Assert.Equal(5, SecurePlayerPrefs.GetInt("completedSpecialMission"));
 
         Click("Victory/ReplayBTN");
         Step(5);
@@ -67,6 +68,34 @@ public class SpecialMissionTests : GameTest
         Assert.False(Loaded("Mission1"));
         MissionEvents.ExternalCompleteMission();
         AssertPurse(1200, 3);
+    }
+
+    [Fact]
+    public void EachListsStartStartsAMissionOfItsOwnKindWhicheverListWasShownLast()
+    {
+        Boot();
+        SceneContent["SpecialMission1"] = () => PlaySpecial(1, null, Objective(Hold()));
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/CampaignBTN");
+        Click("Missions/BackBTN");
+        Click("GameModes/SpecialBTN");
+        Click("SpecialMissions/BackBTN");
+        Click("GameModes/CampaignBTN");
+        Click("Missions/StartBTN");
+        Step(5);
+        Assert.True(Loaded("Mission1") && !Loaded("SpecialMission1"));
+
+        Restart();
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/SpecialBTN");
+        Click("SpecialMissions/BackBTN");
+        Click("GameModes/CampaignBTN");
+        Click("Missions/BackBTN");
+        Click("GameModes/SpecialBTN");
+        Click("SpecialMissions/StartBTN");
+        Step(5);
+        MissionEvents.ExternalCompleteMission();
+        Assert.Equal((1, 0), (PlayerPrefs.GetInt("CompletedSpecial1Difficulty0"), PlayerPrefs.GetInt("Completed1Difficulty0")));
     }
 
     // A special mission's objectives, its global condition and the enemies' scaling by difficulty.
@@ -216,6 +245,20 @@ public class SpecialMissionTests : GameTest
     }
 
     [Fact]
+    public void ADailyMissionReplayedFromItsFailedScreenStaysTheDailyMission()
+    {
+        SceneContent["DefeatAnimation"] = () => FinishScreen(MissionFinishUI.eFailType.Failed);
+        StartDailyMission1();
+        MissionEvents.ExternalFailMission();
+        Click("Defeat/ReplayBTN");
+        Step(5);
+        MissionEvents.ExternalCompleteMission();
+
+        AssertPurse(1000, 1);
+        Assert.Equal((1, 0), (SecurePlayerPrefs.GetInt("dailyMission1Completed"), PlayerPrefs.GetInt("Completed5Difficulty0")));
+    }
+
+    [Fact]
     public void TheAdDoubleOfADailyMissionBeatenInTheCampaignIsNotHalved()
     {
         PlayerPrefs.SetInt("Completed5Difficulty0", 1);
@@ -342,12 +385,12 @@ public class SpecialMissionTests : GameTest
     static ObjectiveConditionData Hold(float seconds = 999) =>
         new ObjectiveConditionData { ConditionType = ConditionType.TimeLimit, TimeLimit = seconds, SuccessOnZero = true };
 
-    // The Complete screen with its double-rewards, replay and menu buttons.
-    static MissionFinishUI FinishScreen()
+    // The Complete (or Failed) screen with its double-rewards, replay and menu buttons.
+    static MissionFinishUI FinishScreen(MissionFinishUI.eFailType type = MissionFinishUI.eFailType.Complete)
     {
-        return Build<MissionFinishUI>(new GameObject("Victory"), f =>
+        return Build<MissionFinishUI>(new GameObject(type == MissionFinishUI.eFailType.Complete ? "Victory" : "Defeat"), f =>
         {
-            f.FailType = MissionFinishUI.eFailType.Complete;
+            f.FailType = type;
             f.Difficultys = new[] { "Normal", "Hard", "Veteran" }.Select(d => new MissionFinishUI.DifficultyInfo { Difficulty = d }).ToArray();
             f.DifficultyText = Label("Difficulty");
             (f.MissionRewardBar, f.GoldenShipBonus, f.UnitsDestroyedBar, f.ItemDropsBar, f.RepairBar, f.TotalBar) = (new(), new(), new(), new(), new(), new());

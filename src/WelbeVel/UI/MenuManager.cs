@@ -351,11 +351,12 @@ namespace WelbeVel.UI
 
             if (index == 8)
             {
-                GameObject.Find("InfoBTN").gameObject.SetActive(true);
+                menu.MenuRect.Find("InfoBTN").gameObject.SetActive(true);
             }
             else if(index == 0)
             {
-                GameObject.Find("InfoBTN").gameObject.SetActive(true);
+                if (menu.MenuRect.Find("InfoBTN"))
+                    menu.MenuRect.Find("InfoBTN").gameObject.SetActive(true);
             }
             else
             {
