@@ -119,6 +119,7 @@ public static class FirstScene
         {
             var crate = Add("Crate", prefabs.transform).AddComponent<Pickup>();
             crate.Type = type;
+            crate.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             Add("Box", crate.transform);
             db.Pickups.Add(new Database.Pickup { Type = type, Prefab = crate.gameObject });
         }

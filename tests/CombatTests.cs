@@ -283,6 +283,34 @@ public class CombatTests : GameTest, IDisposable
         Assert.Equal(1, completed);
     }
 
+    // The first scene's crates, dropped where an enemy died, are taken by the ship that reaches them.
+    [Fact]
+    public void TheShipReachingDroppedCratesTakesTheirCashAndRepair()
+    {
+        Health[] enemies = null;
+        Play(() =>
+        {
+            Crates();
+            enemies = new[] { Target("Enemy1", new Vector3(30, 0, 40)), Target("Enemy2", new Vector3(-30, 0, 40)) };
+            Array.ForEach(enemies, e => e.gameObject.AddComponent<EnemyTankAI>());
+        });
+        var hull = Ship().transform.Find("Hull").GetComponent<Collider>();
+        foreach ((Health enemy, int odds) in enemies.Zip(new[] { 20, 1 })) // cash, then repair
+        {
+            Chance(true, odds);
+            enemy.TakeDamage(1e6f);
+            Ship().transform.position = enemy.transform.position;
+            // The physics engine's part: the hull enters the triggers it reaches.
+            foreach (Collider trigger in Physics.OverlapSphere(hull.transform.position, 1, ~0).Where(c => c.isTrigger))
+            {
+                trigger.SendMessage("OnTriggerEnter", hull);
+            }
+            Wait(0.4f);
+        }
+        Assert.Equal((200f, 1), (GameStats.Instance.TotalPickedUpCash, Account.Instance.SpecialPowerAmounts[SpecialType.Repair]));
+        Assert.Null(GameObject.Find("Crate(Clone)"));
+    }
+
     [Fact]
     public void DrivingIntoCratesStocksAPowerOrReportsCashShowsTheMessageAndTheCrateFliesToTheShip()
     {
@@ -629,13 +657,14 @@ public class CombatTests : GameTest, IDisposable
         Make("PickupManager").AddComponent<PickupManager>();
     }
 
-    // Seeds the draws so that the next drop chance (24 in 100) hits or misses.
-    static void Chance(bool hit)
+    // Seeds the draws so that the next drop chance (24 in 100) hits or misses, and a hit draws the
+    // crate's odds (1 to 23: 1-3 repair, 13-23 cash) when given.
+    static void Chance(bool hit, int odds = 0)
     {
-        Random.InitState(Enumerable.Range(0, 100).First(s =>
+        Random.InitState(Enumerable.Range(0, 10000).First(s =>
         {
             Random.InitState(s);
-            return Random.Range(0, 100) <= 23 == hit;
+            return Random.Range(0, 100) <= 23 == hit && (odds == 0 || Random.Range(1, 24) == odds);
         }));
     }
 
