@@ -106,7 +106,7 @@ public class CameraZoom : MonoBehaviour
 
 	protected void Zoom(int _lv)
 	{			
-		gameCamera.targetting.zoomType = zoomtype;
+		if(gameCamera.targetting) gameCamera.targetting.zoomType = zoomtype;	//none until the spawned ship registers
 		switch(zoomtype)
 		{
 		case ZoomType.MoveCamera:

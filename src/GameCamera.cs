@@ -4,7 +4,8 @@ using UnityEngine;
 /// The player's camera rig. Each frame the rig turns by CurrentMovementRotation, its yaw kept
 /// within the yaw limits, and its camera sits height up and ZoomDistance forward of where it
 /// started. A drag on the HUD's TouchPanel turns it sideways by HoriontalSpeed. CameraZoom sets
-/// these values, the field of view and the look speeds per zoom level.
+/// these values, the field of view and the look speeds per zoom level. targetting is the
+/// Targetting of the player registered with EventManager.RegisterPlayer.
 /// </summary>
 public class GameCamera : MonoBehaviour
 {
@@ -30,6 +31,21 @@ public class GameCamera : MonoBehaviour
         FieldOfView = minimumFOV;
         cameraTransform = GetComponentInChildren<Camera>().transform;
         cameraStart = cameraTransform.localPosition;
+    }
+
+    void OnEnable()
+    {
+        EventManager.OnRegisterPlayer += EventManager_OnRegisterPlayer;
+    }
+
+    void OnDisable()
+    {
+        EventManager.OnRegisterPlayer -= EventManager_OnRegisterPlayer;
+    }
+
+    void EventManager_OnRegisterPlayer(Transform item)
+    {
+        targetting = item.GetComponent<Targetting>();
     }
 
     void LateUpdate()

@@ -27,7 +27,7 @@ public class CombatTests : GameTest, IDisposable
 {
     // The HUD's controls.
     const string Fire = "HUD/NewControls/Fire", Boost = "GameUIPanel/AirPenetrator";
-    const string Repair = "Power-Ups/Repair", Flamethrower = "Power-Ups/Flamethrower";
+    const string Repair = "Power-Ups/Repair", Flamethrower = "Power-Ups/Flamethrower", Zoom = "HUD/NewControls/Zoom";
 
     readonly List<string> _events = new List<string>();
     readonly GameObject _assets;
@@ -230,6 +230,22 @@ public class CombatTests : GameTest, IDisposable
             Assert.Single(Object.FindObjectsOfType<Player>());
         }
         Assert.True(SceneManager.GetSceneByName("Mission7").isLoaded && SceneManager.GetSceneByName("CampaignBaltics").isLoaded);
+    }
+
+    // 8. Zoom: the view of the spawned ship through the levels and back.
+    [Fact]
+    public void ZoomButtonStepsTheSpawnedShipsViewThroughItsLevelsAndBack()
+    {
+        Play();
+        var cam = Object.FindObjectOfType<GameCamera>();
+        foreach (var level in new[] { (40f, 10f, 4f, -20f), (20f, 20f, 3f, -10f), (60f, 0f, 5f, -30f) })
+        {
+            Tap(Zoom);
+            Wait(0.4f);
+            Assert.Equal(level, (cam.FieldOfView, cam.ZoomDistance, cam.height, cam.MinYawAngle));
+        }
+        Assert.Equal(new[] { 60f, 40f, 20f }, Object.FindObjectOfType<CameraZoom>().FOVValue);
+        Assert.Equal(CameraZoom.ZoomType.Hybrid, Ship().GetComponent<Targetting>().zoomType);
     }
 
     [Fact]
@@ -549,8 +565,8 @@ public class CombatTests : GameTest, IDisposable
     }
 
     // What Essentials holds: the pools and their spawner, the camera rig, and the HUD with the Fire
-    // button, the touch panel, the special powers (Repair, then Flamethrower) and the attack boost
-    // offer, whose button asks for the ad.
+    // button, the touch panel, the special powers (Repair, then Flamethrower), the attack boost
+    // offer, whose button asks for the ad, and the zoom button with its levels.
     void Essentials()
     {
         Pool("Ships");
@@ -578,6 +594,12 @@ public class CombatTests : GameTest, IDisposable
         var shake = Make("Shake", rig.transform).AddComponent<CameraShake>();
         Make("Main Camera", shake.transform).AddComponent<Camera>().gameObject.tag = "MainCamera";
         Build<GameCamera>(rig, c => (c.TouchPanel, c.HoriontalSpeed, c.MinYawAngle, c.MaxYawAngle) = (touch, 2, -30, 30));
+        Build<CameraZoom>(Make("Zoom", controls.transform), z =>
+        {
+            (z.zoomtype, z.FOVValue, z.ZoomValue, z.HeightValue) = (CameraZoom.ZoomType.Hybrid, new List<float> { 40, 20 }, new List<float> { 10, 20 }, new List<float> { 4, 3 });
+            z.YawValue = new List<Vector2> { new Vector2(-20, 20), new Vector2(-10, 10) };
+            z.gameObject.AddComponent<UIButton>().onClick.AddListener(EventManager.ZoomInput);
+        });
     }
 
     // A tap within the frame, before the game's next update.
