@@ -4,7 +4,7 @@ using WelbeVel;
 /// <summary>
 /// Tallies of the running mission or endless run, counted from the game's events: the reward of
 /// the enemies destroyed, the cash and gold picked up, and the cost of repairing the player's
-/// damage. Each mission starts them from zero.
+/// damage. Each mission and endless run starts them from zero, as its player registers.
 /// </summary>
 public class GameStats : Singleton<GameStats>
 {
@@ -68,6 +68,7 @@ public class GameStats : Singleton<GameStats>
     void EventManager_OnRegisterPlayer(Transform item)
     {
         _player = item.GetComponent<Health>();
+        MissionEvents_OnMissionBegin();
     }
 
     /// <summary>

@@ -75,7 +75,8 @@ public class EndlessTests : GameTest
 
     // Endless mode started from the first scene's game modes, its scenes filled as loaded: in
     // "Endless" the player's spawner, the spawn points, the manager with a small and a boss enemy
-    // and the endless menus; in Essentials the objectives; each result animation with its handler.
+    // and the endless menus (wave complete with a menu button); in Essentials the objectives; each
+    // result animation with its handler.
     Endless StartEndless(int startWeight = 2, int bossInterval = 0)
     {
         var s = new Endless();
@@ -115,6 +116,7 @@ public class EndlessTests : GameTest
             s.End = FinishScreen("EndofEndless", canvas, MissionFinishUI.eFailType.End);
             s.DoubleReward = Button("DoubleReward", s.Complete.gameObject, s.Complete.DoubleRewardsAds);
             s.Continue = Button("Continue", s.Complete.gameObject, s.Manager.LoadNextWave);
+            Button("Menu", s.Complete.gameObject, EventManager.LoadMenu);
             Build<MenuButton>(s.Continue, b => { b.Type = MenuButton.ButtonType.CloseMenu; b.MenuId = "WaveComplete"; });
             Build<MenuManager>(new GameObject("MenuManager"), m => m.Menus = new[] { Menu(hud), Menu(s.RepairMenu), Menu(s.Complete.gameObject), Menu(s.End.gameObject) });
         };
@@ -301,6 +303,20 @@ public class EndlessTests : GameTest
         Assert.False(s.Complete.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal("Objectives/Endless Objective 2", s.Objective);
+    }
+
+    [Fact]
+    public void ASecondRunsWavePaysForItsOwnKillsOnly()
+    {
+        Endless s = StartEndless();
+        ClearWave(s);
+        Click("Canvas/WaveComplete/Menu");
+        Wait(2);
+        Click("MainMenu/PlayBTN");
+        Click("GameModes/EndlessBTN");
+        Step(4);
+        ClearWave(s);
+        Assert.Equal(240, Singleton<Account>.Instance.SoftCurrency); // each run: 100 + 2 kills x 10
     }
 
     [Fact]
