@@ -27,7 +27,7 @@ public class CombatTests : GameTest, IDisposable
 {
     // The HUD's controls.
     const string Fire = "HUD/NewControls/Fire", Boost = "GameUIPanel/AirPenetrator";
-    const string Repair = "Power-Ups/Repair", Flamethrower = "Power-Ups/Flamethrower";
+    const string Repair = "Power-Ups/Repair", Flamethrower = "Power-Ups/Flamethrower", Zoom = "HUD/NewControls/Zoom";
 
     readonly List<string> _events = new List<string>();
     readonly GameObject _assets;
@@ -232,6 +232,22 @@ public class CombatTests : GameTest, IDisposable
         Assert.True(SceneManager.GetSceneByName("Mission7").isLoaded && SceneManager.GetSceneByName("CampaignBaltics").isLoaded);
     }
 
+    // 8. Zoom: the view of the spawned ship through the levels and back.
+    [Fact]
+    public void ZoomButtonStepsTheSpawnedShipsViewThroughItsLevelsAndBack()
+    {
+        Play();
+        var cam = Object.FindObjectOfType<GameCamera>();
+        foreach (var level in new[] { (40f, 10f, 4f, -20f), (20f, 20f, 3f, -10f), (60f, 0f, 5f, -30f) })
+        {
+            Tap(Zoom);
+            Wait(0.4f);
+            Assert.Equal(level, (cam.FieldOfView, cam.ZoomDistance, cam.height, cam.MinYawAngle));
+        }
+        Assert.Equal(new[] { 60f, 40f, 20f }, Object.FindObjectOfType<CameraZoom>().FOVValue);
+        Assert.Equal(CameraZoom.ZoomType.Hybrid, Ship().GetComponent<Targetting>().zoomType);
+    }
+
     [Fact]
     public void EnemyPathShellAndTrajectoryShellArcOntoThePlayer()
     {
@@ -281,6 +297,34 @@ public class CombatTests : GameTest, IDisposable
         int completed = 0;
         enemy.gameObject.AddComponent<Death>().DoDeath(() => completed++);
         Assert.Equal(1, completed);
+    }
+
+    // The first scene's crates, dropped where an enemy died, are taken by the ship that reaches them.
+    [Fact]
+    public void TheShipReachingDroppedCratesTakesTheirCashAndRepair()
+    {
+        Health[] enemies = null;
+        Play(() =>
+        {
+            Crates();
+            enemies = new[] { Target("Enemy1", new Vector3(30, 0, 40)), Target("Enemy2", new Vector3(-30, 0, 40)) };
+            Array.ForEach(enemies, e => e.gameObject.AddComponent<EnemyTankAI>());
+        });
+        var hull = Ship().transform.Find("Hull").GetComponent<Collider>();
+        foreach ((Health enemy, int odds) in enemies.Zip(new[] { 20, 1 })) // cash, then repair
+        {
+            Chance(true, odds);
+            enemy.TakeDamage(1e6f);
+            Ship().transform.position = enemy.transform.position;
+            // The physics engine's part: the hull enters the triggers it reaches.
+            foreach (Collider trigger in Physics.OverlapSphere(hull.transform.position, 1, ~0).Where(c => c.isTrigger))
+            {
+                trigger.SendMessage("OnTriggerEnter", hull);
+            }
+            Wait(0.4f);
+        }
+        Assert.Equal((200f, 1), (GameStats.Instance.TotalPickedUpCash, Account.Instance.SpecialPowerAmounts[SpecialType.Repair]));
+        Assert.Null(GameObject.Find("Crate(Clone)"));
     }
 
     [Fact]
@@ -521,8 +565,8 @@ public class CombatTests : GameTest, IDisposable
     }
 
     // What Essentials holds: the pools and their spawner, the camera rig, and the HUD with the Fire
-    // button, the touch panel, the special powers (Repair, then Flamethrower) and the attack boost
-    // offer, whose button asks for the ad.
+    // button, the touch panel, the special powers (Repair, then Flamethrower), the attack boost
+    // offer, whose button asks for the ad, and the zoom button with its levels.
     void Essentials()
     {
         Pool("Ships");
@@ -550,6 +594,12 @@ public class CombatTests : GameTest, IDisposable
         var shake = Make("Shake", rig.transform).AddComponent<CameraShake>();
         Make("Main Camera", shake.transform).AddComponent<Camera>().gameObject.tag = "MainCamera";
         Build<GameCamera>(rig, c => (c.TouchPanel, c.HoriontalSpeed, c.MinYawAngle, c.MaxYawAngle) = (touch, 2, -30, 30));
+        Build<CameraZoom>(Make("Zoom", controls.transform), z =>
+        {
+            (z.zoomtype, z.FOVValue, z.ZoomValue, z.HeightValue) = (CameraZoom.ZoomType.Hybrid, new List<float> { 40, 20 }, new List<float> { 10, 20 }, new List<float> { 4, 3 });
+            z.YawValue = new List<Vector2> { new Vector2(-20, 20), new Vector2(-10, 10) };
+            z.gameObject.AddComponent<UIButton>().onClick.AddListener(EventManager.ZoomInput);
+        });
     }
 
     // A tap within the frame, before the game's next update.
@@ -629,13 +679,14 @@ public class CombatTests : GameTest, IDisposable
         Make("PickupManager").AddComponent<PickupManager>();
     }
 
-    // Seeds the draws so that the next drop chance (24 in 100) hits or misses.
-    static void Chance(bool hit)
+    // Seeds the draws so that the next drop chance (24 in 100) hits or misses, and a hit draws the
+    // crate's odds (1 to 23: 1-3 repair, 13-23 cash) when given.
+    static void Chance(bool hit, int odds = 0)
     {
-        Random.InitState(Enumerable.Range(0, 100).First(s =>
+        Random.InitState(Enumerable.Range(0, 10000).First(s =>
         {
             Random.InitState(s);
-            return Random.Range(0, 100) <= 23 == hit;
+            return Random.Range(0, 100) <= 23 == hit && (odds == 0 || Random.Range(1, 24) == odds);
         }));
     }
 
