@@ -16,7 +16,6 @@ namespace WelbeVel.IAP.Store
         public IAPInfo IAPInfo = new IAPInfo();
 
         public event Action<IAPProduct> OnPurchaseProduct;
-        public event Action<string, IAPProduct> OnFailPurchaseProduct;
 
         /// <summary>
         /// In Awake, so that the offers have the catalogue before any offer button reads them.

@@ -12,7 +12,6 @@ namespace WelbeVel.IAP.UI
 		protected void Start()
 		{
 			Singleton<IAPStore>.Instance.OnPurchaseProduct += ProductPurchase;
-			Singleton<IAPStore>.Instance.OnFailPurchaseProduct += FailPurchaseProduct;
 		}
 
 		protected void ProductPurchase(IAPProduct product)
