@@ -348,8 +348,8 @@ public static class FirstScene
         Back(upgrades);
     }
 
-    // 9: the wheels: the daily free one (a spin for a video too) and the paid one; the main menu's
-    // badge counts the free spins.
+    // 9: the wheels: the daily free one (a spin for a video too) and the paid one with the count of
+    // its bought spins; the main menu's badge counts the free spins.
     static void Wheels(List<MenuInfo> menus, GameObject canvas, SpinWheelNotification spinBadge)
     {
         var wheels = Menu(menus, "DailySpin", canvas);
@@ -358,7 +358,8 @@ public static class FirstScene
         var video = Button("VideoSpinBTN", wheels.transform).gameObject.AddComponent<VideoAdFreeSpinButton>();
         video.SpinTheWheelObject = free;
         var paid = Wheel<PaidSpin>(wheels, "DailySpinDouble", "SpinButtonActive");
-        Label("SpinsLeft", Add("DailySpinsSign", paid.Wheel).transform);
+        var spinsLeft = Add("DailySpinsSign", paid.Wheel).AddComponent<SpinWheelNotification>();
+        (spinsLeft.SpinTheWheelObject, spinsLeft.NotificationText) = (paid, Label("SpinsLeft", spinsLeft.transform));
         foreach (int amount in new[] { 1, 3, 5 })
         {
             Button("Buy" + amount + "BTN", paid.transform, () => paid.BuySpins(amount));

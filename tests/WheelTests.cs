@@ -106,7 +106,7 @@ public class WheelTests : FirstSceneTest
     }
 
     [Fact]
-    public void BoughtSpinsStayUnpaidUntilCompletedSpinFromTheirOwnCountAndTheDebugKeyAddsOne()
+    public void BoughtSpinsStayUnpaidUntilCompletedEachSpinsFromTheirOwnShownCountAndTheDebugKeyAddsOne()
     {
         Boot();
         Click("MainMenu/DailySpinBTN");
@@ -117,16 +117,19 @@ public class WheelTests : FirstSceneTest
         Assert.True(U3dPlugin.CompletePurchase(ADsID.IAPSpinNum3));
         Step();
         Assert.Equal(3, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
+        Assert.Equal("3", TextAt("DailySpinDouble/Wheel/DailySpinsSign/SpinsLeft"));
         Click("DailySpin/BackBTN");
         SpinOnto(0, "DailySpinDouble", "SpinButtonActive");
-        Assert.Equal(500, Account.Instance.SoftCurrency);
-        Assert.Equal(2, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
+        SpinOnto(1, "DailySpinDouble", "SpinButtonActive");
+        Assert.Equal((500, 5), (Account.Instance.SoftCurrency, Account.Instance.HardCurrency));
+        Assert.Equal(1, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
         Assert.Equal(3, SecurePlayerPrefs.GetInt("SpinTheWheel_SpinCount"));
 
         Click("MainMenu/DailySpinBTN");
+        Assert.Equal("1", TextAt("DailySpinDouble/Wheel/DailySpinsSign/SpinsLeft"));
         Input.SetKey(KeyCode.A, true); // the SDK's answer "11", one spin
         Step(2);
-        Assert.Equal(3, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
-        Assert.Equal("3", TextAt("DailySpinDouble/Wheel/DailySpinsSign/SpinsLeft"));
+        Assert.Equal(2, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
+        Assert.Equal("2", TextAt("DailySpinDouble/Wheel/DailySpinsSign/SpinsLeft"));
     }
 }

@@ -90,12 +90,11 @@ namespace WelbeVel.SpinTheWheel
             UpdateSpinButton();
 
             float end = FullTurns * 360f + (CurrentItem + UnityEngine.Random.Range(-0.4f, 0.4f)) * SlotAngle;
-            DOVirtual.Float(_wheelAngle % 360f, end, SpinDuration, SetWheelAngle).SetEase(Ease.OutCubic).SetUpdate(true).OnComplete(OnSpinWheelComplete);
+            DOVirtual.Float(_wheelAngle % 360f, end, SpinDuration, SetWheelAngle).SetEase(Ease.OutCubic).SetUpdate(true).OnComplete(() => { _spinning = false; OnSpinWheelComplete(); });
         }
 
         protected virtual void OnSpinWheelComplete()
         {
-            _spinning = false;
             if (SpinEffect)
             {
                 SpinEffect.SetActive(false);
