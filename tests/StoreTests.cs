@@ -96,12 +96,13 @@ public class StoreTests : FirstSceneTest
     }
 
     [Fact]
-    public void TheOnceOnlyGiftByAnAdIsGreyedAsOwnedEvenAfterARestart()
+    public void TheOnceOnlyGiftByAnAdIsNoPurchaseAndIsGreyedAsOwnedEvenAfterARestart()
     {
         Boot();
         Click("MainMenu/StoreBTN");
         Click("IAP/HardCurrency1/IAP_frame");
         Assert.Equal("金条 +50", TextAt("DialogMgr/Dialog/Text"));
+        Assert.Equal(("IAP", true), (MenuManager.Instance.CurrentMenuName, Account.Instance.CanShowAd));
         Assert.False(Interactable("IAP/HardCurrency1/IAP_frame"));
         Assert.Null(Find("HardCurrency1/IAP_frame/BTN_frame"));
 

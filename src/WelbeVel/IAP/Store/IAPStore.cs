@@ -8,8 +8,8 @@ namespace WelbeVel.IAP.Store
 {
     /// <summary>
     /// The store of the scene: holds the catalogue, starts its special offers and runs them every
-    /// frame, and passes the billing service's answer for a catalogue product to the product, its
-    /// buttons and the OnPurchaseProduct listeners.
+    /// frame, and passes the SDK's answer for a catalogue product to the product, its buttons and,
+    /// for a purchase, the OnPurchaseProduct listeners.
     /// </summary>
     public class IAPStore : Singleton<IAPStore>
     {
@@ -40,7 +40,7 @@ namespace WelbeVel.IAP.Store
 
         /// <summary>
         /// An answer of the SDK (UnityCallSDK.SDKCallU3D) by its own id: the catalogue product of
-        /// the scene's store whose GlobalPlatformId is that purchase id, if any, is purchased.
+        /// the scene's store whose GlobalPlatformId is that id, if any, is purchased.
         /// </summary>
         public static void PlatformProductPurchased(string platformId)
         {
@@ -53,7 +53,8 @@ namespace WelbeVel.IAP.Store
         }
 
         /// <summary>
-        /// The payment for productId went through: the product is granted and marked owned.
+        /// The payment or the ad for productId went through: the product is granted and marked owned;
+        /// a purchase (an id the SDK sells, availability "0", as UnityCallSDK buys) is announced.
         /// </summary>
         public void ProductPurchased(string productId)
         {
@@ -66,7 +67,7 @@ namespace WelbeVel.IAP.Store
                     button.ProductPurchase();
                 }
             }
-            if (OnPurchaseProduct != null)
+            if (OnPurchaseProduct != null && UnityCallSDK.U3dCallSDKReturnString(product.GlobalPlatformId)[0] == "0")
             {
                 OnPurchaseProduct(product);
             }
