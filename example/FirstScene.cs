@@ -383,8 +383,8 @@ public static class FirstScene
     }
 
     // 11: the daily reward, opened from the main menu: a card a day for a week (its claimed,
-    // today's and locked faces, the claim button on today's face, its text); claiming today's card
-    // closes the menu once every day so far is claimed.
+    // today's and locked faces, the claim button on today's face, its text) and Back; claiming
+    // today's card closes the menu once every day so far is claimed.
     static void DailyReward(List<MenuInfo> menus, GameObject canvas, GameObject main)
     {
         var daily = Menu(menus, "DailyReward", canvas);
@@ -398,6 +398,7 @@ public static class FirstScene
             card.CardExpression = new[] { new PageExpressionInfo { PageExpression = "{Localise} {CardNumber}: {Ammount} {Titel}", PageText = Label("Text", card.transform) } };
         }
         daily.AddComponent<DailyRewardModel>().Cards = cards;
+        Back(daily);
         Open(main, "DailyRewardBTN", "DailyReward");
     }
 

@@ -164,7 +164,7 @@ public class StoreTests : FirstSceneTest
     }
 
     [Fact]
-    public void TodaysDailyRewardIsClaimedOnceAndTheMenuClosesItselfAfterItsDelay()
+    public void TodaysDailyRewardPaysItsGoldOnceTheMenuClosesItselfAfterItsDelayAndBackLeavesIt()
     {
         Boot();
         Click("MainMenu/DailyRewardBTN");
@@ -174,12 +174,15 @@ public class StoreTests : FirstSceneTest
 
         Click("DailyReward/Day1/Current/ClaimBTN");
         Assert.NotNull(Find("DailyReward/Day1/Claimed"));
+        Assert.Equal("10", TextAt("Header/GoldBG/Value"));
         Assert.Contains("<int>0</int>", PlayerPrefs.GetString("DailyReward_ClaimedDays", ""));
         Wait(2);
         Assert.Equal("MainMenu", MenuManager.Instance.CurrentMenuName);
 
         Click("MainMenu/DailyRewardBTN");
         Assert.Null(Find("DailyReward/Day1/Current/ClaimBTN"));
+        Click("DailyReward/BackBTN");
+        Assert.Equal(("MainMenu", 10), (MenuManager.Instance.CurrentMenuName, Account.Instance.HardCurrency));
     }
 
     [Fact]

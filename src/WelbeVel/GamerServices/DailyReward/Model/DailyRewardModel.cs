@@ -11,7 +11,7 @@ namespace WelbeVel.GamerServices.DailyReward.Model
     /// The daily reward menu's week: Cards[i] is day i, day 0 the first day the menu was shown and
     /// CurrentDay the (UTC) days since; a new week starts once CurrentDay passes the last card. The
     /// start day and the claimed days are saved in PlayerPrefs. Each card gets the model, its state
-    /// and its page texts, and claims its day through its OnClick.
+    /// and its page texts, and claims its day through its OnClick; a claim pays the card's gold.
     /// </summary>
     public class DailyRewardModel : MonoBehaviour, IDailyRewardModel
     {
@@ -54,13 +54,15 @@ namespace WelbeVel.GamerServices.DailyReward.Model
         }
 
         /// <summary>
-        /// Only today's reward can be claimed, once.
+        /// Only today's reward can be claimed, once: its card's Ammount is added to the gold.
         /// </summary>
         public void Claim(int day)
         {
             if (day == CurrentDay && !RewardClaimed(day))
             {
                 _claimedDays.Add(day);
+                Singleton<Account>.Instance.HardCurrency += Cards[day].Ammount;
+                Singleton<Account>.Instance.AccountChanged();
                 Save();
                 ShowCards();
             }
