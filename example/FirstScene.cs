@@ -487,22 +487,24 @@ public static class FirstScene
     }
 
     // A wheel with its spin button under "Wheel", a slot of each prize kind (cash, gold, free spins,
-    // gems as from the store, the locked tank), the spin effect and the prize popup.
+    // gems as from the store, the locked tank) with the name its popup shows, the spin effect and
+    // the prize popup.
     static T Wheel<T>(GameObject menu, string name, string spinButton) where T : DailySpin
     {
         var wheel = Add(name, menu.transform).AddComponent<T>();
         wheel.Wheel = Add("Wheel", wheel.transform).transform;
         wheel.SpinButton = Button(spinButton, wheel.Wheel);
         var cash = Add("CashSlot", wheel.Wheel).AddComponent<SoftCurrencyWheelItem>();
-        cash.Amount = 500;
+        (cash.Amount, cash.LocalisedID) = (500, "Daily Spins/Cash Reward");
         var gold = Add("GoldSlot", wheel.Wheel).AddComponent<HardCurrencyWheelItem>();
-        gold.Amount = 5;
+        (gold.Amount, gold.LocalisedID) = (5, "Daily Spins/Gold Reward");
         var spins = Add("SpinsSlot", wheel.Wheel).AddComponent<FreeSpinWheelItem>();
         spins.SpinTheWheelObject = wheel;
         var gems = Add("GemsSlot", wheel.Wheel).AddComponent<IAPCurrencyWheelItem>();
-        gems.Amount = 10;
+        (gems.Amount, gems.LocalisedID) = (10, "Daily Spins/Gold Reward");
         var tank = Add("TankSlot", wheel.Wheel).AddComponent<IAPObjectWheelItem>();
         tank.ProductId = "German_Tiger";
+        Set(tank, "singleItemName", "Tiger");
         wheel.WheelItems = new WheelItemBase[] { cash, gold, spins, gems, tank };
         wheel.SpinEffect = Add("SpinEffect", wheel.transform, false);
         wheel.TextShakeEffect = Add("Prize", wheel.transform).AddComponent<TextShakeEffect>();

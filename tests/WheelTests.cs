@@ -55,11 +55,11 @@ public class WheelTests : FirstSceneTest
     }
 
     [Fact]
-    public void CashAndGoldPrizesShowInTheHeaderAndTheGlowGoesOutWithTheLastSpin()
+    public void CashAndGoldPrizesAreNamedInThePopupShowInTheHeaderAndTheGlowGoesOutWithTheLastSpin()
     {
         Boot();
         Assert.NotNull(Find("MainMenu/DailySpinBTN/Glow"));
-        SpinOnto(0);
+        Assert.Equal("500 " + ScriptLocalization.Get("Daily Spins/Cash Reward"), SpinOnto(0));
         Assert.Equal("500", TextAt("Header/CoinBG/Value"));
         SpinOnto(1);
         Assert.Equal("5", TextAt("Header/GoldBG/Value"));
@@ -77,7 +77,7 @@ public class WheelTests : FirstSceneTest
     }
 
     [Fact]
-    public void TheFreeSpinsPrizeAddsSpinsAndTheTankPrizeUnlocksTheLockedTank()
+    public void TheFreeSpinsPrizeAddsSpinsAndTheTankPrizeNamesAndUnlocksTheLockedTank()
     {
         Boot();
         Click("MainMenu/GarageBTN");
@@ -87,7 +87,7 @@ public class WheelTests : FirstSceneTest
         Assert.InRange(spins, 3, 5);
         Assert.Equal(spins - 2 + " " + ScriptLocalization.Get("Daily Spins/Free Spins Reward"), prize);
 
-        SpinOnto(4);
+        Assert.Equal("Tiger", SpinOnto(4));
         Assert.True(Owned("German_Tiger"));
         Assert.Equal(1, Account.Instance.CurrentShipIndex);
     }
