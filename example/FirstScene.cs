@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using WelbeVel;
-using WelbeVel.Ads;
 using WelbeVel.GamerServices.DailyReward;
 using WelbeVel.GamerServices.DailyReward.Model;
 using WelbeVel.Garage;
@@ -518,7 +517,7 @@ public static class FirstScene
     {
         var slot = Add("Slot" + n, daily.transform).transform;
         done = Add("Done", slot, false);
-        Button("AdRerollBTN", done.transform, () => VideoAdHandler.Instance.ShowRewardVideo(() => daily.WatchAdForRefresh(n)));
+        Button("AdRerollBTN", done.transform, () => daily.WatchAdForRefresh(n));
         rerolls = Label("Count", Button("RerollBTN", slot, reroll).transform);
         Difficulties(slot, difficulty);
         Button("StartBTN", slot, start);

@@ -344,14 +344,16 @@ public class DailyMissionsHandler : MonoBehaviour {
     }
 
     /// <summary>
-    /// Any value other than 1 rerolls slot 2.
+    /// Shows a rewarded video, then rerolls slot i; any value other than 1 rerolls slot 2.
     /// </summary>
     public void WatchAdForRefresh(int i) {
-        if (i == 1) {
-            RefreshMission1();
-        }else {
-            RefreshMission2();
-        }
+        WelbeVel.Ads.VideoAdHandler.Instance.ShowRewardVideo(() => {
+            if (i == 1) {
+                RefreshMission1();
+            }else {
+                RefreshMission2();
+            }
+        });
     }
 
     public void RefreshMission1() {

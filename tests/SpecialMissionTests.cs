@@ -179,6 +179,7 @@ public class SpecialMissionTests : GameTest
 
         Click("Slot1/Done/AdRerollBTN");
         Step(2);
+        Assert.Single(com.obritra.sdk.U3dPlugin.Calls, c => c.Args[0] == ADsID.Repair); // one rewarded video
         Assert.False(daily.mission1Deactive.activeSelf);
         Assert.Equal(0, SecurePlayerPrefs.GetInt("dailyMission1Completed"));
     }
