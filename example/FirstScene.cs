@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using WelbeVel;
-using WelbeVel.Ads;
 using WelbeVel.GamerServices.DailyReward;
 using WelbeVel.GamerServices.DailyReward.Model;
 using WelbeVel.Garage;
@@ -349,8 +348,8 @@ public static class FirstScene
         Back(upgrades);
     }
 
-    // 9: the wheels: the daily free one (a spin for a video too) and the paid one; the main menu's
-    // badge counts the free spins.
+    // 9: the wheels: the daily free one (a spin for a video too) and the paid one with the count of
+    // its bought spins; the main menu's badge counts the free spins.
     static void Wheels(List<MenuInfo> menus, GameObject canvas, SpinWheelNotification spinBadge)
     {
         var wheels = Menu(menus, "DailySpin", canvas);
@@ -359,7 +358,8 @@ public static class FirstScene
         var video = Button("VideoSpinBTN", wheels.transform).gameObject.AddComponent<VideoAdFreeSpinButton>();
         video.SpinTheWheelObject = free;
         var paid = Wheel<PaidSpin>(wheels, "DailySpinDouble", "SpinButtonActive");
-        Label("SpinsLeft", Add("DailySpinsSign", paid.Wheel).transform);
+        var spinsLeft = Add("DailySpinsSign", paid.Wheel).AddComponent<SpinWheelNotification>();
+        (spinsLeft.SpinTheWheelObject, spinsLeft.NotificationText) = (paid, Label("SpinsLeft", spinsLeft.transform));
         foreach (int amount in new[] { 1, 3, 5 })
         {
             Button("Buy" + amount + "BTN", paid.transform, () => paid.BuySpins(amount));
@@ -383,8 +383,8 @@ public static class FirstScene
     }
 
     // 11: the daily reward, opened from the main menu: a card a day for a week (its claimed,
-    // today's and locked faces, the claim button on today's face, its text); claiming today's card
-    // closes the menu once every day so far is claimed.
+    // today's and locked faces, the claim button on today's face, its text) and Back; claiming
+    // today's card closes the menu once every day so far is claimed.
     static void DailyReward(List<MenuInfo> menus, GameObject canvas, GameObject main)
     {
         var daily = Menu(menus, "DailyReward", canvas);
@@ -398,6 +398,7 @@ public static class FirstScene
             card.CardExpression = new[] { new PageExpressionInfo { PageExpression = "{Localise} {CardNumber}: {Ammount} {Titel}", PageText = Label("Text", card.transform) } };
         }
         daily.AddComponent<DailyRewardModel>().Cards = cards;
+        Back(daily);
         Open(main, "DailyRewardBTN", "DailyReward");
     }
 
@@ -486,22 +487,24 @@ public static class FirstScene
     }
 
     // A wheel with its spin button under "Wheel", a slot of each prize kind (cash, gold, free spins,
-    // gems as from the store, the locked tank), the spin effect and the prize popup.
+    // gems as from the store, the locked tank) with the name its popup shows, the spin effect and
+    // the prize popup.
     static T Wheel<T>(GameObject menu, string name, string spinButton) where T : DailySpin
     {
         var wheel = Add(name, menu.transform).AddComponent<T>();
         wheel.Wheel = Add("Wheel", wheel.transform).transform;
         wheel.SpinButton = Button(spinButton, wheel.Wheel);
         var cash = Add("CashSlot", wheel.Wheel).AddComponent<SoftCurrencyWheelItem>();
-        cash.Amount = 500;
+        (cash.Amount, cash.LocalisedID) = (500, "Daily Spins/Cash Reward");
         var gold = Add("GoldSlot", wheel.Wheel).AddComponent<HardCurrencyWheelItem>();
-        gold.Amount = 5;
+        (gold.Amount, gold.LocalisedID) = (5, "Daily Spins/Gold Reward");
         var spins = Add("SpinsSlot", wheel.Wheel).AddComponent<FreeSpinWheelItem>();
         spins.SpinTheWheelObject = wheel;
         var gems = Add("GemsSlot", wheel.Wheel).AddComponent<IAPCurrencyWheelItem>();
-        gems.Amount = 10;
+        (gems.Amount, gems.LocalisedID) = (10, "Daily Spins/Gold Reward");
         var tank = Add("TankSlot", wheel.Wheel).AddComponent<IAPObjectWheelItem>();
         tank.ProductId = "German_Tiger";
+        Set(tank, "singleItemName", "Tiger");
         wheel.WheelItems = new WheelItemBase[] { cash, gold, spins, gems, tank };
         wheel.SpinEffect = Add("SpinEffect", wheel.transform, false);
         wheel.TextShakeEffect = Add("Prize", wheel.transform).AddComponent<TextShakeEffect>();
@@ -515,7 +518,7 @@ public static class FirstScene
     {
         var slot = Add("Slot" + n, daily.transform).transform;
         done = Add("Done", slot, false);
-        Button("AdRerollBTN", done.transform, () => VideoAdHandler.Instance.ShowRewardVideo(() => daily.WatchAdForRefresh(n)));
+        Button("AdRerollBTN", done.transform, () => daily.WatchAdForRefresh(n));
         rerolls = Label("Count", Button("RerollBTN", slot, reroll).transform);
         Difficulties(slot, difficulty);
         Button("StartBTN", slot, start);

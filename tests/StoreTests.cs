@@ -96,12 +96,13 @@ public class StoreTests : FirstSceneTest
     }
 
     [Fact]
-    public void TheOnceOnlyGiftByAnAdIsGreyedAsOwnedEvenAfterARestart()
+    public void TheOnceOnlyGiftByAnAdIsNoPurchaseAndIsGreyedAsOwnedEvenAfterARestart()
     {
         Boot();
         Click("MainMenu/StoreBTN");
         Click("IAP/HardCurrency1/IAP_frame");
         Assert.Equal("金条 +50", TextAt("DialogMgr/Dialog/Text"));
+        Assert.Equal(("IAP", true), (MenuManager.Instance.CurrentMenuName, Account.Instance.CanShowAd));
         Assert.False(Interactable("IAP/HardCurrency1/IAP_frame"));
         Assert.Null(Find("HardCurrency1/IAP_frame/BTN_frame"));
 
@@ -163,7 +164,7 @@ public class StoreTests : FirstSceneTest
     }
 
     [Fact]
-    public void TodaysDailyRewardIsClaimedOnceAndTheMenuClosesItselfAfterItsDelay()
+    public void TodaysDailyRewardPaysItsGoldOnceTheMenuClosesItselfAfterItsDelayAndBackLeavesIt()
     {
         Boot();
         Click("MainMenu/DailyRewardBTN");
@@ -173,12 +174,15 @@ public class StoreTests : FirstSceneTest
 
         Click("DailyReward/Day1/Current/ClaimBTN");
         Assert.NotNull(Find("DailyReward/Day1/Claimed"));
+        Assert.Equal("10", TextAt("Header/GoldBG/Value"));
         Assert.Contains("<int>0</int>", PlayerPrefs.GetString("DailyReward_ClaimedDays", ""));
         Wait(2);
         Assert.Equal("MainMenu", MenuManager.Instance.CurrentMenuName);
 
         Click("MainMenu/DailyRewardBTN");
         Assert.Null(Find("DailyReward/Day1/Current/ClaimBTN"));
+        Click("DailyReward/BackBTN");
+        Assert.Equal(("MainMenu", 10), (MenuManager.Instance.CurrentMenuName, Account.Instance.HardCurrency));
     }
 
     [Fact]

@@ -55,11 +55,11 @@ public class WheelTests : FirstSceneTest
     }
 
     [Fact]
-    public void CashAndGoldPrizesShowInTheHeaderAndTheGlowGoesOutWithTheLastSpin()
+    public void CashAndGoldPrizesAreNamedInThePopupShowInTheHeaderAndTheGlowGoesOutWithTheLastSpin()
     {
         Boot();
         Assert.NotNull(Find("MainMenu/DailySpinBTN/Glow"));
-        SpinOnto(0);
+        Assert.Equal("500 " + ScriptLocalization.Get("Daily Spins/Cash Reward"), SpinOnto(0));
         Assert.Equal("500", TextAt("Header/CoinBG/Value"));
         SpinOnto(1);
         Assert.Equal("5", TextAt("Header/GoldBG/Value"));
@@ -77,7 +77,7 @@ public class WheelTests : FirstSceneTest
     }
 
     [Fact]
-    public void TheFreeSpinsPrizeAddsSpinsAndTheTankPrizeUnlocksTheLockedTank()
+    public void TheFreeSpinsPrizeAddsSpinsAndTheTankPrizeNamesAndUnlocksTheLockedTank()
     {
         Boot();
         Click("MainMenu/GarageBTN");
@@ -87,7 +87,7 @@ public class WheelTests : FirstSceneTest
         Assert.InRange(spins, 3, 5);
         Assert.Equal(spins - 2 + " " + ScriptLocalization.Get("Daily Spins/Free Spins Reward"), prize);
 
-        SpinOnto(4);
+        Assert.Equal("Tiger", SpinOnto(4));
         Assert.True(Owned("German_Tiger"));
         Assert.Equal(1, Account.Instance.CurrentShipIndex);
     }
@@ -106,7 +106,7 @@ public class WheelTests : FirstSceneTest
     }
 
     [Fact]
-    public void BoughtSpinsStayUnpaidUntilCompletedSpinFromTheirOwnCountAndTheDebugKeyAddsOne()
+    public void BoughtSpinsStayUnpaidUntilCompletedEachSpinsFromTheirOwnShownCountAndTheDebugKeyAddsOne()
     {
         Boot();
         Click("MainMenu/DailySpinBTN");
@@ -117,16 +117,19 @@ public class WheelTests : FirstSceneTest
         Assert.True(U3dPlugin.CompletePurchase(ADsID.IAPSpinNum3));
         Step();
         Assert.Equal(3, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
+        Assert.Equal("3", TextAt("DailySpinDouble/Wheel/DailySpinsSign/SpinsLeft"));
         Click("DailySpin/BackBTN");
         SpinOnto(0, "DailySpinDouble", "SpinButtonActive");
-        Assert.Equal(500, Account.Instance.SoftCurrency);
-        Assert.Equal(2, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
+        SpinOnto(1, "DailySpinDouble", "SpinButtonActive");
+        Assert.Equal((500, 5), (Account.Instance.SoftCurrency, Account.Instance.HardCurrency));
+        Assert.Equal(1, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
         Assert.Equal(3, SecurePlayerPrefs.GetInt("SpinTheWheel_SpinCount"));
 
         Click("MainMenu/DailySpinBTN");
+        Assert.Equal("1", TextAt("DailySpinDouble/Wheel/DailySpinsSign/SpinsLeft"));
         Input.SetKey(KeyCode.A, true); // the SDK's answer "11", one spin
         Step(2);
-        Assert.Equal(3, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
-        Assert.Equal("3", TextAt("DailySpinDouble/Wheel/DailySpinsSign/SpinsLeft"));
+        Assert.Equal(2, SecurePlayerPrefs.GetInt("SpinTheWheel_IAPSpins"));
+        Assert.Equal("2", TextAt("DailySpinDouble/Wheel/DailySpinsSign/SpinsLeft"));
     }
 }
