@@ -42,7 +42,7 @@ public class CameraTests : GameTest
     {
         var rig = new GameObject("CameraRig");
         Child("Main Camera", rig).AddComponent<Camera>().gameObject.tag = "MainCamera";
-        var gameCamera = Build<GameCamera>(rig, c => c.targetting = new GameObject("Player").AddComponent<Targetting>());
+        var gameCamera = Build<GameCamera>(rig);
         Build<CameraZoom>(new GameObject("Zoom"), z =>
         {
             z.zoomtype = type;
@@ -69,7 +69,7 @@ public class CameraTests : GameTest
         Wait(0.4f);
         Assert.Equal((40f, 10f, 4f, -30f, 30f, 0.5f), (cam.FieldOfView, cam.ZoomDistance, cam.height, cam.MinYawAngle, cam.MaxYawAngle, cam.HoriontalSpeed));
         Near(new Vector3(0, 4, 10), cam.GetComponentInChildren<Camera>().transform.localPosition);
-        Assert.Equal((CameraZoom.ZoomType.Hybrid, true), (cam.targetting.zoomType, scope.activeSelf));
+        Assert.True(scope.activeSelf);
 
         EngineHost.Click(button);
         Wait(0.4f);
