@@ -71,6 +71,29 @@ public class CoreTests : GameTest
     }
 
     [Fact]
+    public void AMenuWithTwoEffectsRaisesEachEventOnceAndOneWaitingForItsSlideShowsTheNextMenuAfterIt()
+    {
+        Boot();
+        MenuInfo settings = MenuManager.Instance.GetMenuInfo("Settings");
+        var raised = new System.Collections.Generic.List<string>();
+        settings.MenuOpen.AddListener(() => raised.Add("open"));
+        settings.MenuClosed.AddListener(() => raised.Add("closed"));
+        settings.MenuDisable.AddListener(() => raised.Add("disabled"));
+        var slide = settings.MenuRect.GetComponent<MenuEffectLocation>();
+        slide.OpenEffect.WaitToFinish = slide.CloseEffect.WaitToFinish = true;
+
+        Click("MainMenu/SettingsBTN");
+        Assert.Equal(new[] { "open" }, raised);
+        Wait(0.3f);
+        Click("Settings/BackBTN");
+        Assert.Equal(new[] { "open", "closed" }, raised);
+        Assert.Null(Find("MenuCanvas/MainMenu")); // held until the slide ends
+        Wait(0.3f);
+        Assert.NotNull(Find("MenuCanvas/MainMenu"));
+        Assert.Null(Find("MenuCanvas/Settings"));
+    }
+
+    [Fact]
     public void MenuQueuedForASceneOpensWhenThatSceneLoads()
     {
         Boot();
@@ -165,6 +188,7 @@ public class CoreTests : GameTest
 
         group.ButtonState = State.Selected;
         group.ButtonState = State.Active;
+        group.ButtonState = State.Active; // shown again while it shows
         Assert.Null(Find("UpgradeBTN/Selected"));
         Click("UpgradeBTN/Active");
         Assert.Equal(1, clicks);

@@ -122,8 +122,9 @@ namespace WelbeVel.UI
 			{
 				if (value == true)
 				{
-					// The listener is added each time the button becomes visible while it was
-					// already hidden; it is removed again when that button is hidden.
+					// The listener is added once however often the button is shown; it is removed
+					// again when that button is hidden.
+					button.onClick.RemoveListener(OnButtonClick);
 					button.onClick.AddListener(OnButtonClick);
 				}
 				else

@@ -43,11 +43,13 @@ namespace WelbeVel.UI
         public virtual void PlayEffect(TransformEffect transformEffect) { }
 
         /// <summary>
-        /// Applies the finish state before reporting, so listeners see the final active state.
+        /// Applies the finish state and stops waiting before reporting, so listeners see the final
+        /// active state and a menu that waited for it can finish.
         /// </summary>
         protected virtual void TransformEffectFinish(TransformEffect Effect)
         {
             SetActiveState(Effect.FinishState);
+            waitforEffectToFinish = false;
             EffectFinish();
         }
 

@@ -77,15 +77,19 @@ namespace WelbeVel.UI
                 switch (state)
                 {
                     case MenuState.Open:
-                        MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect, "MenuOpen");
+                        MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect, "MenuOpen");
                         InvokeMenuState(MenuOpen);
+                        if (menuOrder >= 0)
+                        {
+                            MenuRect.SetSiblingIndex(menuOrder);
+                        }
                         break;
                     case MenuState.Close:
-                        MenuUtilitys.InterfaceFunctionCall<IMenuDisable>(MenuRect, "MenuClose");
+                        MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect, "MenuClose");
                         InvokeMenuState(MenuClosed);
                         break;
                     case MenuState.Disable:
-                        MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect, "MenuDisable");
+                        MenuUtilitys.InterfaceFunctionCall<IMenuDisable>(MenuRect, "MenuDisable");
                         InvokeMenuState(MenuDisable);
                         break;
                 }
@@ -97,7 +101,7 @@ namespace WelbeVel.UI
                 MenuRect.gameObject.SetActive(true);
 
                 bool haveWaitEffect = false;
-                // The events are invoked inside the loop, so they fire once for each attached
+                // Every effect plays; the menu's own handlers and events run once, with the first
                 // effect.
                 foreach (var effect in effects)
                 {
@@ -108,7 +112,8 @@ namespace WelbeVel.UI
                             case MenuState.Open:
                                 {
                                     effect.Effect.MenuOpen();
-                                    MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect, "MenuClose");
+                                    if (effect != effects[0]) break;
+                                    MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect, "MenuOpen");
                                     InvokeMenuState(MenuOpen);
                                     if (menuOrder >= 0)
                                     {
@@ -118,13 +123,15 @@ namespace WelbeVel.UI
                                 break;
                             case MenuState.Close:
                                 effect.Effect.MenuClose();
-                                MenuUtilitys.InterfaceFunctionCall<IMenuDisable>(MenuRect, "MenuDisable");
-                                InvokeMenuState(MenuDisable);
+                                if (effect != effects[0]) break;
+                                MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect, "MenuClose");
+                                InvokeMenuState(MenuClosed);
                                 break;
                             case MenuState.Disable:
                                 effect.Effect.MenuDisable();
-                                MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect, "MenuOpen");
-                                InvokeMenuState(MenuClosed);
+                                if (effect != effects[0]) break;
+                                MenuUtilitys.InterfaceFunctionCall<IMenuDisable>(MenuRect, "MenuDisable");
+                                InvokeMenuState(MenuDisable);
                                 break;
                         }
 
@@ -152,7 +159,7 @@ namespace WelbeVel.UI
                 if (ef.Effect == effect)
                     ef.WaitForEffectFinish = effect.WaitforEffectToFinish;
 
-                if (!ef.WaitForEffectFinish) return;
+                if (ef.WaitForEffectFinish) return;
             }
             IsPlayingEffect = false;
             EffectFinishCallback();

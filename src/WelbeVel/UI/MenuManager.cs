@@ -113,7 +113,7 @@ namespace WelbeVel.UI
             {
                 var menu = Menus[i];
 
-                var msgMenu = menu.MenuRect.GetComponent<MessageMenu>();
+                var msgMenu = menu.MenuRect ? menu.MenuRect.GetComponent<MessageMenu>() : null;
 
                 if (msgMenu != null && !messagesWindows.ContainsKey(msgMenu.MessageType))
                 {
@@ -229,14 +229,17 @@ namespace WelbeVel.UI
 
             _menuSceneLoadInfo.Add(mslInfo);
 
-            if(id!= "MainMenu" || id!= "Upgrades")
+            if(id!= "MainMenu" && id!= "Upgrades")
             {
-                GameObject.Find("InfoBTN").gameObject.SetActive(false); ;
+                if (GameObject.Find("InfoBTN"))
+                    GameObject.Find("InfoBTN").gameObject.SetActive(false); ;
             }
             else
             {
-                GameObject.Find("InfoBTN").gameObject.SetActive(true);
-                GameObject.Find("OwnedInfo_OverlayMainMenu (1)").SetActive(false);
+                if (GameObject.Find("InfoBTN"))
+                    GameObject.Find("InfoBTN").gameObject.SetActive(true);
+                if (GameObject.Find("OwnedInfo_OverlayMainMenu (1)"))
+                    GameObject.Find("OwnedInfo_OverlayMainMenu (1)").SetActive(false);
             }
 
 
@@ -277,14 +280,14 @@ namespace WelbeVel.UI
 
             if (menuSettings == null)
                 menuSettings = new MenuSettings();
-            if (id != "MainMenu" || id != "Upgrades")
+            if (id != "MainMenu" && id != "Upgrades")
             {
                 if (GameObject.Find("InfoBTN"))
                 {
                     GameObject.Find("InfoBTN").gameObject.SetActive(false);
                 }
             }
-            else
+            else if (GameObject.Find("InfoBTN"))
             {
                 GameObject.Find("InfoBTN").gameObject.SetActive(true);
             }
@@ -521,6 +524,7 @@ namespace WelbeVel.UI
                 {
                     _currentEffectMenu = menu;
                     menu.SetMenuState(menuState);
+                    menu.OnEffectFinish -= MenuEffectFinish;
                     menu.OnEffectFinish += MenuEffectFinish;
                 }
             }
@@ -545,8 +549,8 @@ namespace WelbeVel.UI
             {
                 _pendingMenu.SetMenuState(_pendingMenuState);
                 menu.OnEffectFinish -= MenuEffectFinish;
-                _pendingMenu = null;
                 _currentEffectMenu = _pendingMenu;
+                _pendingMenu = null;
 
             }
         }
