@@ -183,13 +183,17 @@ public class CameraZoom : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Only the scope graphic is hidden here; VisionBlock stays as EnableScope left it.
+	/// Hides the scope graphic and the VisionBlock that EnableScope showed.
 	/// </summary>
 	void DisableScope()
 	{
 		if(scope != null)
 		{		
 			scope.SetActive(false);		
+		}
+		if(VisionBlock != null)
+		{
+			VisionBlock.SetActive(false);
 		}
 	}
 

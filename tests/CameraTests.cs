@@ -38,7 +38,7 @@ public class CameraTests : GameTest
     }
 
     // The player's camera rig with its zoom, and the HUD's zoom button.
-    static GameCamera BuildZoom(CameraZoom.ZoomType type, out GameObject zoomButton, GameObject scope = null)
+    static GameCamera BuildZoom(CameraZoom.ZoomType type, out GameObject zoomButton, GameObject scope = null, GameObject visionBlock = null)
     {
         var rig = new GameObject("CameraRig");
         Child("Main Camera", rig).AddComponent<Camera>().gameObject.tag = "MainCamera";
@@ -53,6 +53,7 @@ public class CameraTests : GameTest
             z.xSensitivity = z.ySensitivity = 0.5f;
             z.useScope = scope != null;
             z.scope = scope;
+            z.VisionBlock = visionBlock;
         });
         zoomButton = new GameObject("ZoomButton");
         zoomButton.AddComponent<Button>().onClick.AddListener(EventManager.ZoomInput);
@@ -62,21 +63,21 @@ public class CameraTests : GameTest
     [Fact]
     public void ZoomButtonStepsThroughTheLevelsAndWrapsBack()
     {
-        var scope = new GameObject("Scope");
-        GameCamera cam = BuildZoom(CameraZoom.ZoomType.Hybrid, out GameObject button, scope);
+        var (scope, block) = (new GameObject("Scope"), new GameObject("VisionBlock"));
+        GameCamera cam = BuildZoom(CameraZoom.ZoomType.Hybrid, out GameObject button, scope, block);
 
         EngineHost.Click(button);
         Wait(0.4f);
         Assert.Equal((40f, 10f, 4f, -30f, 30f, 0.5f), (cam.FieldOfView, cam.ZoomDistance, cam.height, cam.MinYawAngle, cam.MaxYawAngle, cam.HoriontalSpeed));
         Near(new Vector3(0, 4, 10), cam.GetComponentInChildren<Camera>().transform.localPosition);
-        Assert.True(scope.activeSelf);
+        Assert.True(scope.activeSelf && block.activeSelf);
 
         EngineHost.Click(button);
         Wait(0.4f);
         Assert.Equal((20f, 20f, 3f), (cam.FieldOfView, cam.ZoomDistance, cam.height));
         EngineHost.Click(button);
         Wait(0.4f);
-        Assert.Equal((60f, 0f, 5f, -180f, 1f, 1f, false), (cam.FieldOfView, cam.ZoomDistance, cam.height, cam.MinYawAngle, cam.HoriontalSpeed, cam.VerticalSpeed, scope.activeSelf));
+        Assert.Equal((60f, 0f, 5f, -180f, 1f, 1f, false, false), (cam.FieldOfView, cam.ZoomDistance, cam.height, cam.MinYawAngle, cam.HoriontalSpeed, cam.VerticalSpeed, scope.activeSelf, block.activeSelf));
     }
 
     [Fact]
