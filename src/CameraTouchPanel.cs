@@ -37,9 +37,9 @@ public class CameraTouchPanel :
  
     public Quaternion GetRotation()
     {
-        // Decay runs here, so force only fades while GetRotation is polled; drag*deltaTime above 1
-        // reverses force, e.g. 50 at 0.03 s gives 1.5.
-        this.force -= (this.force * (this.drag * Time.deltaTime));
+        // Decay runs here, so force only fades while GetRotation is polled; drag*deltaTime is held
+        // at 1, so a long frame (e.g. 50 at 0.03 s gives 1.5) stops the force instead of reversing it.
+        this.force -= (this.force * Mathf.Min(this.drag * Time.deltaTime, 1f));
  
         float rt = !Invert ? this.force.x : -this.force.x;
         Vector3 gs = this.rotation.eulerAngles;

@@ -197,6 +197,11 @@ public class CombatTests : GameTest, IDisposable
         Step();
         Vector3 flight = Shells().Single().GetComponent<MoveInDirection>().Direction;
         Assert.Equal(30f, Vector3.Angle(Vector3.forward, new Vector3(flight.x, 0, flight.z)), 1);
+        // At 20 frames a second the drag's momentum still dies away and the rig comes to rest.
+        EngineHost.Step(0.05f);
+        panel.OnDrag(new PointerEventData { delta = new Vector2(-60, 0) });
+        float[] yaws = Enumerable.Range(0, 20).Select(_ => { EngineHost.Step(0.05f); return rig.transform.eulerAngles.y; }).ToArray();
+        Assert.All(yaws, y => Assert.Equal(yaws[0], y));
     }
 
     // 6. Attack boost by ad.
