@@ -28,8 +28,8 @@ public class PathShell : Projectile
 
     public void DoPath(Vector3 start, Vector3 target)
     {
-        // Holds three points, so Path must have no more than three waypoints.
-        var wps = new Vector3[3];
+        // One point for each of Path's waypoints.
+        var wps = new Vector3[Path.wps.Count];
         PathType type = PathType.CatmullRom;
         PathMode mode = PathMode.Full3D;
         int resol = 2;

@@ -256,19 +256,16 @@ public class CombatTests : GameTest, IDisposable
     [Fact]
     public void EnemyPathShellAndTrajectoryShellArcOntoThePlayer()
     {
-        PathShell path = null;
         Play(() =>
         {
-            path = Asset<PathShell>("PathShell");
-            path.Path = path.gameObject.AddComponent<DOTweenPath>();
-            path.Path.wps = new List<Vector3> { Vector3.zero, new Vector3(50, 20, 0), new Vector3(100, 0, 0) };
-            (path.baseDistance, path.baseDuration) = (100, 1);
-            // Twice the authored range away: the path is twice as high and long.
-            EnemyTank<EnemyTankAI>("Mortar", new Vector3(0, 0, 200), path);
+            // Twice the authored range away: the path is twice as high and long. A path of four
+            // waypoints at its authored range.
+            Mortar("Mortar", new Vector3(0, 0, 200), new Vector3(50, 20, 0));
+            Mortar("Mortar4", new Vector3(-100, 0, 0), new Vector3(30, 20, 0), new Vector3(70, 20, 0));
             EnemyTank<EnemyTankAI>("Howitzer", new Vector3(100, 0, 0), Asset<TrajectoryShell>("ArcShell"));
         });
         var pool = PoolManager.Pools["Projectiles"];
-        var (pathShell, arc) = (pool.GetComponentInChildren<PathShell>().transform, pool.GetComponentInChildren<TrajectoryShell>().transform);
+        var (pathShell, path4, arc) = (Spawned("MortarShell"), Spawned("Mortar4Shell"), pool.GetComponentInChildren<TrajectoryShell>().transform);
         Wait(0.2f);
         Assert.True(arc.position.y > 5f);
         Wait(0.2f);
@@ -276,9 +273,23 @@ public class CombatTests : GameTest, IDisposable
         Assert.False(pool.IsSpawned(arc));
         Wait(0.6f);
         Assert.InRange(pathShell.position.y, 30f, 41f);
+        AssertNear(Vector3.zero, path4.position);
         Wait(1.1f);
         AssertNear(Vector3.zero, pathShell.position);
     }
+
+    // An enemy mortar firing a path shell whose path runs from the muzzle over the apex waypoints
+    // to 100 ahead, flown in 1 s.
+    void Mortar(string name, Vector3 position, params Vector3[] apex)
+    {
+        var shell = Asset<PathShell>(name + "Shell");
+        shell.Path = shell.gameObject.AddComponent<DOTweenPath>();
+        shell.Path.wps = apex.Prepend(Vector3.zero).Append(new Vector3(100, 0, 0)).ToList();
+        (shell.baseDistance, shell.baseDuration) = (100, 1);
+        EnemyTank<EnemyTankAI>(name, position, shell);
+    }
+
+    static Transform Spawned(string name) => PoolManager.Pools["Projectiles"].transform.Find(name + "(Clone)");
 
     [Fact]
     public void EnemyDeathPlaysItsFireTellsTheTreesAndDropsACrateWhereItDiedByChance()
