@@ -44,7 +44,7 @@ public class PathShell : Projectile
             //How much higher than the base height is the WP
             float yDif = wp.y - baseHeight;
 
-            Vector3 direction = (target - start).normalized;
+            Vector3 direction = new Vector3(target.x - start.x, 0, target.z - start.z).normalized;
 
             // A waypoint's x is its authored distance along the shot, so x / baseDistance is how
             // far along the flight it sits.
@@ -75,7 +75,7 @@ public class PathShell : Projectile
             //How much higher than the base height is the WP
             float yDif = wp.y - baseHeight;
 
-            Vector3 direction = (target - start).normalized;
+            Vector3 direction = new Vector3(target.x - start.x, 0, target.z - start.z).normalized;
 
             float forwardMultiplier = wp.x / baseDistance;
 
