@@ -113,12 +113,12 @@ public class Database : Singleton<Database>
 
     public Gun GetGun(string ID)
     {
-        // On a miss the error is logged but InitGun is still given null and will throw on the
-        // field access; the same holds for the other lookups below.
+        // On a miss the error is logged and null is returned, as in the other lookups below.
         Gun gun = Guns.Find(x => x.ID == ID);
         if (gun == null)
         {
             Debug.LogError("Unable to find Gun!");
+            return null;
         }
 
         InitGun(gun);
@@ -131,6 +131,7 @@ public class Database : Singleton<Database>
         if (Tank == null)
         {
             Debug.LogError("Unable to find Ship: " + ID);
+            return null;
         }
         // Tanks are logged as "Ship" here; the entries are Tank items.
         InitTank(Tank);
@@ -143,6 +144,7 @@ public class Database : Singleton<Database>
         if (Tank == null)
         {
             Debug.LogError("Unable to find Ship!");
+            return null;
         }
         InitTank(Tank);
         return Tank;
@@ -161,6 +163,7 @@ public class Database : Singleton<Database>
         if (enemy == null)
         {
             Debug.LogError("Unable to find Enemy!");
+            return null;
         }
         InitEnemy(enemy);
         return enemy;
@@ -172,6 +175,7 @@ public class Database : Singleton<Database>
         if (prog == null)
         {
             Debug.LogError("Unable to find Projectile!");
+            return null;
         }
         InitProjectile(prog);
         return prog;
@@ -183,6 +187,7 @@ public class Database : Singleton<Database>
         if (pickup == null)
         {
             Debug.LogError("Unable to find Pickup!");
+            return null;
         }
         InitPickup(pickup);
         return pickup;
@@ -194,6 +199,7 @@ public class Database : Singleton<Database>
         if (flag == null)
         {
             Debug.LogError("Unable to find Flag!");
+            return null;
         }
 
         InitFlag(flag);
