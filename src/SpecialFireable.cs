@@ -59,9 +59,9 @@ public class SpecialFireable : Fireable
                 var tt = Camera.main.transform;
                 var tf = Camera.main.transform.forward;
 
-                OnFireCommand(transform.position + new Vector3(tf.x,0,tf.z) * 750f + (tt.right * 50), null, true);
-                OnFireCommand(transform.position +  new Vector3(tf.x, 0, tf.z) * 750f , null, true);
-                OnFireCommand(transform.position +  new Vector3(tf.x, 0, tf.z) * 750f - (tt.right * 50), null, true);
+                OnFireCommand(transform.position + new Vector3(tf.x,0,tf.z).normalized * 750f + (tt.right * 50), null, true);
+                OnFireCommand(transform.position +  new Vector3(tf.x, 0, tf.z).normalized * 750f , null, true);
+                OnFireCommand(transform.position +  new Vector3(tf.x, 0, tf.z).normalized * 750f - (tt.right * 50), null, true);
                 break;
             case SpecialType.Missile:
                 OnFireCommand(transform.position, null, false);
