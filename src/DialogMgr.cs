@@ -23,11 +23,12 @@ public class DialogMgr : MonoBehaviour
         dialog.SetActive(true);
         text.text = str;
         isShow = true;
+        waiteTime = 0;
 
     }
     float waiteTime;
     /// <summary>
-    /// Hides the dialog once 2 s have accumulated after ShowText.
+    /// Hides the dialog once 2 s have accumulated after the last ShowText.
     /// </summary>
     void Update()
     {
