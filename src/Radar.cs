@@ -43,6 +43,10 @@ public class Radar : MonoBehaviour
 
     public void ResetRadar()
     {
+        foreach (Blip b in Blips)
+        {
+            Destroy(b.image.gameObject);
+        }
         Blips.Clear();    
     }
 
@@ -65,15 +69,14 @@ public class Radar : MonoBehaviour
         if(b != null)
         {
             Blips.Remove(b);
-            // Destroys the Image component, not its GameObject.
-            Destroy(b.image);
+            Destroy(b.image.gameObject);
         }
     }
 
     private void RemoveEntity(Blip blip)
     {
         Blips.Remove(blip);
-        Destroy(blip.image);
+        Destroy(blip.image.gameObject);
     }
 
     public void ResetBlip(Blip blip)
