@@ -28,8 +28,8 @@ public class PathShell : Projectile
 
     public void DoPath(Vector3 start, Vector3 target)
     {
-        // Holds three points, so Path must have no more than three waypoints.
-        var wps = new Vector3[3];
+        // One point for each of Path's waypoints.
+        var wps = new Vector3[Path.wps.Count];
         PathType type = PathType.CatmullRom;
         PathMode mode = PathMode.Full3D;
         int resol = 2;
@@ -44,7 +44,7 @@ public class PathShell : Projectile
             //How much higher than the base height is the WP
             float yDif = wp.y - baseHeight;
 
-            Vector3 direction = (target - start).normalized;
+            Vector3 direction = new Vector3(target.x - start.x, 0, target.z - start.z).normalized;
 
             // A waypoint's x is its authored distance along the shot, so x / baseDistance is how
             // far along the flight it sits.
@@ -75,7 +75,7 @@ public class PathShell : Projectile
             //How much higher than the base height is the WP
             float yDif = wp.y - baseHeight;
 
-            Vector3 direction = (target - start).normalized;
+            Vector3 direction = new Vector3(target.x - start.x, 0, target.z - start.z).normalized;
 
             float forwardMultiplier = wp.x / baseDistance;
 
