@@ -71,7 +71,7 @@ namespace WelbeVel.IAP.SpecialOffers.UI {
                 if (TimerObject != null)
                     TimerObject.SetActive(true);
 
-                SetButtonState(isSpecialOffer && !IAPProduct.IsPurchased);
+                SetButtonState(isSpecialOffer && IAPProduct && !IAPProduct.IsPurchased);
 
                 if (!isSpecialOffer)
                     return;
