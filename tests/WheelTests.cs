@@ -77,8 +77,9 @@ public class WheelTests : FirstSceneTest
     }
 
     [Fact]
-    public void TheFreeSpinsPrizeAddsSpinsAndTheTankPrizeNamesAndUnlocksTheLockedTank()
+    public void TheFreeSpinsPrizeAddsSpinsAndTheTankPrizeNamesAndUnlocksTheLockedTankAndKeepsItsUpgrades()
     {
+        PlayerPrefs.SetInt("SoftCurrency", 100);
         Boot();
         Click("MainMenu/GarageBTN");
         Click("Upgrades/BackBTN");
@@ -90,6 +91,12 @@ public class WheelTests : FirstSceneTest
         Assert.Equal("Tiger", SpinOnto(4));
         Assert.True(Owned("German_Tiger"));
         Assert.Equal(1, Account.Instance.CurrentShipIndex);
+
+        Click("MainMenu/GarageBTN"); // the Tiger's armour upgraded, then the Tiger won again
+        Click("Armor/UpgradeBTN");
+        Click("Upgrades/BackBTN");
+        SpinOnto(4);
+        Assert.Contains("<Level>1</Level>", SecurePlayerPrefs.GetString("German_Tiger_Stats"));
     }
 
     [Fact]

@@ -192,15 +192,16 @@ namespace WelbeVel.SpinTheWheel
         }
 
         /// <summary>
-        /// Writes unlocked default stats under "&lt;ProductId&gt;_Stats" before touching the
-        /// garage, so the unlock persists even if the shop menu is absent.
+        /// Writes the saved stats (default ones when none are saved) unlocked under
+        /// "&lt;ProductId&gt;_Stats" before touching the garage, so the unlock persists even if the
+        /// shop menu is absent.
         /// </summary>
         private void MyBuy()
 
         {
             GarageMenu garageMenu = (GarageMenu)ItemSelect<GaragePlayer>.GetInstance("Shop");
             {
-                ShipStats defaultShipsStats = CharacterShip.CreateDefaultShipsStats(true);
+                ShipStats defaultShipsStats = WelbeVel.Serialize.SerializeToString.XmlDeserializeFromString<ShipStats>(SecurePlayerPrefs.GetString(ProductId + "_Stats", string.Empty)) ?? CharacterShip.CreateDefaultShipsStats(true);
                 defaultShipsStats.Unlocked = true;
                 SecurePlayerPrefs.SetString(ProductId + "_Stats", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(defaultShipsStats));
                 ZPlayerPrefs.Save();
