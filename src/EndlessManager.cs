@@ -79,6 +79,7 @@ public class EndlessManager : MonoBehaviour
     int nextBossWave;		//starts at endless boss spawn interval
 	List<EndlessEnemy> timeline = new List<EndlessEnemy>();
 	bool usedRevive;
+	bool spawning;	//a SpawnEnemies chain is running
 
 	WaveStats currentWaveStats;
 	
@@ -116,12 +117,12 @@ public class EndlessManager : MonoBehaviour
 		{
 			wave = TestWave;
 
-			for (int i = 0; i < wave; i++)
+			for (int i = 1; i < wave; i++)
 			{
 				curWeight += weightIncrease;
 				weightIncrease += ExponentialWeightIncrease;
-				// Repeats NextWave's growth for TestWave steps so the editor can start at a later
-				// wave.
+				// Repeats NextWave's growth for the TestWave - 1 steps from wave 1 so the editor can
+				// start at a later wave.
 				statsModifier += 1.0f / (100 / StatsIncreasePerLevel);
 			}
 		}
@@ -197,14 +198,14 @@ public class EndlessManager : MonoBehaviour
 
 	void EventManager_OnEnemyKilled(Transform item)
 	{
-		// Each kill tries to spawn again, and the wave ends only when no enemies are alive and
-		// none are queued.
+		// Each kill starts spawning again unless it still runs, and the wave ends only when no
+		// enemies are alive and none are queued.
 		enemyCounter = Mathf.Max(0, enemyCounter - 1);
 		currentWaveStats.Kills++;
 
 		if (enemyCounter <= 0 && timeline.Count == 0)
 			WaveFinished();
-		else
+		else if (!spawning)
 			StartCoroutine(SpawnEnemies());
 	}
 
@@ -271,12 +272,14 @@ public class EndlessManager : MonoBehaviour
                 timeline.Add(Enemies[highestPossible + 1]);
         }
 
-		StartCoroutine(SpawnEnemies());
+		if (!spawning)
+			StartCoroutine(SpawnEnemies());
 		EventManager.WaveStart (wave);
 	}
 	
 	IEnumerator SpawnEnemies()
 	{
+		spawning = true;
 		yield return new WaitForSeconds(5);
 	
 		// At most 5 enemies are alive at once. If all 4 spawn tries fail, the coroutine simply
@@ -317,9 +320,11 @@ public class EndlessManager : MonoBehaviour
 			}
 		}
 
-		// While fewer than 5 are alive it keeps polling, even after the timeline is empty.
-		if (enemyCounter < 5)	//this is so it doesnt hang and wait forever while waiting for more enemies without a timeline
+		// While fewer than 5 are alive it keeps polling until the timeline is empty; one chain runs at a time.
+		if (enemyCounter < 5 && timeline.Count > 0)	//this is so it doesnt hang and wait forever while waiting for more enemies without a timeline
 			StartCoroutine(SpawnEnemies());
+		else
+			spawning = false;
 	}
 
 	void ClearEnemies()

@@ -247,6 +247,16 @@ public class EndlessTests : GameTest
     }
 
     [Fact]
+    public void AKillWhileEnemiesAreQueuedKeepsTheSpawnsFiveSecondsApart()
+    {
+        Endless s = StartEndless(6);
+        Wait(11);
+        Alive()[0].GetComponent<Health>().TakeDamage(1e6f);
+        Wait(5.5f);
+        Assert.Equal(2, Alive().Length); // the third, 15 s in
+    }
+
+    [Fact]
     public void TheFirstDeathOffersARepairThatRestartsTheWaveAndTheSecondEndsTheRun()
     {
         Endless s = StartEndless();
