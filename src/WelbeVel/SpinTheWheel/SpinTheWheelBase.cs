@@ -163,7 +163,8 @@ namespace WelbeVel.SpinTheWheel
         }
 
         /// <summary>
-        /// Clears the pending result so the next spin rolls again. The count never goes below 0.
+        /// Clears the pending result so the next spin rolls again, the claimed slot kept as the last
+        /// win. The count never goes below 0.
         /// </summary>
         protected virtual void ItemClaimed(int item)
         {
@@ -173,6 +174,7 @@ namespace WelbeVel.SpinTheWheel
            if (_spinCount < 0) { _spinCount = 0; };
 
            _generateItem = -1;
+           _lastGenerateItem = item;
 
             Save();
         }
