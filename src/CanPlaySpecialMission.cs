@@ -58,9 +58,8 @@ public class CanPlaySpecialMission : MonoBehaviour
 
 		SetButtonsActive();
 		SetButtonsOnClickEvents();
-		// Passes the 0-based index, while SetEpisode uses it both for the episode thresholds and
-		// as the mission index directly.
-		SetEpisode(currentSpecialMission-1);
+		// UnlockedSpecialMissions counts missions, as the regular screen's UnlockedLevels does.
+		SetEpisode(currentSpecialMission);
 		DifficultyToggleGroup.SelectedIndex = WelbeVel.Singleton<LoadInScenes>.Instance.Difficulty;
 	}
 
@@ -85,8 +84,8 @@ public class CanPlaySpecialMission : MonoBehaviour
 		else
 			_switchMenu.SetSelection(4);
 
-		// No further -1 here, unlike the regular screen.
-		SetSpecialMission(currentSpecialMission);
+		// Converts the 1-based count to the 0-based button index, as the regular screen does.
+		SetSpecialMission(currentSpecialMission - 1);
 	}
 
 

@@ -27,8 +27,8 @@ public class SpecialMissionTests : GameTest
         Assert.Equal("4", menu.buttons[3].SelectedButton.Text.text);
         Assert.Equal((State.Selected, State.InActive), (menu.buttons[3].ButtonState, menu.buttons[4].ButtonState));
         Assert.True(menu.HardButton.Interactable && !menu.VeteranButton.Interactable);
+        Assert.NotNull(GameObject.Find("SpecialMissions/Episode2"));
 
-        Click("SpecialMissions/NextBTN");
         Click("SpecialMissions/NextBTN"); // episode 3: mission 11, locked
         Click("SpecialMissions/StartBTN");
         Step(5);
