@@ -199,9 +199,10 @@ public class SpecialMission : MonoBehaviour
         CurrentObjectiveIndex = 0;
         globalObjective = new GlobalMissionObjective(GlobalConditions);
         globalObjective.Begin();
-        StartCurrentObjective();
-        // Set only after setup, so Update never ticks objectives before they have begun.
+        // Set before the first objective begins, which may already end it, as in the campaign's
+        // missions.
         active = true;
+        StartCurrentObjective();
         MissionEvents.MissionBegin();
     }
 
@@ -218,9 +219,9 @@ public class SpecialMission : MonoBehaviour
 
     private void StartCurrentObjective()
     {
-        Objectives[CurrentObjectiveIndex].Begin(ref globalObjective);
         Objectives[CurrentObjectiveIndex].ObjectiveSuccess += OnObjectiveSuccess;
         Objectives[CurrentObjectiveIndex].ObjectiveFail += OnObjectiveFail;
+        Objectives[CurrentObjectiveIndex].Begin(ref globalObjective);
     }
 
     /// <summary>
@@ -253,8 +254,16 @@ public class SpecialMission : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A mission that has already ended (say the player dies after the win) does not fail.
+    /// </summary>
     void OnObjectiveFail()
     {
+        if (!active)
+        {
+            return;
+        }
+
         Objectives[CurrentObjectiveIndex].ObjectiveSuccess -= OnObjectiveSuccess;
         Objectives[CurrentObjectiveIndex].ObjectiveFail -= OnObjectiveFail;
         Debug.Log("MISSION FAIL");

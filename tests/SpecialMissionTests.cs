@@ -98,7 +98,8 @@ public class SpecialMissionTests : GameTest
         Assert.Equal((1, 0), (PlayerPrefs.GetInt("CompletedSpecial1Difficulty0"), PlayerPrefs.GetInt("Completed1Difficulty0")));
     }
 
-    // A special mission's objectives, its global condition and the enemies' scaling by difficulty.
+    // A special mission's objectives, its global condition (the last objective finds it already
+    // met) and the enemies' scaling by difficulty; a death after the win changes nothing.
     [Fact]
     public void SpecialMissionRunsItsObjectivesAndGlobalConditionAndScalesEnemiesToTheShip()
     {
@@ -110,6 +111,7 @@ public class SpecialMissionTests : GameTest
         var hold = new ObjectiveConditionData { ConditionType = ConditionType.TimeLimit, TimeLimit = 2, SuccessOnZero = true };
         SpecialMission mission = PlaySpecial(2, new List<ObjectiveConditionData> { hold },
             Objective(new ObjectiveConditionData { ConditionType = ConditionType.ReachDestination, Destination = destination.transform }),
+            Objective(new ObjectiveConditionData { ConditionType = ConditionType.SubscribeToGlobal, GlobalIndex = 0 }),
             Objective(new ObjectiveConditionData { ConditionType = ConditionType.SubscribeToGlobal, GlobalIndex = 0 }));
         Step();
 
@@ -124,6 +126,7 @@ public class SpecialMissionTests : GameTest
         Wait(1.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("CompletedSpecial2Difficulty2"));
         Assert.Null(mission.CurrentMissionObjective);
+        EventManager.PlayerKilled();
     }
 
     [Fact]
