@@ -360,7 +360,7 @@ public class CampaignMissionTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void MissionOneDropsADifficultyItDoesNotOfferBackToNormal()
+    public void MissionOneAndSpecialMissionOneDropADifficultyTheyDoNotOfferBackToNormal()
     {
         Boot();
         EventManager.SetDifficulty(2);
@@ -369,6 +369,12 @@ public class CampaignMissionTests : GameTest, IDisposable
         var menu = GameObject.Find("MenuCanvas/Missions").GetComponent<CanPlayMission>();
         Assert.Equal((0, 0), (LoadInScenes.Instance.Difficulty, menu.DifficultyToggleGroup.SelectedIndex));
         Assert.Null(GameObject.Find("Missions/Difficulty/Veteran"));
+
+        Click("Missions/BackBTN");
+        EventManager.SetDifficulty(2);
+        Click("GameModes/SpecialBTN");
+        var special = GameObject.Find("MenuCanvas/SpecialMissions").GetComponent<CanPlaySpecialMission>();
+        Assert.Equal((0, 0), (LoadInScenes.Instance.Difficulty, special.DifficultyToggleGroup.SelectedIndex));
     }
 
     [Fact]
