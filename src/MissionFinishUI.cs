@@ -571,6 +571,9 @@ public class MissionFinishUI : MonoBehaviour
                 PulseEffect(CurrentCurrency, WelbeVel.Singleton<Account>.Instance.SoftCurrency,
                     WelbeVel.Singleton<Account>.Instance.HardCurrency, 0.2f);
 
+                // As after a win, the reward is had once in the same screen.
+                RewardVideo.Interactable = false;
+
                 AnalyticsManager.CreateEvent("VideoRewards", "2 Gold after Loss");
                 break;
 

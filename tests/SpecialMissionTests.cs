@@ -249,16 +249,19 @@ public class SpecialMissionTests : GameTest
     }
 
     [Fact]
-    public void ADailyMissionReplayedFromItsFailedScreenStaysTheDailyMission()
+    public void AFailedDailyMissionsVideoPaysItsGoldOnceAndItsReplayStaysTheDailyMission()
     {
         SceneContent["DefeatAnimation"] = () => FinishScreen(MissionFinishUI.eFailType.Failed);
         StartDailyMission1();
         MissionEvents.ExternalFailMission();
+        Click("Defeat/RewardVideo");
+        Click("Defeat/RewardVideo");
+        AssertPurse(0, 2);
         Click("Defeat/ReplayBTN");
         Step(5);
         MissionEvents.ExternalCompleteMission();
 
-        AssertPurse(1000, 1);
+        AssertPurse(1000, 3);
         Assert.Equal((1, 0), (SecurePlayerPrefs.GetInt("dailyMission1Completed"), PlayerPrefs.GetInt("Completed5Difficulty0")));
     }
 
