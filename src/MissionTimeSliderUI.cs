@@ -56,7 +56,6 @@ public class MissionTimeSliderUI : MonoBehaviour
             TimeSlider.fillAmount = Mathf.Clamp01(tempTime / timeLimit);
 
             objectiveStringBuilder = new System.Text.StringBuilder(objectiveDescription, 30);
-            objectiveStringBuilder = new System.Text.StringBuilder("摧毁1/1的占领敌人");
             objectiveStringBuilder.Append(" - ");
             objectiveStringBuilder.Append((int)tempTime);
             objectiveStringBuilder.Append("s");

@@ -127,6 +127,7 @@ public class CampaignMissionTests : GameTest, IDisposable
         Wait(0.5f);
         Assert.True(bar.TimeSlider.enabled);
         Assert.InRange(bar.TimeSlider.fillAmount, 0.6f, 0.9f);
+        Assert.Equal("Objectives/Time Limit Objective - 1s", bar.ObjectiveDescriptionText.text);
         Assert.Equal(new[] { "Objectives/Time Limit Objective <color=red>00:01</color>" }, Lines(hud));
         Wait(1.6f);
         Assert.Equal(1, mission.CurrentObjectiveIndex);
