@@ -112,10 +112,11 @@ public class MissionObjective
                 active = true;
 
                 // This runs after subscribing, so an already-complete global condition ends this
-                // objective as a success right away.
+                // objective as a success right away, and the conditions after it are not started.
                 if (alreadyComplete)
                 {
                     objectiveConditions[i].ConditionSuccess();
+                    break;
                 }
             }            
         }

@@ -169,19 +169,24 @@ public class CampaignMissionTests : GameTest, IDisposable
         Assert.Equal(0, _failed);
     }
 
+    // The second objective ends on the global condition before its own condition starts.
     [Fact]
     public void AnObjectiveOnAGlobalConditionAlreadyMetCompletesAtOnce()
     {
         MissionDestructibles bunkers = null;
         var global = new ObjectiveConditionData { ConditionType = ConditionType.SubscribeToGlobal, GlobalIndex = 0 };
+        var radio = new GameObject("Radio");
+        radio.SetActive(false);
+        var findRadio = new ObjectiveConditionData { ConditionType = ConditionType.EnableGameObjects, EnableGameObjects = new[] { radio } };
         Mission mission = Play(4, () =>
         {
             bunkers = Targets("Bunkers", 1);
-            return new[] { Objective(global), Objective(global) };
+            return new[] { Objective(global), Objective(global, findRadio) };
         }, m => Serialized(m, "GlobalConditions", new List<ObjectiveConditionData> { Destroy(bunkers, 1) }));
         Kill(bunkers.DestructibleItems[0]);
         Step();
         Assert.Equal((2, 1), (mission.CurrentObjectiveIndex, _completed));
+        Assert.False(radio.activeSelf);
     }
 
     // 3. Finish: LevelManager records, then the screen of the outcome pays.
