@@ -21,8 +21,8 @@ public class MissionObjective
     protected bool active = false;
 
     /// <summary>
-    /// Counts every entry in objectiveConditions, including null ones, rather than only completed
-    /// conditions. It throws before Begin, because the array is only created in Begin.
+    /// Counts the completed conditions; null slots are skipped. It throws before Begin, because
+    /// the array is only created in Begin.
     /// </summary>
     public int ObjectiveConditionCompleteCount()
     {
@@ -30,7 +30,10 @@ public class MissionObjective
 
         foreach (ObjectiveCondition objectiveCondition in objectiveConditions)
         {
-            ++count;
+            if (objectiveCondition != null && objectiveCondition.Complete)
+            {
+                ++count;
+            }
         }
 
         return count;
