@@ -25,8 +25,11 @@ public class MissionTimeSliderUI : MonoBehaviour
 
     private void OnEnable()
     {
+        // Each enable subscribes once; the bar keeps listening while hidden until it is destroyed.
+        EventManager.OnSetObjectiveTimeLimit -= SetObjectiveTimeLimit;
         EventManager.OnSetObjectiveTimeLimit += SetObjectiveTimeLimit;
 
+        EventManager.OnHideObjectiveTimeLimit -= OnHideObjectiveTimeLmit;
         EventManager.OnHideObjectiveTimeLimit += OnHideObjectiveTimeLmit;
     }
 
