@@ -290,6 +290,10 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
 		// whichever runs first clears isLoading so the other does nothing.
 		SingleData<UnityCallSDK>.Instance.Loading(() =>
 		{
+			if (!PlayerPrefsManager.isLoading)
+			{
+				return;
+			}
 			PlayerPrefsManager.isLoading = false;
 			// The Single load replaces all open scenes, so it goes first and the additive scenes
 			// are added on top of it.
@@ -368,6 +372,10 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
 
         SingleData<UnityCallSDK>.Instance.Loading(() =>
         {
+			if (!PlayerPrefsManager.isLoading)
+			{
+				return;
+			}
 			PlayerPrefsManager.isLoading = false;
 			SingleData<UnityCallSDK>.Instance.OpenGameXFICon();
 			// If the campaign scene is already loaded, nothing is loaded in Single mode, so the
@@ -524,6 +532,10 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
 
 		SingleData<UnityCallSDK>.Instance.Loading(() =>
 		{
+			if (!PlayerPrefsManager.isLoading)
+			{
+				return;
+			}
 			PlayerPrefsManager.isLoading = false;
 			SingleData<UnityCallSDK>.Instance.OpenGameXFICon();
 
@@ -565,6 +577,10 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
 		
 		SingleData<UnityCallSDK>.Instance.Loading(() =>
 		{
+			if (!PlayerPrefsManager.isLoading)
+			{
+				return;
+			}
 			PlayerPrefsManager.isLoading = false;
 			SingleData<UnityCallSDK>.Instance.OpenGameXFICon();
 
