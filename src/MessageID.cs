@@ -65,7 +65,7 @@ public class MessageID
 
     public const string DialyMission2_NomPlayer = "DialyMission2_NomPlayer";
 
-    public const string DialyMisssion2_Hard = "DialyMisssion1_Hard";
+    public const string DialyMisssion2_Hard = "DialyMisssion2_Hard";
 
     public const string DialyMisssion2_HardPlayer = "DialyMisssion2_HardPlayer";
 
