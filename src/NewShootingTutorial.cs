@@ -57,7 +57,8 @@ public class NewShootingTutorial : MonoBehaviour
     this.check = false;
     if (SceneManager.sceneCount <= 0)
       return;
-    UnityCallSDK.U3dCallSDKGameProgress("", SceneManager.GetSceneAt(4).name, null, null, null);
+    // The last scene loaded: the mission's, the fifth of a mission's scene set.
+    UnityCallSDK.U3dCallSDKGameProgress("", SceneManager.GetSceneAt(SceneManager.sceneCount - 1).name, null, null, null);
     for (int sceneIndex = 0; sceneIndex < SceneManager.sceneCount; ++sceneIndex)
     {
       Scene sceneAt = SceneManager.GetSceneAt(sceneIndex);
