@@ -99,8 +99,8 @@ public class TriggerObject : MonoBehaviour
         for (int i = 0; i < collisions.Count; i++)
         {
             // Only the first matching entry is removed; the exit event fires even if no entry
-            // matched.
-            if (col.transform == collisions[i].Transform.transform)
+            // matched. An entry whose object was destroyed compares unequal, and is left to Update.
+            if (col.transform == collisions[i].Transform)
             {
                 collisions.RemoveAt(i);
                 break;
