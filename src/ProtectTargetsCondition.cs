@@ -53,10 +53,20 @@ public class ProtectTargetsCondition : ObjectiveCondition
         }
     }
 
+    /// <summary>
+    /// Also leaves the convoys' arrivals, so a stopped condition reports nothing more.
+    /// </summary>
     public override void Stop()
     {
         EventManager.OnAllyKilled -= OnTargetKilled;
         EventManager.OnEnemyKilled -= OnTargetKilled;
+        for (int i = 0; i < destructibles.Length; i++)
+        {
+            if (destructibles[i] is ConvoyObjective)
+            {
+                (destructibles[i] as ConvoyObjective).TargetsReachedDestinationChanged -= TargetsReachedDestination;
+            }
+        }
         base.Stop();
     }
 
