@@ -25,8 +25,11 @@ public class MissionTimeSliderUI : MonoBehaviour
 
     private void OnEnable()
     {
+        // Each enable subscribes once; the bar keeps listening while hidden until it is destroyed.
+        EventManager.OnSetObjectiveTimeLimit -= SetObjectiveTimeLimit;
         EventManager.OnSetObjectiveTimeLimit += SetObjectiveTimeLimit;
 
+        EventManager.OnHideObjectiveTimeLimit -= OnHideObjectiveTimeLmit;
         EventManager.OnHideObjectiveTimeLimit += OnHideObjectiveTimeLmit;
     }
 
@@ -56,7 +59,6 @@ public class MissionTimeSliderUI : MonoBehaviour
             TimeSlider.fillAmount = Mathf.Clamp01(tempTime / timeLimit);
 
             objectiveStringBuilder = new System.Text.StringBuilder(objectiveDescription, 30);
-            objectiveStringBuilder = new System.Text.StringBuilder("摧毁1/1的占领敌人");
             objectiveStringBuilder.Append(" - ");
             objectiveStringBuilder.Append((int)tempTime);
             objectiveStringBuilder.Append("s");

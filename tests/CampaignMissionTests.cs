@@ -127,6 +127,7 @@ public class CampaignMissionTests : GameTest, IDisposable
         Wait(0.5f);
         Assert.True(bar.TimeSlider.enabled);
         Assert.InRange(bar.TimeSlider.fillAmount, 0.6f, 0.9f);
+        Assert.Equal("Objectives/Time Limit Objective - 1s", bar.ObjectiveDescriptionText.text);
         Assert.Equal(new[] { "Objectives/Time Limit Objective <color=red>00:01</color>" }, Lines(hud));
         Wait(1.6f);
         Assert.Equal(1, mission.CurrentObjectiveIndex);
@@ -168,19 +169,24 @@ public class CampaignMissionTests : GameTest, IDisposable
         Assert.Equal(0, _failed);
     }
 
+    // The second objective ends on the global condition before its own condition starts.
     [Fact]
     public void AnObjectiveOnAGlobalConditionAlreadyMetCompletesAtOnce()
     {
         MissionDestructibles bunkers = null;
         var global = new ObjectiveConditionData { ConditionType = ConditionType.SubscribeToGlobal, GlobalIndex = 0 };
+        var radio = new GameObject("Radio");
+        radio.SetActive(false);
+        var findRadio = new ObjectiveConditionData { ConditionType = ConditionType.EnableGameObjects, EnableGameObjects = new[] { radio } };
         Mission mission = Play(4, () =>
         {
             bunkers = Targets("Bunkers", 1);
-            return new[] { Objective(global), Objective(global) };
+            return new[] { Objective(global), Objective(global, findRadio) };
         }, m => Serialized(m, "GlobalConditions", new List<ObjectiveConditionData> { Destroy(bunkers, 1) }));
         Kill(bunkers.DestructibleItems[0]);
         Step();
         Assert.Equal((2, 1), (mission.CurrentObjectiveIndex, _completed));
+        Assert.False(radio.activeSelf);
     }
 
     // 3. Finish: LevelManager records, then the screen of the outcome pays.
@@ -360,7 +366,7 @@ public class CampaignMissionTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void MissionOneDropsADifficultyItDoesNotOfferBackToNormal()
+    public void MissionOneAndSpecialMissionOneDropADifficultyTheyDoNotOfferBackToNormal()
     {
         Boot();
         EventManager.SetDifficulty(2);
@@ -369,6 +375,12 @@ public class CampaignMissionTests : GameTest, IDisposable
         var menu = GameObject.Find("MenuCanvas/Missions").GetComponent<CanPlayMission>();
         Assert.Equal((0, 0), (LoadInScenes.Instance.Difficulty, menu.DifficultyToggleGroup.SelectedIndex));
         Assert.Null(GameObject.Find("Missions/Difficulty/Veteran"));
+
+        Click("Missions/BackBTN");
+        EventManager.SetDifficulty(2);
+        Click("GameModes/SpecialBTN");
+        var special = GameObject.Find("MenuCanvas/SpecialMissions").GetComponent<CanPlaySpecialMission>();
+        Assert.Equal((0, 0), (LoadInScenes.Instance.Difficulty, special.DifficultyToggleGroup.SelectedIndex));
     }
 
     [Fact]

@@ -27,8 +27,8 @@ public class SpecialMissionTests : GameTest
         Assert.Equal("4", menu.buttons[3].SelectedButton.Text.text);
         Assert.Equal((State.Selected, State.InActive), (menu.buttons[3].ButtonState, menu.buttons[4].ButtonState));
         Assert.True(menu.HardButton.Interactable && !menu.VeteranButton.Interactable);
+        Assert.NotNull(GameObject.Find("SpecialMissions/Episode2"));
 
-        Click("SpecialMissions/NextBTN");
         Click("SpecialMissions/NextBTN"); // episode 3: mission 11, locked
         Click("SpecialMissions/StartBTN");
         Step(5);
@@ -98,7 +98,8 @@ public class SpecialMissionTests : GameTest
         Assert.Equal((1, 0), (PlayerPrefs.GetInt("CompletedSpecial1Difficulty0"), PlayerPrefs.GetInt("Completed1Difficulty0")));
     }
 
-    // A special mission's objectives, its global condition and the enemies' scaling by difficulty.
+    // A special mission's objectives, its global condition (the last objective finds it already
+    // met) and the enemies' scaling by difficulty; a death after the win changes nothing.
     [Fact]
     public void SpecialMissionRunsItsObjectivesAndGlobalConditionAndScalesEnemiesToTheShip()
     {
@@ -110,6 +111,7 @@ public class SpecialMissionTests : GameTest
         var hold = new ObjectiveConditionData { ConditionType = ConditionType.TimeLimit, TimeLimit = 2, SuccessOnZero = true };
         SpecialMission mission = PlaySpecial(2, new List<ObjectiveConditionData> { hold },
             Objective(new ObjectiveConditionData { ConditionType = ConditionType.ReachDestination, Destination = destination.transform }),
+            Objective(new ObjectiveConditionData { ConditionType = ConditionType.SubscribeToGlobal, GlobalIndex = 0 }),
             Objective(new ObjectiveConditionData { ConditionType = ConditionType.SubscribeToGlobal, GlobalIndex = 0 }));
         Step();
 
@@ -124,6 +126,7 @@ public class SpecialMissionTests : GameTest
         Wait(1.1f);
         Assert.Equal(1, PlayerPrefs.GetInt("CompletedSpecial2Difficulty2"));
         Assert.Null(mission.CurrentMissionObjective);
+        EventManager.PlayerKilled();
     }
 
     [Fact]
@@ -246,16 +249,19 @@ public class SpecialMissionTests : GameTest
     }
 
     [Fact]
-    public void ADailyMissionReplayedFromItsFailedScreenStaysTheDailyMission()
+    public void AFailedDailyMissionsVideoPaysItsGoldOnceAndItsReplayStaysTheDailyMission()
     {
         SceneContent["DefeatAnimation"] = () => FinishScreen(MissionFinishUI.eFailType.Failed);
         StartDailyMission1();
         MissionEvents.ExternalFailMission();
+        Click("Defeat/RewardVideo");
+        Click("Defeat/RewardVideo");
+        AssertPurse(0, 2);
         Click("Defeat/ReplayBTN");
         Step(5);
         MissionEvents.ExternalCompleteMission();
 
-        AssertPurse(1000, 1);
+        AssertPurse(1000, 3);
         Assert.Equal((1, 0), (SecurePlayerPrefs.GetInt("dailyMission1Completed"), PlayerPrefs.GetInt("Completed5Difficulty0")));
     }
 
