@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using com.obritra.sdk;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -75,7 +76,7 @@ public class CoreTests : GameTest
     {
         Boot();
         MenuInfo settings = MenuManager.Instance.GetMenuInfo("Settings");
-        var raised = new System.Collections.Generic.List<string>();
+        var raised = new List<string>();
         settings.MenuOpen.AddListener(() => raised.Add("open"));
         settings.MenuClosed.AddListener(() => raised.Add("closed"));
         settings.MenuDisable.AddListener(() => raised.Add("disabled"));

@@ -249,7 +249,7 @@ public class EndlessTests : GameTest
     [Fact]
     public void AKillWhileEnemiesAreQueuedKeepsTheSpawnsFiveSecondsApart()
     {
-        Endless s = StartEndless(6);
+        StartEndless(6);
         Wait(11);
         Alive()[0].GetComponent<Health>().TakeDamage(1e6f);
         Wait(5.5f);
