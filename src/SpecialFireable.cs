@@ -56,12 +56,12 @@ public class SpecialFireable : Fireable
             case SpecialType.Torpedo:
                 // Torpedoes fire as a fan of three, aimed 750 units along the camera's horizontal
                 // forward, at 50 units left, centre and right of that point.
-                var tt = Camera.main.transform;
-                var tf = Camera.main.transform.forward;
+                var cameraTransform = Camera.main.transform;
+                var cameraForward = Camera.main.transform.forward;
 
-                OnFireCommand(transform.position + new Vector3(tf.x,0,tf.z).normalized * 750f + (tt.right * 50), null, true);
-                OnFireCommand(transform.position +  new Vector3(tf.x, 0, tf.z).normalized * 750f , null, true);
-                OnFireCommand(transform.position +  new Vector3(tf.x, 0, tf.z).normalized * 750f - (tt.right * 50), null, true);
+                OnFireCommand(transform.position + new Vector3(cameraForward.x,0,cameraForward.z).normalized * 750f + (cameraTransform.right * 50), null, true);
+                OnFireCommand(transform.position +  new Vector3(cameraForward.x, 0, cameraForward.z).normalized * 750f , null, true);
+                OnFireCommand(transform.position +  new Vector3(cameraForward.x, 0, cameraForward.z).normalized * 750f - (cameraTransform.right * 50), null, true);
                 break;
             case SpecialType.Missile:
                 OnFireCommand(transform.position, null, false);
