@@ -42,7 +42,7 @@ public class SpecialFireable : Fireable
                 damage = mainDamage * 1.5f;
                 break;
             case SpecialType.Missile:
-                damage = (mainDamage * 1.0f);
+                damage = mainDamage;
                 break;
         }
     }
