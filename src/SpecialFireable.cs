@@ -71,9 +71,9 @@ public class SpecialFireable : Fireable
 
     protected override GameObject SpawnProjectile()
     {
-        GameObject tmp = EventManager.RequestSpawnProjectile(shell);
-        SetLayer(tmp);
-        return tmp;
+        GameObject projectile = EventManager.RequestSpawnProjectile(shell);
+        SetLayer(projectile);
+        return projectile;
     }
     /// <summary>
     /// Missiles go on the EnemyDetection layer; every other type, including unlisted ones, uses
