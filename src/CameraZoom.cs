@@ -90,7 +90,7 @@ public class CameraZoom : MonoBehaviour
 		Init();
 		// Highest level is Count-1 of the list that drives the chosen mode; Hybrid counts
 		// FOVValue, so ZoomValue and HeightValue need at least as many entries.
-		int amount = (int) zoomtype != (int)ZoomType.MoveCamera ? FOVValue.Count-1: ZoomValue.Count-1;
+		int amount = zoomtype != ZoomType.MoveCamera ? FOVValue.Count-1: ZoomValue.Count-1;
 		// Wraps back to 0 after the last level, e.g. with two inspector FOV entries the levels run
 		// 0,1,2,0.
 		if(zoomLv < amount)
