@@ -41,10 +41,10 @@ public class CameraTouchPanel :
         // at 1, so a long frame (e.g. 50 at 0.03 s gives 1.5) stops the force instead of reversing it.
         this.force -= (this.force * Mathf.Min(this.drag * Time.deltaTime, 1f));
  
-        float rt = !Invert ? this.force.x : -this.force.x;
-        Vector3 gs = this.rotation.eulerAngles;
+        float turn = !Invert ? this.force.x : -this.force.x;
+        Vector3 angles = this.rotation.eulerAngles;
         // Accumulates yaw only; pitch and roll are always zero.
-        this.rotation = Quaternion.Euler(0, rt + gs.y, 0);
+        this.rotation = Quaternion.Euler(0, turn + angles.y, 0);
  
         return this.rotation;
     }
