@@ -46,7 +46,7 @@ public class PurchaseSpecialPower : MonoBehaviour {
 			    case CurrencyType.HardCurrency:
 				    if (SpecialType == SpecialType.Flamethrower || SpecialType == SpecialType.Torpedo)
 				    {
-					    UnityCallSDK.U3dCallSDKGameProgress("BuyFlamethrowerGold", SpecialType.ToString().ToString(), null, null, null);
+					    UnityCallSDK.U3dCallSDKGameProgress("BuyFlamethrowerGold", SpecialType.ToString(), null, null, null);
 
 
                             // A per-power, per-currency PlayerPrefs flag makes the Player event
@@ -60,7 +60,7 @@ public class PurchaseSpecialPower : MonoBehaviour {
 			    }
 			    if(SpecialType == SpecialType.Repair)
                 {
-					    UnityCallSDK.U3dCallSDKGameProgress("BuyRepairGold", SpecialType.ToString().ToString(), null, null, null);
+					    UnityCallSDK.U3dCallSDKGameProgress("BuyRepairGold", SpecialType.ToString(), null, null, null);
 				    if (PlayerPrefs.GetInt(SpecialType.ToString() + currencyType.ToString()) == 0)
                     {
 				        PlayerPrefs.SetInt(SpecialType.ToString() + currencyType.ToString(), 1);
@@ -76,7 +76,7 @@ public class PurchaseSpecialPower : MonoBehaviour {
 				        if (PlayerPrefs.GetInt(SpecialType.ToString() + currencyType.ToString()) == 0)
 				        {
 					        PlayerPrefs.SetInt(SpecialType.ToString() + currencyType.ToString(), 1);
-                            UnityCallSDK.U3dCallSDKGameProgress("BuyFlamethrowerMoneyPlayer", SpecialType.ToString().ToString(), null, null, null);
+                            UnityCallSDK.U3dCallSDKGameProgress("BuyFlamethrowerMoneyPlayer", SpecialType.ToString(), null, null, null);
 
                         }			        
 			        }
@@ -86,7 +86,7 @@ public class PurchaseSpecialPower : MonoBehaviour {
 				        if (PlayerPrefs.GetInt(SpecialType.ToString() + currencyType.ToString()) == 0)
 				        {
 				            PlayerPrefs.SetInt(SpecialType.ToString() + currencyType.ToString(), 1);
-                            UnityCallSDK.U3dCallSDKGameProgress("BuyRepairMoneyPlayer", SpecialType.ToString().ToString(), null, null, null);
+                            UnityCallSDK.U3dCallSDKGameProgress("BuyRepairMoneyPlayer", SpecialType.ToString(), null, null, null);
 
                         }			        
 			        }
