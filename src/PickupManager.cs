@@ -27,7 +27,7 @@ public class PickupManager : MonoBehaviour
             SelectPickup();
             getPickup = (int)pickup;
             // Spawned under this object and then detached, so it does not follow the manager.
-            GameObject pickupGO = (GameObject)Instantiate(Singleton<Database>.Instance.GetPickup((PickupType)getPickup).Prefab, this.transform);
+            GameObject pickupGO = Instantiate(Singleton<Database>.Instance.GetPickup((PickupType)getPickup).Prefab, this.transform);
             pickupGO.transform.parent = null;
             pickupGO.transform.position = position;
         }

@@ -56,7 +56,7 @@ public class Radar : MonoBehaviour
         Blip b = new Blip();
 
         b.target = enemy;
-        b.image = (GameObject.Instantiate(blipPrefab, blipPrefab.transform.parent) as Image);
+        b.image = GameObject.Instantiate(blipPrefab, blipPrefab.transform.parent);
         b.image.gameObject.SetActive(true);
         ResetBlip(b);
 
