@@ -4,7 +4,6 @@ using WelbeVel;
 public class PickupManager : MonoBehaviour
 {
     PickupType pickup;
-    int getPickup = 0;
 
     void OnEnable()
     {
@@ -25,9 +24,8 @@ public class PickupManager : MonoBehaviour
         if (Random.Range(0, 100) <= 23)
         {
             SelectPickup();
-            getPickup = (int)pickup;
             // Spawned under this object and then detached, so it does not follow the manager.
-            GameObject pickupGO = Instantiate(Singleton<Database>.Instance.GetPickup((PickupType)getPickup).Prefab, this.transform);
+            GameObject pickupGO = Instantiate(Singleton<Database>.Instance.GetPickup(pickup).Prefab, this.transform);
             pickupGO.transform.parent = null;
             pickupGO.transform.position = position;
         }
