@@ -10,7 +10,7 @@ public class TrajectoryShell : Projectile
     float angle;
     Rigidbody rbody;
     Vector3 _target;
-    float speed;
+    float duration;
 
     float targetY;
     float startY;
@@ -35,7 +35,7 @@ public class TrajectoryShell : Projectile
 
         // Flight time grows with distance: 600 units away gives a 2 second flight, 150 units gives
         // 0.5 seconds.
-        speed = dist / 300f;
+        duration = dist / 300f;
         // Beyond 400 units the long-range arc is used, otherwise the close-distance curve.
         AnimationCurve curve = dist > 400 ? TrajectoryCurve : CloseDistanceTrajectory;
 
@@ -45,11 +45,11 @@ public class TrajectoryShell : Projectile
 
         targetY = target.y + heightMultiplier;
 
-        step = ((target - transform.position).normalized) * speed;
+        step = ((target - transform.position).normalized) * duration;
 
-        transform.DOMoveX(target.x, speed).SetEase(Ease.OutCubic);
+        transform.DOMoveX(target.x, duration).SetEase(Ease.OutCubic);
 
-        transform.DOMoveZ(target.z, speed).SetEase(Ease.OutCubic);
+        transform.DOMoveZ(target.z, duration).SetEase(Ease.OutCubic);
 
         startY = transform.position.y;
 
@@ -57,13 +57,13 @@ public class TrajectoryShell : Projectile
 
         // X and Z ease straight to the target while Y follows the curve, so the curve alone shapes
         // the arc; completion of the Y tween ends the shell.
-        trajTween = transform.DOMoveY(targetY, speed).SetEase(curve).OnUpdate(TrajectoryUpdate).OnComplete(OnComplete);
+        trajTween = transform.DOMoveY(targetY, duration).SetEase(curve).OnUpdate(TrajectoryUpdate).OnComplete(OnComplete);
 
     }
 
     void TrajectoryUpdate()
     {
-        float t = trajTween.Elapsed(true) / speed;
+        float t = trajTween.Elapsed(true) / duration;
 
         Vector3 dir = transform.position - lastPos;
         // Faces along the reversed frame-to-frame motion, so the model's back points the way it
