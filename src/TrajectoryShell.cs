@@ -39,7 +39,7 @@ public class TrajectoryShell : Projectile
         // Beyond 400 units the long-range arc is used, otherwise the close-distance curve.
         AnimationCurve curve = dist > 400 ? TrajectoryCurve : CloseDistanceTrajectory;
 
-        // Apex height is a quarter... distance over 8, kept between 20 and 80: 100 units gives 20,
+        // Apex height is the distance over 8, kept between 20 and 80: 100 units gives 20,
         // 400 gives 50, 1000 gives 80.
         float heightMultiplier = Mathf.Clamp(dist / 8, 20, 80);
 
