@@ -19,7 +19,7 @@ public class DeleteAndCreateInSameFrame : MonoBehaviour
 		while (true)
 		{
 			// create a new pool
-			SpawnPool pool = Object.Instantiate(poolPrefab) as SpawnPool;
+			SpawnPool pool = Object.Instantiate(poolPrefab);
 
 			yield return new WaitForSeconds(2);
 
