@@ -25,9 +25,7 @@ namespace TelveVan.BoundsBox
             localPoint.z = Mathf.Clamp(localPoint.z, -halfSize.z, halfSize.z);
 
             // Transform the local closest point back to world space
-            Vector3 closestPointWorld = matrix.MultiplyPoint3x4(localPoint);
-
-            return closestPointWorld;
+            return matrix.MultiplyPoint3x4(localPoint);
         }
 
 
