@@ -31,7 +31,7 @@ public class MissionObjectiveUI : MonoBehaviour
     protected virtual void Awake()
     {
         // The handler runs on each new objective, not on completion, and rebuilds the whole list.
-        MissionEvents.OnNewObjectiveBegin += MissionEvents_OnObjectiveComplete;
+        MissionEvents.OnNewObjectiveBegin += MissionEvents_OnNewObjectiveBegin;
 
         EventManager.OnRegisterPlayer += OnRegisterPlayer;
 
@@ -44,7 +44,7 @@ public class MissionObjectiveUI : MonoBehaviour
     /// </summary>
     protected void OnDestroy()
     {
-        MissionEvents.OnNewObjectiveBegin -= MissionEvents_OnObjectiveComplete;
+        MissionEvents.OnNewObjectiveBegin -= MissionEvents_OnNewObjectiveBegin;
 
         EventManager.OnRegisterPlayer -= OnRegisterPlayer;
 
@@ -116,7 +116,7 @@ public class MissionObjectiveUI : MonoBehaviour
         _textIndex = 0;
     }
 
-    private void MissionEvents_OnObjectiveComplete()
+    private void MissionEvents_OnNewObjectiveBegin()
     {
         OnObjectiveBegin();
     }
