@@ -245,7 +245,7 @@ public class MissionObjectiveUI : MonoBehaviour
 
             uint reqTargets = destroyTargetsCondition.requiredTargets;
             if (destroyTargetsCondition.useSeperateRequiredTargets && i < destroyTargetsCondition.groupRequiredTargets.Length)
-                reqTargets = (uint)destroyTargetsCondition.groupRequiredTargets[i];
+                reqTargets = destroyTargetsCondition.groupRequiredTargets[i];
 
             uint curTargets = destroyTargetsCondition.useSeperateRequiredTargets ? destroyTargetsCondition.groupDestroyedTargets[i] : destroyTargetsCondition.destroyedTargets;
 
