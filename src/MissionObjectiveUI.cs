@@ -241,8 +241,6 @@ public class MissionObjectiveUI : MonoBehaviour
             if (string.IsNullOrEmpty(destructioblesName))
                 destructioblesName = ScriptLocalization.Get("Objectives/Destroy Targets Objective");
 
-            string tempDescription = destructioblesName;
-
             uint reqTargets = destroyTargetsCondition.requiredTargets;
             if (destroyTargetsCondition.useSeperateRequiredTargets && i < destroyTargetsCondition.groupRequiredTargets.Length)
                 reqTargets = destroyTargetsCondition.groupRequiredTargets[i];
@@ -251,7 +249,7 @@ public class MissionObjectiveUI : MonoBehaviour
 
             string tempColour = curTargets < reqTargets ? "<color=orange>" : "<color=green>";
 
-            objDescr.text = tempDescription + tempColour + Mathf.Min(curTargets, reqTargets) + "/" + reqTargets + "</color>";
+            objDescr.text = destructioblesName + tempColour + Mathf.Min(curTargets, reqTargets) + "/" + reqTargets + "</color>";
 
         }
     }
@@ -302,9 +300,7 @@ public class MissionObjectiveUI : MonoBehaviour
             if (string.IsNullOrEmpty(destructioblesName))
                 destructioblesName = ScriptLocalization.Get("Objectives/Protect Targets Objective");
 
-            string tempDescription = destructioblesName;
-
-            objDescr.text = tempDescription + " <color=orange>" + protectTargetsCondition.aliveTargets + "/" + protectTargetsCondition.requiredAliveTargets + "</color>";
+            objDescr.text = destructioblesName + " <color=orange>" + protectTargetsCondition.aliveTargets + "/" + protectTargetsCondition.requiredAliveTargets + "</color>";
         }
     }
 
