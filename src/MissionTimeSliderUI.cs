@@ -52,21 +52,21 @@ public class MissionTimeSliderUI : MonoBehaviour
     {
         if (active && TimeSlider != null)
         {
-            float tempTime = timeLimit - (Time.time - startTime);
+            float remainingTime = timeLimit - (Time.time - startTime);
 
             // Remaining divided by limit, so 45 of 60 seconds left gives a fill of 0.75. Clamping
             // shows an overrun as empty.
-            TimeSlider.fillAmount = Mathf.Clamp01(tempTime / timeLimit);
+            TimeSlider.fillAmount = Mathf.Clamp01(remainingTime / timeLimit);
 
             objectiveStringBuilder = new System.Text.StringBuilder(objectiveDescription, 30);
             objectiveStringBuilder.Append(" - ");
-            objectiveStringBuilder.Append((int)tempTime);
+            objectiveStringBuilder.Append((int)remainingTime);
             objectiveStringBuilder.Append("s");
 
             ObjectiveDescriptionText.text = objectiveStringBuilder.ToString();
 
             // Hides the bar once time runs out, which also stops these per-frame updates.
-            if (tempTime <= 0)
+            if (remainingTime <= 0)
                 SetActive(false);
         }
     }
