@@ -260,7 +260,7 @@ public class DailyMissionsHandler : MonoBehaviour {
             if (PlayerPrefs.GetInt("StartMission1" + mission1Difficulty) == 0)
             {
                 PlayerPrefs.SetInt("StartMission1" + mission1Difficulty, 1);
-                UnityCallSDK.U3dCallSDKGameProgress("DialyMission1_NomPlayer", "DialyMission1".ToString(), null, null, null);
+                UnityCallSDK.U3dCallSDKGameProgress("DialyMission1_NomPlayer", "DialyMission1", null, null, null);
             }
         }
         else if (mission1Difficulty == 1)
@@ -269,7 +269,7 @@ public class DailyMissionsHandler : MonoBehaviour {
             if (PlayerPrefs.GetInt("StartMission1" + mission1Difficulty) == 0)
             {
                 PlayerPrefs.SetInt("StartMission1" + mission1Difficulty, 1);
-                UnityCallSDK.U3dCallSDKGameProgress("DialyMisssion1_HardPlayer", "DialyMission1".ToString(), null, null, null);
+                UnityCallSDK.U3dCallSDKGameProgress("DialyMisssion1_HardPlayer", "DialyMission1", null, null, null);
             }
         }
         else if (mission1Difficulty == 2)
@@ -278,7 +278,7 @@ public class DailyMissionsHandler : MonoBehaviour {
             if (PlayerPrefs.GetInt("StartMission1" + mission1Difficulty) == 0)
             {
                 PlayerPrefs.SetInt("StartMission1" + mission1Difficulty, 1);
-                UnityCallSDK.U3dCallSDKGameProgress("DialyMisssion1_VeteranPlayer", "DialyMission1".ToString(), null, null, null);
+                UnityCallSDK.U3dCallSDKGameProgress("DialyMisssion1_VeteranPlayer", "DialyMission1", null, null, null);
             }
         }
         Debug.Log("mission1Difficulty  = " + mission1Difficulty);
@@ -316,7 +316,7 @@ public class DailyMissionsHandler : MonoBehaviour {
             if (PlayerPrefs.GetInt("StartMission2" + mission2Difficulty) == 0)
             {
                 PlayerPrefs.SetInt("StartMission2" + mission2Difficulty, 1);
-                UnityCallSDK.U3dCallSDKGameProgress("DialyMission2_NomPlayer", "DialyMission2".ToString(), null, null, null);
+                UnityCallSDK.U3dCallSDKGameProgress("DialyMission2_NomPlayer", "DialyMission2", null, null, null);
             }
         }
         else if (mission2Difficulty == 1)
@@ -325,7 +325,7 @@ public class DailyMissionsHandler : MonoBehaviour {
             if (PlayerPrefs.GetInt("StartMission2" + mission2Difficulty) == 0)
             {
                 PlayerPrefs.SetInt("StartMission2" + mission2Difficulty, 1);
-                UnityCallSDK.U3dCallSDKGameProgress("DialyMisssion2_HardPlayer", "DialyMission2".ToString(), null, null, null);
+                UnityCallSDK.U3dCallSDKGameProgress("DialyMisssion2_HardPlayer", "DialyMission2", null, null, null);
             }
         }
         else if (mission2Difficulty == 2)
@@ -334,7 +334,7 @@ public class DailyMissionsHandler : MonoBehaviour {
             if (PlayerPrefs.GetInt("StartMission2" + mission2Difficulty) == 0)
             {
                 PlayerPrefs.SetInt("StartMission2" + mission2Difficulty, 1);
-                UnityCallSDK.U3dCallSDKGameProgress("DialyMisssion2_VeteranPlayer", "DialyMission2".ToString(), null, null, null);
+                UnityCallSDK.U3dCallSDKGameProgress("DialyMisssion2_VeteranPlayer", "DialyMission2", null, null, null);
             }
         }
         EventManager.SetDifficulty(mission2Difficulty);
