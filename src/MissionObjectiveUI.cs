@@ -31,7 +31,7 @@ public class MissionObjectiveUI : MonoBehaviour
     protected virtual void Awake()
     {
         // The handler runs on each new objective, not on completion, and rebuilds the whole list.
-        MissionEvents.OnNewObjectiveBegin += MissionEvents_OnObjectiveComplete;
+        MissionEvents.OnNewObjectiveBegin += MissionEvents_OnNewObjectiveBegin;
 
         EventManager.OnRegisterPlayer += OnRegisterPlayer;
 
@@ -44,7 +44,7 @@ public class MissionObjectiveUI : MonoBehaviour
     /// </summary>
     protected void OnDestroy()
     {
-        MissionEvents.OnNewObjectiveBegin -= MissionEvents_OnObjectiveComplete;
+        MissionEvents.OnNewObjectiveBegin -= MissionEvents_OnNewObjectiveBegin;
 
         EventManager.OnRegisterPlayer -= OnRegisterPlayer;
 
@@ -116,7 +116,7 @@ public class MissionObjectiveUI : MonoBehaviour
         _textIndex = 0;
     }
 
-    private void MissionEvents_OnObjectiveComplete()
+    private void MissionEvents_OnNewObjectiveBegin()
     {
         OnObjectiveBegin();
     }
@@ -241,17 +241,15 @@ public class MissionObjectiveUI : MonoBehaviour
             if (string.IsNullOrEmpty(destructioblesName))
                 destructioblesName = ScriptLocalization.Get("Objectives/Destroy Targets Objective");
 
-            string tempDescription = destructioblesName;
-
             uint reqTargets = destroyTargetsCondition.requiredTargets;
             if (destroyTargetsCondition.useSeperateRequiredTargets && i < destroyTargetsCondition.groupRequiredTargets.Length)
-                reqTargets = (uint)destroyTargetsCondition.groupRequiredTargets[i];
+                reqTargets = destroyTargetsCondition.groupRequiredTargets[i];
 
             uint curTargets = destroyTargetsCondition.useSeperateRequiredTargets ? destroyTargetsCondition.groupDestroyedTargets[i] : destroyTargetsCondition.destroyedTargets;
 
             string tempColour = curTargets < reqTargets ? "<color=orange>" : "<color=green>";
 
-            objDescr.text = tempDescription + tempColour + Mathf.Min(curTargets, reqTargets) + "/" + reqTargets + "</color>";
+            objDescr.text = destructioblesName + tempColour + Mathf.Min(curTargets, reqTargets) + "/" + reqTargets + "</color>";
 
         }
     }
@@ -302,9 +300,7 @@ public class MissionObjectiveUI : MonoBehaviour
             if (string.IsNullOrEmpty(destructioblesName))
                 destructioblesName = ScriptLocalization.Get("Objectives/Protect Targets Objective");
 
-            string tempDescription = destructioblesName;
-
-            objDescr.text = tempDescription + " <color=orange>" + protectTargetsCondition.aliveTargets + "/" + protectTargetsCondition.requiredAliveTargets + "</color>";
+            objDescr.text = destructioblesName + " <color=orange>" + protectTargetsCondition.aliveTargets + "/" + protectTargetsCondition.requiredAliveTargets + "</color>";
         }
     }
 
