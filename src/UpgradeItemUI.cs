@@ -34,7 +34,7 @@ public class UpgradeItemUI : MonoBehaviour
         {
             // Looked up again on each read so the value follows whichever item GarageMenu
             // currently shows.
-            _currentSlotInfo = _currentSlotInfo = GarageMenu.CurrentItem.ShipStats.Upgrades.Find(x => x.SlotType == SlotType);
+            _currentSlotInfo = GarageMenu.CurrentItem.ShipStats.Upgrades.Find(x => x.SlotType == SlotType);
             return _currentSlotInfo; 
         }
     }
