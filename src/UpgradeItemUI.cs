@@ -158,7 +158,7 @@ public class UpgradeItemUI : MonoBehaviour
         {
             // Preview uses the next level clamped to 5, e.g. Level 4 previews 5 and Level 5 still
             // previews 5.
-            ShipStatsUI.SetUpgradeLevel(playerShipData.GetUpgradeLevel(SlotType, true), playerShipData.GetUpgradeLevel(SlotType, false), Mathf.Clamp(_currentSlotInfo.Level + 1, 0, 5));
+            ShipStatsUI.SetUpgradeLevel(playerShipData.GetUpgradeLevel(SlotType, true), playerShipData.GetUpgradeLevel(SlotType, false), Mathf.Clamp(_currentSlotInfo.Level + 1, 0, ShipStatsUI.MaxLevel));
             // The preview set is built with Level + 1 and the true flag; it is rebuilt at the real
             // level with false once this slot stops being selected.
             GarageMenu.CurrentItem.CreateNewSet(SlotType, _currentSlotInfo.Level + 1, true);
@@ -247,7 +247,7 @@ public class UpgradeItemUI : MonoBehaviour
     {
         // Level 5 is treated as fully upgraded: the button shows the localized full label and both
         // currency icons are hidden.
-        if (level == 5)
+        if (level == ShipStatsUI.MaxLevel)
         {
             if (UpradeButton != null)
             {
