@@ -308,7 +308,7 @@ public class EndlessManager : MonoBehaviour
 			
 			if (spawnPoint != null)
 			{
-				GameObject enemy = (GameObject)Instantiate(EnemyPrefab, spawnPoint.position, spawnPoint.rotation, transform);
+				GameObject enemy = Instantiate(EnemyPrefab, spawnPoint.position, spawnPoint.rotation, transform);
 
 				enemy.transform.SetParent(null);
 
