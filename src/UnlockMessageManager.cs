@@ -85,7 +85,7 @@ public class UnlockMessageManager : MonoBehaviour
 		foreach (Database.Tank tanks in Singleton<Database>.Instance.Tanks) {
 
 			if (tanks.ShopItem) {
-				GameObject item = Instantiate (shopItem, transform) as GameObject;
+				GameObject item = Instantiate (shopItem, transform);
 				item.name = tanks.ID;
 
 				GaragePlayer garageItem = item.GetComponent<GaragePlayer> ();
