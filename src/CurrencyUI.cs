@@ -31,8 +31,7 @@ public class CurrencyUI : MonoBehaviour
 		{
 			CurrencyText.text = GetCurrency(Currency);
 		}
-		bool enabled = GameObject.Find("MenuCanvas").GetComponent<MenuManager>().enabled;
-		if (!enabled)
+		if (!GameObject.Find("MenuCanvas").GetComponent<MenuManager>().enabled)
 		{
 			GameObject.Find("MenuCanvas").GetComponent<MenuManager>().enabled = true;
 		}
