@@ -26,7 +26,7 @@ public class CurrentShipUI : MonoBehaviour
 	/// </summary>
 	protected void OnItemChanged()
 	{
-		if (!(GarageMenu.CurrentItem != null))
+		if (GarageMenu.CurrentItem == null)
 		{
 			return;
 		}
