@@ -17,14 +17,14 @@ public class StateMachine<T> where T : struct, IConvertible
     public T currentState { get; private set; }
     public T newState { get; private set; }
 
-    public StateMachine(object className)
+    public StateMachine(object owner)
     {
         if (!typeof(T).IsEnum)
         {
             throw new ArgumentException("T must be an enumerated type");
         }
 
-        stateClass = className;
+        stateClass = owner;
         CreateDelegate();
     }
 
@@ -46,10 +46,10 @@ public class StateMachine<T> where T : struct, IConvertible
             throw new ArgumentException("T must be an enumerated type");
         }
 
-        int temp = (int)(object)state;
+        int stateNumber = (int)(object)state;
         // A repeat request for the current or pending state is ignored, except the first call,
         // which always runs Begin even for the default value.
-        if (((int)(object)currentState != temp && (int)(object)newState != temp) || !isInitialized)
+        if (((int)(object)currentState != stateNumber && (int)(object)newState != stateNumber) || !isInitialized)
         {
             int oldstateNumber = (int)(object)currentState;
 
@@ -66,16 +66,16 @@ public class StateMachine<T> where T : struct, IConvertible
             oldState = currentState;
             currentState = state;
 
-            if (StartState[temp] != null)
+            if (StartState[stateNumber] != null)
             {
-                StartState[temp]();
+                StartState[stateNumber]();
             }
 
             if (forceUpdate)
             {
-                if (UpdateState[temp] != null)
+                if (UpdateState[stateNumber] != null)
                 {
-                    UpdateState[temp]();
+                    UpdateState[stateNumber]();
                 }
             }
         }
