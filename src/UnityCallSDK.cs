@@ -57,7 +57,7 @@ public class UnityCallSDK : SingleData<UnityCallSDK>
     /// <param name="obj">参数</param>
     public static void U3dCallSDK(string funcName, params System.Object[] obj)
     {
-        if (funcName == "113")
+        if (funcName == ADsID.Loading)
         {
             SingleData<UnityCallSDK>.Instance.loadingDoing = true;
         }
