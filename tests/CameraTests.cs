@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 7: camera zoom, the aircraft AI tasks, the vehicle and scene helpers (shake and look are
+// Camera zoom, the aircraft AI tasks, the vehicle and scene helpers (shake and look are
 // played in CombatTests).
 public class CameraTests : GameTest
 {

@@ -10,9 +10,9 @@ using WelbeVel.Serialize;
 using WelbeVel.UI;
 using Xunit;
 
-// Issues 4, 16, 17 and 20, campaign missions from the first scene: choose a mission and difficulty,
+// Campaign missions from the first scene: choose a mission and difficulty,
 // start it, play its objectives, finish with pay and unlock, what follows the mission; then the
-// rules they rest on and the slips the issues name.
+// rules they rest on and slips in them.
 public class CampaignMissionTests : GameTest, IDisposable
 {
     int _completed, _failed;
@@ -350,7 +350,7 @@ public class CampaignMissionTests : GameTest, IDisposable
         Assert.Same(tiger, db.GetTank(0).Prefab);
     }
 
-    // The slips named in issue 4 (the fourth, the win interstitial on the Failed screen, is caught
+    // Three slips in the campaign's rules (a fourth, the win interstitial on the Failed screen, is caught
     // by LosingTheShipPaysKillsAndPickupsLessRepairAndSendsNoWinInterstitial).
     [Fact]
     public void ReplayingACampaignsLastMissionOnALowerDifficultyKeepsTheHigherOneUnlocked()

@@ -19,7 +19,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Jobs of combat (issues 6 and 14), played in a campaign mission started from the first scene: the
+// Jobs of combat, played in a campaign mission started from the first scene: the
 // Fire button, auto-aim, enemies firing back, the special weapon, looking around, the attack boost,
 // one player ship per mission; then hits, death, crates, special powers by stock and by ad, pooled
 // effects and the PoolManager sample scripts.

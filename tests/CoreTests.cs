@@ -9,7 +9,7 @@ using WelbeVel.LoadingScreen;
 using WelbeVel.UI;
 using Xunit;
 
-// Jobs of the core (issue 3): the start, menus, message boxes and toasts, button feedback,
+// Jobs of the core: the start, menus, message boxes and toasts, button feedback,
 // currency display, controls settings, the rate prompt and first-visit hints. The first scene is
 // the example's own FirstScene.
 public class CoreTests : GameTest

@@ -10,7 +10,7 @@ using WelbeVel.LoadingScreen;
 using WelbeVel.UI;
 using Xunit;
 
-// Issue 8: endless mode, from the PlayEndless button through waves, the revive and the rewards.
+// Endless mode, from the PlayEndless button through waves, the revive and the rewards.
 public class EndlessTests : GameTest
 {
     // What the "Endless" scene holds, as the tests use it.

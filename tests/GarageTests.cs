@@ -10,7 +10,7 @@ using WelbeVel.Serialize;
 using WelbeVel.UI;
 using Xunit;
 
-// Jobs of the garage (issue 9): upgrading a ship stat, the current ship, the unlock nudge and
+// Jobs of the garage: upgrading a ship stat, the current ship, the unlock nudge and
 // the commanders, each from the first scene's garage and commanders menus. The T34 is free, the
 // Tiger costs 5000; armour runs from 10 to 60 in five steps of 100, 200, 300 and 400 cash, then 10 gold.
 public class GarageTests : GameTest

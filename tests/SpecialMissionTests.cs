@@ -9,7 +9,7 @@ using WelbeVel.Serialize;
 using WelbeVel.UI;
 using Xunit;
 
-// Issues 5, 16 and 20: special missions, daily missions, the shooting tutorial and Mission3Guide, from
+// Special missions, daily missions, the shooting tutorial and Mission3Guide, from
 // the first scene's menus through the missions to the finish screen's payout.
 public class SpecialMissionTests : GameTest
 {

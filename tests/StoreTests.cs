@@ -23,7 +23,7 @@ public abstract class FirstSceneTest : GameTest
     protected static bool Owned(string ship) => SecurePlayerPrefs.GetString(ship + "_Stats").Contains("<Unlocked>true</Unlocked>");
 }
 
-// Jobs of the store (issues 11 and 15), from the first scene: the catalogue and its purchases, the
+// Jobs of the store, from the first scene: the catalogue and its purchases, the
 // purchase message, the special offers, the unlock and starter-pack buttons by ads, the daily
 // reward cards and the ads around the game.
 public class StoreTests : FirstSceneTest

@@ -7,7 +7,7 @@ using WelbeVel;
 using WelbeVel.SpinTheWheel;
 using Xunit;
 
-// Jobs of the wheels (issues 10 and 15), from the first scene: the daily free spin and its badge
+// Jobs of the wheels, from the first scene: the daily free spin and its badge
 // and glow, spinning for each kind of prize, spins by video and bought spins.
 public class WheelTests : FirstSceneTest
 {
